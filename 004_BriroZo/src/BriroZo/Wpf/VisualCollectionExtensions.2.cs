@@ -1,0 +1,12 @@
+using System.Windows.Media;
+
+namespace BriroZo.Wpf;
+
+public static class VisualCollectionExtensions
+{
+	/// <summary>
+	/// Visuals are added in array order.
+	/// </summary>
+	public static void Add(this VisualCollection visualCollection, params Visual[] visuals) =>
+		visuals.ForEach(visual => visualCollection.Add(visual));
+}

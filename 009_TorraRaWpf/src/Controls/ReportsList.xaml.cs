@@ -1,0 +1,56 @@
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Data;
+using TorraRa.Model.Licensing;
+using TorraRa.Wpf.Pages;
+using TorraRa.Wpf.Views.ReportProxies;
+using BriroZo.Wpf.Commands;
+using BriroZo.Wpf.Controls;
+using BriroZo.Core.WPF;
+
+namespace TorraRa.Wpf.Controls
+{
+    public partial class ReportsList: LayerPanel
+    {
+        /// <summary>
+        /// Both views are kept alive, and the list switches its ItemsSource between them when the
+        /// sort choice changes.
+        /// </summary>
+        public readonly ListCollectionView ByNameView = new ByNameView();
+        public readonly ListCollectionView ByLastAccessedView = new ByLastAccessedView();
+        
+        public ReportsList()
+        {
+            InitializeComponent();
+
+            // Setting the saved index fires SelectionChanged, and that handler is what first fills
+            // the list.
+            SortTypeListBox.SelectedIndex = Settings.Current.SortIndexes.AvailableReports;
+        }
+
+        public Model.ReportManager.ContextProxy? SelectedProxy => ReportsListBox.SelectedItem as Model.ReportManager.ContextProxy;
+
+        private void SortTypeListBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (ReportsListBox is null) return; // on initialization
+
+            Settings.Current.SortIndexes.AvailableReports = SortTypeListBox.SelectedIndex;
+
+            // Index 0 is "Name", matching the XAML item order. Any other index uses last-accessed
+            // order.
+            ReportsListBox.ItemsSource = (SortTypeListBox.SelectedIndex == 0) ? ByNameView : ByLastAccessedView;
+            ReportsListBox.ClearSelection();
+        }
+
+        private void MainListBox_KeyDown(object sender, KeyEventArgs e)
+        {
+            // The key handlers are tried in order, and the first one that responds ends the
+            // handling.
+            if (CommonCommands.ItemChosen.TryRespondToKeyEvent(e, this, SelectedProxy)) return;
+
+            if (ApplicationCommands.Delete.TryRespondToKeyEvent(e, this, SelectedProxy)) return;
+
+            FileCommands.ShowInExplorer.TryRespondToKeyEvent(e, this, SelectedProxy);
+        }
+    }
+}

@@ -1,0 +1,8 @@
+namespace TorraRa.Wpf.Converters;
+
+/// <summary>
+/// Declares no members.
+/// </summary>
+class InspectorConverter
+{
+}

@@ -1,0 +1,20 @@
+using System.Windows.Controls;
+using TorraRa.Model.Printing;
+
+namespace TorraRa.Wpf.Editors.PrintSectionEditors;
+
+/// <summary>
+/// Interaction logic for TableOfContentsSectionEditor.xaml
+/// </summary>
+public partial class TableOfContentsSectionEditor : DockPanel
+{
+    public TableOfContentsSectionEditor(TableOfContentsSection tableOfContentsSection)
+    {
+        // Set before InitializeComponent so the XAML binds to this section from the start.
+        DataContext = tableOfContentsSection;
+        TableOfContentsSection = tableOfContentsSection;
+        InitializeComponent();
+    }
+
+    public TableOfContentsSection TableOfContentsSection { get; }
+}

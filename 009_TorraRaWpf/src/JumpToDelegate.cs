@@ -1,0 +1,8 @@
+using TorraRa.Model;
+
+namespace TorraRa.Wpf;
+
+/// <summary>
+/// Receives the ContextItem to jump to; returns nothing.
+/// </summary>
+public delegate void JumpToDelegate(ContextItem contextItem);

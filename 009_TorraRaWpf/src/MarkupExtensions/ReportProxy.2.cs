@@ -1,0 +1,23 @@
+#region
+
+using TorraRa.Model;
+using System;
+using System.Windows;
+using System.Windows.Markup;
+
+#endregion
+
+namespace TorraRa.Wpf.MarkupExtensions;
+
+/// <summary>
+/// Provides the data template key for the context proxy of a Report.
+/// </summary>
+public class ReportProxy : TypeExtension
+{
+    /// <summary>
+    /// Yields a type key, so a template declared with it applies to Report context proxies.
+    /// </summary>
+    public override object ProvideValue(IServiceProvider serviceProvider) =>
+        // ReSharper disable once RedundantNameQualifier
+        new DataTemplateKey(typeof(ContextManager<Report, ReportManager>.ContextProxy));
+}

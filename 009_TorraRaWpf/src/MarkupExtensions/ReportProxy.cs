@@ -1,0 +1,18 @@
+using TorraRa.Model;
+using System;
+using System.Windows;
+using System.Windows.Markup;
+
+namespace TorraRa.Wpf.MarkupExtensions;
+
+/// <summary>
+/// Supplies the data template key for the generic report context proxy, which XAML cannot name
+/// directly.
+/// </summary>
+public class ReportProxy : TypeExtension
+{
+    public override object ProvideValue(IServiceProvider serviceProvider)
+    {
+        return new DataTemplateKey(typeof(ContextManager<Report, ReportManager>.ContextProxy));
+    }
+}

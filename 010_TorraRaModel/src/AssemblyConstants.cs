@@ -1,0 +1,24 @@
+using System;
+using System.Reflection;
+
+/// <summary>
+/// Build-time assembly constants.
+/// </summary>
+internal static class AssemblyConstants
+{
+	public const string Version = "1.2.1";
+	public const string Year = "2026";
+	public const string Author = "Jordan Sample";
+	public const string Copyright = @"Copyright (c) 2005-2026, Jordan Sample, All Rights Reserved.";
+	public const string Trademark = "";
+	public const string NeutralResourcesLanguage = "en-US";
+	/// <summary>
+	/// Company and ProductFamily hold the same text but are separate constants, so either can
+	/// change alone.
+	/// </summary>
+	public const string Company = "TorraRa";
+	public const string ProductFamily = "TorraRa";
+	public const string ProductName = "TorraRa Reports";
+	public const string AssemblyTitle = "TorraRa.Model";
+	public const string AssemblyDescription = @"TorraRa Model Library";
+}

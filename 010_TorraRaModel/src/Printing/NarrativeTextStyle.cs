@@ -1,0 +1,10 @@
+namespace TorraRa.Model.Printing;
+
+public enum NarrativeTextStyle
+{
+    /// <summary>
+    /// Summary is zero; NarrativesSection defaults to Full, SummarySection to Summary.
+    /// </summary>
+    Summary,
+    Full,
+}

@@ -1,0 +1,10 @@
+namespace TorraRa.Model;
+
+public enum ReportFormat
+{
+    /// <summary>
+    /// First member, so default(ReportFormat) is SingleItem.
+    /// </summary>
+    SingleItem,
+    MultiItem
+}

@@ -1,0 +1,10 @@
+using System.Diagnostics;
+using System.Runtime.CompilerServices;
+
+namespace BriroZo.Core.Exceptions;
+
+/// <summary>
+/// The name defaults to the caller's member name. An explicit null throws ArgumentNullException.
+/// </summary>
+[method: DebuggerHidden]
+public class MethodNotAllowedException([CallerMemberName] string? methodName = null) : InvalidOperationException($"The method '{methodName ?? throw new ArgumentNullException(nameof(methodName))}' is not allowed");

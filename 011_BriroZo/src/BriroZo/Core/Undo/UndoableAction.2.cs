@@ -1,0 +1,20 @@
+namespace BriroZo.Core.Undo;
+
+public sealed class UndoableAction : ObservableObject
+{
+    /// <summary>
+    /// Only this assembly creates actions, through UndoManager; a null argument throws.
+    /// </summary>
+    internal UndoableAction(string description, Action doAction, Action undoAction)
+    {
+        Description = description ?? throw new ArgumentNullException(nameof(description));
+        Do = doAction ?? throw new ArgumentNullException(nameof(doAction));
+        Undo = undoAction ?? throw new ArgumentNullException(nameof(undoAction));
+    }
+
+    public string Description { get; }
+    internal Action Do { get; }
+    internal Action Undo { get; }
+
+    public override string ToString() => Description;
+}

@@ -1,0 +1,21 @@
+using System.Reflection;
+using System.Runtime.CompilerServices;
+
+/// <summary>
+/// Values are compile-time constants, so changing them requires rebuilding every assembly that
+/// reads them.
+/// </summary>
+internal static class AssemblyConstants
+{
+    public const string Version = "1.1.1";
+    public const string Year = "2026";
+    public const string Author = "Jordan P. Ellery";
+    public const string Copyright = "Copyright (c) 2005-2026, Jordan P. Ellery, All Rights Reserved.";
+    public const string Trademark = "";
+    public const string NeutralResourcesLanguage = "en-US";
+    public const string Company = "TorraRa";
+    public const string ProductFamily = "TorraRa";
+    public const string ProductName = "TorraRa Reports";
+    public const string AssemblyTitle = "TorraRa.Licensing.Core";
+    public const string AssemblyDescription = "TorraRa Licensing Token Contract";
+}
