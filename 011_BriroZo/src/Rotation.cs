@@ -1,10 +1,10 @@
 /// <summary>
-/// Values are degrees, so (int)Rotate_90 gives 90.
+/// Values are degrees, so (int)Rotate90 gives 90.
 /// </summary>
 public enum Rotation
 {
-    Rotate_0 = 0,
-    Rotate_90 = 90,
-    Rotate_180 = 180,
-    Rotate_270 = 270,
+    RotateNone = 0,
+    Rotate90 = 90,
+    Rotate180 = 180,
+    Rotate270 = 270,
 }

@@ -1,6 +1,6 @@
 using System.Net.Http.Json;
 using System.Text.Json;
-using TorraRa.Licensing.Client;
+using TorraRa.Licensing;
 
 var serverUrl = Environment.GetEnvironmentVariable("SYRIRIA_SERVER");
 var pubkey = Environment.GetEnvironmentVariable("SYRIRIA_PUBKEY");
@@ -56,7 +56,7 @@ if (resolvedPubkey == null)
     return 1;
 }
 
-var client = new LicensingClient(serverUrl, resolvedPubkey);
+var client = new LicensingClient(serverUrl, resolvedPubkey, new TokenCache(Path.Combine(AppContext.BaseDirectory, "License.token")));
 
 // Option parsing removes flags, so an invocation made only of options reaches here with nothing
 // left and shows usage.
@@ -86,7 +86,7 @@ switch (cmd)
 
     case "check":
         if (cliArgs.Count < 2) { Console.Error.WriteLine("Usage: lictest check <key>"); return 1; }
-        var status = await client.CheckAsync(cliArgs[1]);
+        var status = (await client.CheckAsync(cliArgs[1])).Status;
         Console.WriteLine($"Status: {status}");
         if (status == LicenseStatus.PendingConfirmation) Console.WriteLine("Check your email to confirm the activation.");
         break;
@@ -99,11 +99,11 @@ switch (cmd)
 
     case "info":
         Console.WriteLine($"Machine Fingerprint: {client.GetMachineFingerprint()}");
-        var cached = TokenCache.Load();
+        var cached = client.Cache.Load();
         if (cached == null) { Console.WriteLine("Cached Token: (none)"); break; }
         // The cached token is shown only after its signature checks out against the same key the
         // client uses; an unverifiable token is reported without its contents.
-        var payload = TokenCache.Verify(cached, resolvedPubkey);
+        var payload = TokenCodec.Verify(cached, resolvedPubkey);
         if (payload == null) { Console.WriteLine("Cached Token: (invalid signature)"); break; }
         Console.WriteLine($"Cached Key:       {payload.LicenseKey}");
         Console.WriteLine($"Validated At:     {payload.ValidatedAt:u}");
@@ -208,8 +208,8 @@ static async Task<int> RunTest(string serverUrl, LicensingClient client, string 
     Check(3, "Activate key", "PendingConfirmation", r3.Status, r3.Status == "PendingConfirmation", ref passed, ref failed);
 
     // --- Step 4: Validate while pending → PendingConfirmation ---
-    TokenCache.Delete();
-    var r4 = await client.CheckAsync(licenseKey!);
+    client.Cache.Delete();
+    var r4 = (await client.CheckAsync(licenseKey!)).Status;
     Check(4, "Validate before confirm", "PendingConfirmation", r4.ToString(), r4 == LicenseStatus.PendingConfirmation, ref passed, ref failed);
 
     // --- Step 5: Fetch confirmation token from admin API (bypasses email server) ---
@@ -236,8 +236,8 @@ static async Task<int> RunTest(string serverUrl, LicensingClient client, string 
         confirmResp.IsSuccessStatusCode && confirmBody.Contains("Activation Confirmed"), ref passed, ref failed);
 
     // --- Step 7: Validate after confirmation → Licensed ---
-    TokenCache.Delete();
-    var r7 = await client.CheckAsync(licenseKey!);
+    client.Cache.Delete();
+    var r7 = (await client.CheckAsync(licenseKey!)).Status;
     Check(7, "Validate after confirm", "Licensed", r7.ToString(), r7 == LicenseStatus.Licensed, ref passed, ref failed);
 
     // --- Step 8: Validate with wrong machine ---
@@ -250,14 +250,14 @@ static async Task<int> RunTest(string serverUrl, LicensingClient client, string 
 
     // --- Step 9: Deactivate ---
     await client.DeactivateAsync(licenseKey!);
-    TokenCache.Delete();
-    var r9 = await client.CheckAsync(licenseKey!);
+    client.Cache.Delete();
+    var r9 = (await client.CheckAsync(licenseKey!)).Status;
     // The client reports Unlicensed after deactivation while the raw endpoint in step 10 reports
     // Unactivated for the same state.
     Check(9, "Deactivate", "Unlicensed", r9.ToString(), r9 == LicenseStatus.Unlicensed, ref passed, ref failed);
 
     // --- Step 10: Validate after deactivate → Unactivated ---
-    TokenCache.Delete();
+    client.Cache.Delete();
     var deactivateReq = await http.PostAsJsonAsync($"{serverUrl}/api/v1/activations/validate", new { licenseKey, machineFingerprint = fakeFingerprint });
     var deactivateJson = await deactivateReq.Content.ReadFromJsonAsync<JsonElement>();
     var r10status = deactivateJson.GetProperty("status").GetString();
@@ -275,7 +275,7 @@ static async Task<int> RunTest(string serverUrl, LicensingClient client, string 
     Check(12, "Cancel pending (admin)", "success", cancelSuccess ? "cancelled" : "failed", cancelSuccess, ref passed, ref failed);
 
     // --- Step 13: Validate after cancel → Unactivated ---
-    TokenCache.Delete();
+    client.Cache.Delete();
     var finalReq = await http.PostAsJsonAsync($"{serverUrl}/api/v1/activations/validate", new { licenseKey, machineFingerprint = fakeFingerprint });
     var finalJson = await finalReq.Content.ReadFromJsonAsync<JsonElement>();
     var r13status = finalJson.GetProperty("status").GetString();

@@ -76,7 +76,7 @@ public static partial class IListExtensions
     {
         // On an empty list Tail gives -1 and Head gives 0, and the indexer below throws for
         // either.
-        var index = position == StackPosition.Head ? 0 : items.Count - 1;
+        var index = position == StackPosition.First ? 0 : items.Count - 1;
         return items.Pop(index);
     }
 
@@ -112,7 +112,7 @@ public static partial class IListExtensions
     {
         // On an empty list both positions fall outside the range check, so defaultValue is
         // returned.
-        var index = position == StackPosition.Head ? 0 : items.Count - 1;
+        var index = position == StackPosition.First ? 0 : items.Count - 1;
         return items.Pop(index, defaultValue);
     }
 

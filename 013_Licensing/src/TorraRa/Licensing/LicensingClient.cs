@@ -112,6 +112,32 @@ public class LicensingClient
         }
     }
 
+    /// <summary>
+    /// Asks the server for a trial key for this e-mail. The key comes back in LicenseKey and still
+    /// has to be activated; nothing is cached here.
+    /// </summary>
+    public async Task<ActivationResult> RequestTrialAsync(string email)
+    {
+        try
+        {
+            var response = await _http.PostAsJsonAsync($"{_serverUrl}/api/v1/trials", new
+            {
+                email,
+                machineFingerprint = MachineFingerprint.Current
+            });
+
+            var result = await response.Content.ReadFromJsonAsync<LicenseResponse>();
+            if (result is null)
+                return new ActivationResult(false, "Error", "No response from server.", null, null);
+
+            return new ActivationResult(result.Status == "TrialCreated", result.Status ?? "Unknown", result.Message, result.Token, result.LicenseKey);
+        }
+        catch (Exception ex)
+        {
+            return new ActivationResult(false, "Error", ex.Message, null, null);
+        }
+    }
+
     public async Task<ActivationResult> ConfirmOtpAsync(string key, string code)
     {
         try

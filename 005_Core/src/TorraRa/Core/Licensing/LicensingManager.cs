@@ -23,7 +23,7 @@ public class LicensingManager : ObservableJsonPersistedFile<LicensingManager>
 
     private string? _licenseKey;
     private string? _email;
-    private LicenseStatus _status = LicenseStatus.None;
+    private LicenseStatus _status = LicenseStatus.Unlicensed;
     private DateTime? _validThru;
     private DateTime? _graceThru;
     private bool _isAwaitingOtp;
@@ -36,7 +36,7 @@ public class LicensingManager : ObservableJsonPersistedFile<LicensingManager>
     /// <summary>
     /// IsDemo is false whenever Globals.TomAndJerryMode is set, whatever the licence state.
     /// </summary>
-    public static bool IsDemo => !Globals.TomAndJerryMode && !Shared.IsLicensed;
+    public static bool IsDemo => !BriroZo.Core.Globals.TomAndJerryMode && !Shared.IsLicensed;
 
     /// <summary>
     /// Switches licensing to the staging server. Must be set early in startup,
@@ -50,7 +50,7 @@ public class LicensingManager : ObservableJsonPersistedFile<LicensingManager>
     /// Only LicenseKey and Email are persisted; everything else is rebuilt from the token cache or
     /// the server. Nothing is written until Save is called.
     /// </summary>
-    public LicensingManager() : base("LicenseState.json", autoSave: false)
+    public LicensingManager() : base("LicenseState.json", false)
     {
         // The server URL and public key are fixed here, when the shared instance is first created,
         // so changing UseStagingServer afterwards has no effect on this instance.
@@ -98,7 +98,7 @@ public class LicensingManager : ObservableJsonPersistedFile<LicensingManager>
             // The `or` pattern binds before `&&`, so this means (Active or Expired) and a grace
             // date is set. Without a GraceThru the licence never counts as licensed, even if
             // ValidThru is in the future.
-            if (Status is LicenseStatus.Active or LicenseStatus.Expired && GraceThru is { } grace)
+            if (Status is LicenseStatus.Licensed or LicenseStatus.Expired && GraceThru is { } grace)
                 return grace >= DateTime.UtcNow;
             return false;
         }
@@ -155,7 +155,7 @@ public class LicensingManager : ObservableJsonPersistedFile<LicensingManager>
                     : $"Please go online within {DaysUntilCheckInRequired} days to keep this license active");
             if (IsLicensed)
                 return stagingPrefix + "Licensed to " + Email;
-            if (Status == LicenseStatus.Pending || IsAwaitingOtp)
+            if (Status == LicenseStatus.PendingConfirmation || IsAwaitingOtp)
                 return stagingPrefix + "Activation pending…";
             return stagingPrefix + "Demo Mode";
         }
@@ -178,7 +178,7 @@ public class LicensingManager : ObservableJsonPersistedFile<LicensingManager>
         {
             // Only the check-in dates are taken from the token here. Status and validity are left
             // as they were until an online check succeeds.
-            case TokenValidity.ValidNeedsRefresh:
+            case TokenValidity.CheckInOverdue:
                 NeedsOnlineVerification = true;
                 IssuedAt = payload.IssuedAt;
                 // A default DateTime in the token means no deadline was set.
@@ -186,9 +186,9 @@ public class LicensingManager : ObservableJsonPersistedFile<LicensingManager>
                 Log.Information("Cached license token is past its check-in deadline ({checkInBy}); online verification required", payload.CheckInBy);
                 break;
 
-            case TokenValidity.ValidActive:
+            case TokenValidity.Valid:
                 // Any token status other than "Expired" is treated as Active.
-                Status = payload.Status == nameof(LicenseStatus.Expired) ? LicenseStatus.Expired : LicenseStatus.Active;
+                Status = payload.Status == nameof(LicenseStatus.Expired) ? LicenseStatus.Expired : LicenseStatus.Licensed;
                 ValidThru = payload.ValidThru;
                 GraceThru = payload.GraceThru == default ? null : payload.GraceThru;
                 IssuedAt = payload.IssuedAt;
@@ -214,7 +214,7 @@ public class LicensingManager : ObservableJsonPersistedFile<LicensingManager>
             var snapshot = await _client.CheckAsync(key);
             // Unknown signals no usable server answer, so the cached or offline state is kept
             // rather than overwritten.
-            if (snapshot.Status == LicenseStatus.Unknown)
+            if (snapshot.Status == LicenseStatus.Error)
             {
                 // Server unreachable — keep cached state
                 Log.Warning("License refresh failed (server unreachable?); keeping cached state");
@@ -241,7 +241,7 @@ public class LicensingManager : ObservableJsonPersistedFile<LicensingManager>
             if (result.Status == "PendingConfirmation")
             {
                 IsAwaitingOtp = true;
-                Status = LicenseStatus.Pending;
+                Status = LicenseStatus.PendingConfirmation;
             }
             else
             {
@@ -283,7 +283,7 @@ public class LicensingManager : ObservableJsonPersistedFile<LicensingManager>
     public void CancelActivation()
     {
         IsAwaitingOtp = false;
-        Status = LicenseStatus.None;
+        Status = LicenseStatus.Unlicensed;
     }
 
     public async Task DeactivateAsync()
@@ -296,7 +296,7 @@ public class LicensingManager : ObservableJsonPersistedFile<LicensingManager>
         await _client.DeactivateAsync(key);
         IsAwaitingOtp = false;
         NeedsOnlineVerification = false;
-        Status = LicenseStatus.None;
+        Status = LicenseStatus.Unlicensed;
         ValidThru = null;
         GraceThru = null;
         IssuedAt = null;
@@ -309,7 +309,7 @@ public class LicensingManager : ObservableJsonPersistedFile<LicensingManager>
         NeedsOnlineVerification = false;
         // Revoked or invalid keys lose their cached token, so a later offline start cannot restore
         // them through InitializeFromCache.
-        if (snapshot.Status is LicenseStatus.Revoked or LicenseStatus.Invalid)
+        if (snapshot.Status is LicenseStatus.Revoked or LicenseStatus.Unlicensed)
             _client.Cache.Delete();
 
         // An Expired answer without dates would clear the grace window. In that case the dates
@@ -332,6 +332,6 @@ public class LicensingManager : ObservableJsonPersistedFile<LicensingManager>
         IssuedAt = snapshot.IssuedAt;
         CheckInBy = snapshot.CheckInBy;
         // The awaiting-code flag is cleared only once the server no longer reports Pending.
-        if (snapshot.Status != LicenseStatus.Pending) IsAwaitingOtp = false;
+        if (snapshot.Status != LicenseStatus.PendingConfirmation) IsAwaitingOtp = false;
     }
 }

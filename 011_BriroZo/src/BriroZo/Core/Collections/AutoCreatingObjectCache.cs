@@ -1,4 +1,3 @@
-using BriroZo.Core.Extensions;
 using System;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;

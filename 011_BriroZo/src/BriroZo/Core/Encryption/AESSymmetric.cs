@@ -1,4 +1,3 @@
-using BriroZo.Core.Extensions;
 using System;
 using System.IO;
 using System.Security.Cryptography;
