@@ -1,5 +1,8 @@
 using TorraRa.Model;
 using TorraRa.Model.Printing;
+using BriroZo.Printing;
+using MigraDoc.DocumentObjectModel;
+using TextFormat = BriroZo.Printing.TextFormat;
 
 namespace TorraRa.Printing;
 
@@ -17,7 +20,7 @@ public class CoverPageSectionBuilder(ReportBuilder ReportBuilder, CoverPageSecti
     public override void Build()
     {
         // Falls back to DisplayName when no Title is set.
-        AddSectionHeader(sectionInfo.Title ?? sectionInfo.DisplayName, isCoverPage: true);
+        AddSectionHeader(sectionInfo.Title ?? sectionInfo.DisplayName, hiddenOnPage: true);
         AddCompanyLogo();
         AddCompanyTagline();
         AddCompanyInfo();
@@ -100,14 +103,14 @@ public class CoverPageSectionBuilder(ReportBuilder ReportBuilder, CoverPageSecti
 
     private void AddTitleAndPreparedFor()
     {
-        TextFormat titleFormat = new(fontSize: Unit.FromInch(0.3), isBold: true);
-        TextFormat reportInfoFormat = new(fontSize: Unit.FromInch(0.18), isBold: true);
-        TextFormat preparedForFormat = new(fontSize: Unit.FromInch(0.18));
-        TextFormat clientNameFormat = new(fontSize: Unit.FromInch(0.25), isBold: true);
+        TextFormat titleFormat = new(FontSize: Unit.FromInch(0.3), Bold: true);
+        TextFormat reportInfoFormat = new(FontSize: Unit.FromInch(0.18), Bold: true);
+        TextFormat preparedForFormat = new(FontSize: Unit.FromInch(0.18));
+        TextFormat clientNameFormat = new(FontSize: Unit.FromInch(0.25), Bold: true);
 
         string clientNameError = "Client Name";
         // Stays null when no report number is set, so no bare prefix is printed.
-        string? fileReportNo = this.ReportBuilder.Report.GeneralInfo.FileReportNo?.Pipe(s => "File/Report No.: " + s);
+        string? fileReportNo = this.ReportBuilder.Report.GeneralInfo.FileReportNo?.Map(s => "File/Report No.: " + s);
 
         Section.BuildParagraph()
                 .AddTextLine(sectionInfo.Title, titleFormat)
@@ -122,11 +125,11 @@ public class CoverPageSectionBuilder(ReportBuilder ReportBuilder, CoverPageSecti
                     f.Borders.Bottom.Color = Colors.DarkRed;
                     f.Borders.Distance = Unit.FromInch(0.05);
                 })
-                .Pipe(paragraph =>
+                .Configure(paragraph =>
                 {
                     // The company name is added only when the agent has a name. A company with no
                     // agent name gives no "Represented by" text.
-                    string? representingText = GeneralInfo.ClientAgent.Name?.Pipe(s =>
+                    string? representingText = GeneralInfo.ClientAgent.Name?.Map(s =>
                     {
                         return GeneralInfo.ClientAgent.CompanyName is { } csname
                                               ? "Represented by " + s + " - " + csname
@@ -152,7 +155,7 @@ public class CoverPageSectionBuilder(ReportBuilder ReportBuilder, CoverPageSecti
         if (cover is null)
         {
             Section.BuildParagraph()
-                   .AddMissingTextMessage("Cover Image", new(fontSize: Unit.FromInch(0.35)))
+                   .AddMissingTextMessage("Cover Image", new(FontSize: Unit.FromInch(0.35)))
                    .Format(f => f.Alignment = ParagraphAlignment.Center);
             return;
         }
@@ -168,8 +171,8 @@ public class CoverPageSectionBuilder(ReportBuilder ReportBuilder, CoverPageSecti
 
     private void AddInspectionAddress()
     {
-        TextFormat headingFormat = new TextFormat(fontSize: Unit.FromInch(0.25), isBold: true);
-        TextFormat valueFormat = new TextFormat(fontSize: Unit.FromInch(0.2));
+        TextFormat headingFormat = new TextFormat(FontSize: Unit.FromInch(0.25), Bold: true);
+        TextFormat valueFormat = new TextFormat(FontSize: Unit.FromInch(0.2));
 
         string? address = GeneralInfo.InspectionAddress?.AsSingleLine(", ");
         const string addressError = "Inspection Address";
@@ -186,13 +189,13 @@ public class CoverPageSectionBuilder(ReportBuilder ReportBuilder, CoverPageSecti
 
     private void AddInspectionDateTime()
     {
-        TextFormat headingFormat = new TextFormat(fontSize: Unit.FromInch(0.25), isBold: true);
-        TextFormat valueFormat = new TextFormat(fontSize: Unit.FromInch(0.2));
+        TextFormat headingFormat = new TextFormat(FontSize: Unit.FromInch(0.25), Bold: true);
+        TextFormat valueFormat = new TextFormat(FontSize: Unit.FromInch(0.2));
 
         // Culture-dependent long date, with times in short format. Start and end give "<date> from
         // <start> to <end>". Start alone gives "<date> at <start>". An end time without a start
         // time is dropped. With no date the result is null even when times are set.
-        string? inspectionDate = GeneralInfo.InspectionDate?.ToString("D")?.Pipe(s =>
+        string? inspectionDate = GeneralInfo.InspectionDate?.ToString("D")?.Map(s =>
                                                            {
 															                     return GeneralInfo.InspectionStartTime?.ToString("t") is not { } time1
 																					     ? s
@@ -222,7 +225,7 @@ public class CoverPageSectionBuilder(ReportBuilder ReportBuilder, CoverPageSecti
         // this section.
         Section.Footers.Primary.Add(new Paragraph()
                                    .Build()
-                                   .AddText(propertyOfText, new(color: Colors.DarkRed))
+                                   .AddText(propertyOfText, new(Color: Colors.DarkRed))
                                    .Format(f =>
                                         {
                                             f.Alignment = ParagraphAlignment.Center;

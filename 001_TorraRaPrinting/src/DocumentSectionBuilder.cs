@@ -1,9 +1,11 @@
+using BriroZo.Printing;
+using TorraRa.Model;
 using TorraRa.Model.Printing;
 
 namespace TorraRa.Printing;
 
 public class DocumentSectionBuilder(ReportBuilder ReportBuilder, DocumentSection SectionInfo)
-    : SectionBuilder(ReportBuilder, requireTextContent: true)
+    : SectionBuilder(ReportBuilder, autoAddToDocument: false)
 {
     private DocumentSection sectionInfo = SectionInfo;
 
@@ -14,12 +16,12 @@ public class DocumentSectionBuilder(ReportBuilder ReportBuilder, DocumentSection
         if (doc is null) return;
 
 				this.ReportBuilder.Document.Sections.Add(Section);
-        AddSectionHeader(doc.Name!, requiredContent: false);
+        AddSectionHeader(doc.Name!, hiddenOnPage: false);
 
         var paragraph = Section.AddParagraph(string.Empty, this.ReportBuilder.Styles.Normal);
         // Only rich-text documents get body text. Other kinds get just the header and an empty
         // paragraph.
-        if (doc is TextDocument { TextFormat: TextDocument.TextFormatEnum.RichText } textDocument)
+        if (doc is TextDocument { TextFormat: TextDocument.TextFormatEnum.PlainText } textDocument)
         {
             if (textDocument.Content is not null)
                 paragraph.AddText(textDocument.Content);

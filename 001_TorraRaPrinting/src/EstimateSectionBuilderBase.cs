@@ -1,12 +1,12 @@
 using System.Globalization;
 using BriroZo.Printing;
-using BriroZo.Printing.Extensions;
 using MigraDoc.DocumentObjectModel;
 using MigraDoc.DocumentObjectModel.Tables;
 using TorraRa.Model;
 using TorraRa.Model.Printing;
 using TorraRa.Printing.ViewModel;
 using Color = MigraDoc.DocumentObjectModel.Color;
+using TextFormat = BriroZo.Printing.TextFormat;
 using Unit = MigraDoc.DocumentObjectModel.Unit;
 
 namespace TorraRa.Printing;
@@ -40,7 +40,7 @@ public abstract class EstimateSectionBuilderBase(
             && printConfiguration.ReportSections.OfType<EstimateSectionBase>()
                 .Any(section => section.IsUsedBy(report)))
         {
-            NarrativesViewModel narrativesViewModel = new(report, isReadOnly: true);
+            NarrativesViewModel narrativesViewModel = new(report, groupByType: true);
             EstimateViewModel? estimateViewModel =
                 EstimateViewModel.GetPrintable(report, narrativesViewModel);
 
@@ -93,7 +93,7 @@ public abstract class EstimateSectionBuilderBase(
                 + $"in the Estimate / Proposal editor.\r\n\r\nDo you want to continue?");
         }
 
-        NarrativesViewModel narrativesViewModel = new(report, isReadOnly: true);
+        NarrativesViewModel narrativesViewModel = new(report, groupByType: true);
         // A null result here is the same case in which Build prints nothing.
         if (EstimateViewModel.GetPrintable(report, narrativesViewModel) is null)
         {
@@ -123,7 +123,7 @@ public abstract class EstimateSectionBuilderBase(
 
         // The section must be in the document before the header and table are added to it.
         ReportBuilder.Document.Sections.Add(Section);
-        Paragraph headingParagraph = AddSectionHeader(SectionInfo.Heading, noBreak: false);
+        Paragraph headingParagraph = AddSectionHeader(SectionInfo.Heading, hiddenOnPage: false);
         if (estimate.Title.TrimToNull() is { } title)
             AddTitle(headingParagraph, title);
         (string, string?)[] headerLines = GetHeaderLines(estimate);
@@ -186,7 +186,7 @@ public abstract class EstimateSectionBuilderBase(
         const string labelColonSpace = ": ";
 
         ParagraphBuilder paragraphBuilder = Section.BuildParagraph();
-        TextFormat labelFormat = new(isBold: true);
+        TextFormat labelFormat = new(Bold: true);
         bool first = true;
         paragraphBuilder.Format(f =>
         {
@@ -238,7 +238,7 @@ public abstract class EstimateSectionBuilderBase(
         if (isInlineWhenSingleLine && !text.Contains('\n'))
         {
             string labelAndColon = $"{label}: ";
-            TextFormat labelFormat = new(isBold: true);
+            TextFormat labelFormat = new(Bold: true);
             Section.BuildParagraph()
                 .Format(f => f.SpaceBefore = Unit.FromInch(0.15))
                 .AddText(labelAndColon, labelFormat)

@@ -3,7 +3,8 @@ using MigraDoc.DocumentObjectModel;
 using TorraRa.Printing.ViewModel;
 using TorraRa.Model;
 using TorraRa.Model.Printing;
-using static BriroZo.Printing.ReportBuilder;
+using static TorraRa.Printing.ReportBuilder;
+using TextFormat = BriroZo.Printing.TextFormat;
 
 namespace TorraRa.Printing;
 
@@ -16,7 +17,7 @@ public class GeneralInfoSectionBuilder: SectionBuilder
    private TorraRa.Model.Printing.GeneralInfoSection SectionInfo;
 
    public GeneralInfoSectionBuilder(ReportBuilder ReportBuilder, TorraRa.Model.Printing.GeneralInfoSection SectionInfo) :
-      base(ReportBuilder, writesSectionHeader: true, hasNoTextAfterPageBreak: true)
+      base(ReportBuilder, autoAddDefaultSectionFooter: true, autoAddToDocument: true)
    {
       this.SectionInfo = SectionInfo;
    }
@@ -25,7 +26,7 @@ public class GeneralInfoSectionBuilder: SectionBuilder
    {
       var info = ReportBuilder.Report.GeneralInfo;
 
-      AddSectionHeader(SectionInfo.Heading, suppressPageBreakIfNoSpace: false);
+      AddSectionHeader(SectionInfo.Heading, hiddenOnPage: false);
 
       Section.AddParagraph("Inspection Information", ReportBuilder.Styles.SectionSubHeader);
 

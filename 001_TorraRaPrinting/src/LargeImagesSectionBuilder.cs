@@ -7,7 +7,7 @@ using MigraDoc.DocumentObjectModel.Shapes;
 using TorraRa.Core;
 using TorraRa.Model;
 using TorraRa.Printing.ViewModel;
-using static BriroZo.Printing.ReportBuilder;
+using static TorraRa.Printing.ReportBuilder;
 using Table = MigraDoc.DocumentObjectModel.Tables.Table;
 using TextFormat = BriroZo.Printing.TextFormat;
 
@@ -26,8 +26,8 @@ public class LargeImagesSectionBuilder: SectionBuilder
       NarrativesViewModel NarrativesViewModel, 
       TorraRa.Model.Printing.LargeImagesSection SectionInfo): base(
          ReportBuilder, 
-         writesSectionHeader: true, 
-         hasNoTextAfterPageBreak: false)
+         autoAddDefaultSectionFooter: true, 
+         autoAddToDocument: false)
    {
       this.NarrativesViewModel = NarrativesViewModel;
       this.SectionInfo = SectionInfo;
@@ -54,7 +54,7 @@ public class LargeImagesSectionBuilder: SectionBuilder
       // section.
       ReportBuilder.Document.Sections.Add(Section);
 
-      AddSectionHeader(SectionInfo.Heading, suppressPageBreakIfNoSpace: false);
+      AddSectionHeader(SectionInfo.Heading, hiddenOnPage: false);
 
       // Images are kept 1/8 inch narrower than the content width. A 6.5 in content width gives
       // 6.375 in.

@@ -6,7 +6,7 @@ using MigraDoc.DocumentObjectModel.Tables;
 using MigraDoc.DocumentObjectModel.Shapes;
 using TorraRa.Model;
 using TorraRa.Model.Printing;
-using static BriroZo.Printing.ReportBuilder;
+using static TorraRa.Printing.ReportBuilder;
 using Table = MigraDoc.DocumentObjectModel.Tables.Table;
 using TextFormat = BriroZo.Printing.TextFormat;
 
@@ -20,58 +20,58 @@ namespace TorraRa.Printing;
 public class LicensesAffiliationsCertificationsSectionBuilder(ReportBuilder ReportBuilder,
    LicensesAffiliationsCertificationsSection SectionInfo) : SectionBuilder(
       ReportBuilder,
-      writesSectionHeader: true,
-      hasNoTextAfterPageBreak: true)
+      autoAddDefaultSectionFooter: true,
+      autoAddToDocument: true)
 {
    private TextFormat inspectorNameFormat = new TextFormat(
-      Font: null,
+      FontName: null,
       FontSize: Unit.FromInch(0.25),
-      ForegroundColor: Colors.DarkRed,
+      Color: Colors.DarkRed,
       Bold: true,
       Italic: false,
       Underline: Underline.None
    );
 
    private TextFormat subHeadingFormat = new TextFormat(
-      Font: null,
+      FontName: null,
       FontSize: Unit.FromInch(0.18),
-      ForegroundColor: null,
+      Color: null,
       Bold: true,
       Italic: false,
       Underline: Underline.None
    );
 
    private TextFormat inspectorPhoneNumbersFormat = new TextFormat(
-      Font: null,
+      FontName: null,
       FontSize: Unit.FromInch(0.17),
-      ForegroundColor: null,
+      Color: null,
       Bold: false,
       Italic: false,
       Underline: Underline.None
    );
 
    private TextFormat inspectorEmailAddressFormat = new TextFormat(
-      Font: null,
+      FontName: null,
       FontSize: Unit.FromInch(0.17),
-      ForegroundColor: Colors.DarkRed,
+      Color: Colors.DarkRed,
       Bold: false,
       Italic: false,
       Underline: Underline.None
    );
 
    private TextFormat bulletFormat = new TextFormat(
-      Font: null,
+      FontName: null,
       FontSize: Unit.FromInch(0.14),
-      ForegroundColor: Colors.DarkRed,
+      Color: Colors.DarkRed,
       Bold: false,
       Italic: false,
       Underline: Underline.None
    );
 
    private TextFormat bulletTextFormat = new TextFormat(
-      Font: null,
+      FontName: null,
       FontSize: Unit.FromInch(0.16),
-      ForegroundColor: null,
+      Color: null,
       Bold: false,
       Italic: false,
       Underline: Underline.None
@@ -87,7 +87,7 @@ public class LicensesAffiliationsCertificationsSectionBuilder(ReportBuilder Repo
    
    public override void Build()
    {
-      AddSectionHeader(SectionInfo.Heading, suppressPageBreakIfNoSpace: false);
+      AddSectionHeader(SectionInfo.Heading, hiddenOnPage: false);
 
       var info = ReportBuilder.Report.GeneralInfo;
 
@@ -177,7 +177,7 @@ public class LicensesAffiliationsCertificationsSectionBuilder(ReportBuilder Repo
          {
             infoCell
                .BuildParagraph()
-               .AddImage(signatureImage, requestedWidth: signatureWidth, requestedHeight: signatureHeight)
+               .AddImage(signatureImage, availableWidth: signatureWidth, availableHeight: signatureHeight)
                .RemoveSpacing();
          }
 
@@ -267,7 +267,7 @@ public class LicensesAffiliationsCertificationsSectionBuilder(ReportBuilder Repo
                // Logos are requested at 95% of the cell, leaving a small margin. A 1.1875 in cell
                // gives about 1.128 in.
                var width = logoColumnWidth * 0.95;
-               var sizedLogo = logo.ResampleImage(requestedWidth: width, requestedHeight: width);
+               var sizedLogo = MigraDocImageUtil.ResampleImage(logo, availableWidth: width, availableHeight: width);
 
                logoRow.Cells[logoColumn]
                   .BuildParagraph()
@@ -287,7 +287,7 @@ public class LicensesAffiliationsCertificationsSectionBuilder(ReportBuilder Repo
    /// Prints the caption, then one bulleted paragraph per item, each new paragraph created by the
    /// supplied builder. An empty list prints nothing and returns false.
    /// </summary>
-   private bool AddBulletedItems(string caption, List<string> items, Func<ParagraphBuilder> paragraphBuilder)
+   private bool AddBulletedItems(string caption, IReadOnlyList<string> items, Func<ParagraphBuilder> paragraphBuilder)
    {
       if (items.Count == 0)
       {

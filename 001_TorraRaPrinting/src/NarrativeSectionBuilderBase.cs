@@ -43,7 +43,7 @@ namespace TorraRa.Printing
             var paragraph = Section.AddParagraph(narrativeViewModel.Location + "\t", ReportBuilder.Styles.Narrative);
             var narrativeTypeName = PrintNarrativeTypesInUppercase ? narrative.NarrativeTypeName.ToUpper() : narrative.NarrativeTypeName;
             // In FullText mode a null FullText falls back to Summary.
-            var narrativeText = NarrativeTextStyle == NarrativeTextStyle.FullText ?
+            var narrativeText = NarrativeTextStyle == NarrativeTextStyle.Full ?
                 narrative.FullText ?? narrative.Summary :
                 narrative.Summary;
             // if this is a demo,add "[demo mode]" as a replacement for random chunk out of the title
@@ -91,10 +91,10 @@ namespace TorraRa.Printing
             // set up the color here if we need to set a consistent font color
             switch (NarrativeColorStyle)
             {
-                case NarrativeColorStyle.All:
+                case NarrativeColorStyle.NarrativeTypeOnly:
                     firstParagraphFormattedText.Color = color;
                     break;
-                case NarrativeColorStyle.AllButNarrativeText:
+                case NarrativeColorStyle.FullText:
                     firstParagraphFormattedText.Color = color;
                     foreach (var formattedText in formattedTexts)
                     {
@@ -102,7 +102,7 @@ namespace TorraRa.Printing
                     }
 
                     break;
-                case NarrativeColorStyle.HeadingOnly:
+                case NarrativeColorStyle.None:
                     break;
             }
             // This must run after the notes paragraph is added so that it covers it too.
@@ -113,7 +113,7 @@ namespace TorraRa.Printing
                 // the last paragraph. Text is tied to its picture table only when pictures exist
                 // and the style is not Page.
                 var keepWithNext = AddNarrativePictures(narrativeViewModel.AnnotatedImageViewModels);
-                paragraphs[paragraphs.Count - 1].Format.KeepWithNext = keepWithNext && PageBreakStyle != NarrativePageBreakStyle.Page;
+                paragraphs[paragraphs.Count - 1].Format.KeepWithNext = keepWithNext && PageBreakStyle != NarrativePageBreakStyle.BreakAnywhere;
             }
         }
 

@@ -72,14 +72,14 @@ namespace TorraRa.Printing
                 // This matches the colouring rules used for the narratives themselves.
                 switch (narrativesSection.NarrativeColorStyle)
                 {
-                    case Model.Printing.NarrativeColorStyle.All:
+                    case Model.Printing.NarrativeColorStyle.NarrativeTypeOnly:
                         typeNameText.Color = color;
                         break;
-                    case Model.Printing.NarrativeColorStyle.AllButNarrativeText:
+                    case Model.Printing.NarrativeColorStyle.FullText:
                         typeNameText.Color = color;
                         explanationText.Color = color;
                         break;
-                    case Model.Printing.NarrativeColorStyle.HeadingOnly:
+                    case Model.Printing.NarrativeColorStyle.None:
                         break;
                 }
             }

@@ -5,6 +5,7 @@ using TorraRa.Printing.ViewModel;
 using MigraDoc.DocumentObjectModel;
 using TorraRa.Model;
 using System.Linq;
+using Document = MigraDoc.DocumentObjectModel.Document;
 
 
 namespace TorraRa.Printing
@@ -30,7 +31,7 @@ namespace TorraRa.Printing
             Styles = new(Document, PageSetupTemplate, printConfiguration);
             // A single view model is shared by every section that lists narratives, so all of them
             // see the same order and numbering.
-            var narrativesViewModel = new NarrativesViewModel(Report, keepFlattenedList: true);
+            var narrativesViewModel = new NarrativesViewModel(Report, groupByType: true);
             // The TOC builder is created before any section is built so that sections can add
             // entries whichever side of the TOC they appear on. Only the first TOC section is
             // used.

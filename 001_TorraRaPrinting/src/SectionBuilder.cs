@@ -3,7 +3,7 @@ using BriroZo.Model;
 using BriroZo.Printing;
 using TorraRa.Model;
 using System.Text.RegularExpressions;
-using HorizontalAlignment = TorraRa.Model.Printing.HorizontalAlignment;
+using TorraRa.Model.Printing;
 
 namespace TorraRa.Printing;
 
@@ -121,17 +121,17 @@ public abstract class SectionBuilder
 
             switch (pageBreakStyle)
             {
-                case NarrativePageBreakStyle.NoBreak:
+                case NarrativePageBreakStyle.KeepTogether:
                     format.KeepTogether = true;
                     // Chains every paragraph to the next, so the whole narrative moves to one
                     // page. The last one is left free so following content can still break.
                     format.KeepWithNext = !isLastParagraph;
                     break;
-                case NarrativePageBreakStyle.KeepTogether:
+                case NarrativePageBreakStyle.BreakAtParagraphs:
                     format.KeepTogether = true;
                     format.KeepWithNext = false;
                     break;
-                case NarrativePageBreakStyle.PageBreaksAllowed:
+                case NarrativePageBreakStyle.BreakAnywhere:
                     format.KeepTogether = false;
                     format.KeepWithNext = false;
                     break;

@@ -2,7 +2,6 @@ using BriroZo.Printing;
 using TorraRa.Model;
 using TorraRa.Model.Printing;
 using TorraRa.Printing.ViewModel;
-using HorizontalAlignment = TorraRa.Model.Printing.HorizontalAlignment;
 
 namespace TorraRa.Printing;
 

@@ -5,6 +5,7 @@ using System.Windows.Input;
 using BriroZo.Core;
 using BriroZo.Wpf;
 using BriroZo.Wpf.AttachedBehaviors;
+using Globals = BriroZo.Core.Globals;
 
 // The concept of 'this' is disedifying.
 #pragma warning disable 618

@@ -188,7 +188,7 @@ public sealed class Category : ContextItem, INamable, ISupportsNotes, INotifyPro
     internal void Refresh_IsIncluded(bool forceTrue = false)
     {
         bool givenValue = forceTrue || Subcategories.Any(subcategory => subcategory.IsIncluded) || Narratives.Any(narrative => narrative.IsIncluded);
-        if (!SetProperty(givenValue, ref _isIncluded, null, nameof(IsIncluded)))
+        if (!SetProperty(givenValue, ref _isIncluded, nameof(IsIncluded)))
             return;
 
         ParentCategory?.Refresh_IsIncluded(givenValue);

@@ -25,7 +25,7 @@ public abstract class ContextManager<TContext, TManager>
     private readonly FileTypeDetailsAttribute FileTypeDetails;
     public readonly ObservableCollection<ContextProxy> _contextProxies;
 
-    private const string Passphrase = "REPLACE_WITH_PASSPHRASE";
+    internal const string Passphrase = "REPLACE_WITH_PASSPHRASE";
 
     /// <summary>
     /// Built on first use of the concrete type. The constructor creates the default folder and
@@ -150,7 +150,9 @@ public abstract class ContextManager<TContext, TManager>
     /// File layout: a length-prefixed header string, then the payload to end of file. The payload
     /// is either AES-encrypted or plain UTF-8 JSON, and isEncrypted must match how it was saved.
     /// </summary>
-    public static TContext Load(string filename, bool isEncrypted = true)
+    public static TContext Load(string filename, string passphrase) => Load(filename, true, passphrase);
+
+    public static TContext Load(string filename, bool isEncrypted = true, string passphrase = Passphrase)
     {
         using (var fileStream = new FileStream(filename, FileMode.Open))
         using (var binaryReader = new BinaryReader(fileStream))
@@ -160,7 +162,7 @@ public abstract class ContextManager<TContext, TManager>
 
             var encryptedBytes = binaryReader.ReadBytesToEnd();
             var decryptedString = isEncrypted
-                ? BriroZo.Core.Encryption.AESSymmetric.DecryptString(encryptedBytes, Passphrase)
+                ? BriroZo.Core.Encryption.AESSymmetric.DecryptString(encryptedBytes, passphrase)
                 : System.Text.Encoding.UTF8.GetString(encryptedBytes);
             var context = JsonConvert.DeserializeObject<TContext>(decryptedString);
 
@@ -174,20 +176,22 @@ public abstract class ContextManager<TContext, TManager>
     /// <summary>
     /// Saves to any path through a throwaway proxy that is not added to any manager's list.
     /// </summary>
-    public static void Save(TContext context, string filename, bool encrypt = true) => Save_Worker(new ContextProxy
+    public static void Save(TContext context, string filename, string passphrase) => Save(context, filename, true, passphrase);
+
+    public static void Save(TContext context, string filename, bool encrypt = true, string passphrase = Passphrase) => Save_Worker(new ContextProxy
     {
         Name = context.Name,
         Version = context.Version,
         Context = context,
         ContextFile = new FileInfo(filename)
-    }, encrypt);
+    }, encrypt, passphrase);
 
     /// <summary>
     /// The timestamp is updated first so the header carries the new LastAccessed. Header and
     /// payload are both built before any file is touched, so a serialization error leaves the
     /// existing file as it was.
     /// </summary>
-    private static void Save_Worker(ContextProxy contextProxy, bool encrypt = true)
+    private static void Save_Worker(ContextProxy contextProxy, bool encrypt = true, string passphrase = Passphrase)
     {
         contextProxy.TouchLastAccessed();
 
@@ -195,7 +199,7 @@ public abstract class ContextManager<TContext, TManager>
 
         var jsonStr = JsonConvert.SerializeObject(contextProxy.Context);
         var encryptedBytes = encrypt
-            ? BriroZo.Core.Encryption.AESSymmetric.EncryptString(jsonStr, Passphrase)
+            ? BriroZo.Core.Encryption.AESSymmetric.EncryptString(jsonStr, passphrase)
             : System.Text.Encoding.UTF8.GetBytes(jsonStr);
 
         // https://stackoverflow.com/questions/13271448/how-to-work-with-files-safely-resolving-concurrent-access-race-conditions

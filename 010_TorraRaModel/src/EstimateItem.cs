@@ -8,7 +8,7 @@ using Newtonsoft.Json;
 
 namespace TorraRa.Model;
 
-public partial class EstimateItem : ObservableObject
+public partial class EstimateItem : BriroZo.Core.ObservableObject
 {
     public static readonly PluralizableString TypeName = new( "Estimate Item" );
 

@@ -13,6 +13,10 @@ public sealed class Library : Context<Library>
     [JsonIgnore]
     public override ContextManager<Library, LibraryManager>.ContextProxy Proxy => LibraryManager.Shared.Proxies.GetOrCreate(this);
 
+    public static LibraryManager Shared => LibraryManager.Shared;
+
+    public static ContextManager<Library, LibraryManager>.ContextProxyCollection Proxies => Shared.Proxies;
+
     /// <summary>
     /// Only null means single-template. Any non-null LibraryTemplateType, even an empty one, makes
     /// the library multi-template.

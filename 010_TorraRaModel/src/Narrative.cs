@@ -8,7 +8,7 @@ using BriroZo.Model;
 using Newtonsoft.Json;
 using TorraRa.Model.Interfaces;
 using TorraRa.Plugins;
-using TorraRa.Plugins.TextGenerator;
+using static TorraRa.Plugins.TextGenerator;
 
 namespace TorraRa.Model;
 
@@ -20,6 +20,7 @@ namespace TorraRa.Model;
 public sealed class Narrative :
     ContextItem,
     ICheckable,
+    INamable,
     ISupportsNotes,
     ISupportsImages,
     IMultiTextSearchable

@@ -13,6 +13,10 @@ public sealed class Report : Context<Report>
 	[JsonIgnore()]
 	public override ContextManager<Report, ReportManager>.ContextProxy Proxy => ContextManager<Report, ReportManager>.Shared.Proxies.GetOrCreate(this);
 
+	public static ReportManager Shared => ReportManager.Shared;
+
+	public static ContextManager<Report, ReportManager>.ContextProxyCollection Proxies => Shared.Proxies;
+
 	// *** Library ***
 	[JsonProperty()]
 	public string? LibraryName { get; internal set; }

@@ -65,6 +65,19 @@ public static class StringExtensions {
     }
 
     /// <summary>
+    /// Joins the text's lines (trimmed, blank ones dropped) with the separator, e.g. an address
+    /// on three lines becomes "Street, City, Zip" with ", "
+    /// </summary>
+    public static string AsSingleLine (this string text, string separator)
+        => string.Join(separator, text.AsLines());
+
+    /// <summary>
+    /// Turns every line ending (\r\n or \r) into \n
+    /// </summary>
+    public static string NormalizeLineEndings (this string text)
+        => text.Replace("\r\n", "\n").Replace('\r', '\n');
+
+    /// <summary>
     /// Puts the separator between the words of a camel-case name: "PropertyName" becomes
     /// "Property Name" and "HTMLText" becomes "HTML Text"
     /// </summary>

@@ -1,7 +1,6 @@
 using BriroZo.Core.Media;
 using MigraDoc.DocumentObjectModel.Shapes;
 using MigraDoc.DocumentObjectModel.Tables;
-using MigraDoc.Extensions.Shapes;
 
 public static class RowExtensions
 {

@@ -2,7 +2,6 @@ using System.Drawing.Imaging;
 using BriroZo.Core.Geometry;
 using BriroZo.Core.Media;
 using BriroZo.Printing;
-using MigraDoc.Extensions.Shapes;
 using MigraDoc.DocumentObjectModel;
 using MigraDoc.DocumentObjectModel.Shapes;
 using MigraDoc.DocumentObjectModel.Tables;

@@ -62,7 +62,7 @@ public class EstimateViewModel : ReadOnlyCollection<EstimateViewModel.EstimateIt
         Estimate = report.Estimate;
         // Root category groups are used only for the two-column report format. With no library,
         // every narrative item goes to the ungrouped group.
-        HasRootCategoryGroups = report.Library?.ReportFormat == ReportFormat.TwoColumn;
+        HasRootCategoryGroups = report.Library?.ReportFormat == ReportFormat.MultiItem;
 
         // General items come from the estimate itself, so they have no narrative and no number,
         // and they are never put in a group.

@@ -1,6 +1,8 @@
 namespace System;
 
 using BriroZo.Win32;
+using BriroZo.Win32.Structures;
+using Constants = BriroZo.Win32.Constants;
 
 using SysDrawing = Drawing;
 using SysMedia = Windows.Media;

@@ -3,7 +3,7 @@ namespace TorraRa.Model.Printing;
 /// <summary>
 /// DisplayName follows Heading, so renaming the heading renames the section in lists.
 /// </summary>
-[Core.Json.TypePersistenceKey("generalInfo")]
+[BriroZo.Core.Json.TypePersistenceKey("generalInfo")]
 public sealed class GeneralInfoSection : ReportSectionInfo
 {
     public sealed class Generator(ReportSectionGeneratorManager manager) : ReportSectionGenerator<GeneralInfoSection>(manager)

@@ -1,6 +1,6 @@
 namespace TorraRa.Model.Printing;
 
-[Core.Json.TypePersistenceKey("largeImages")]
+[BriroZo.Core.Json.TypePersistenceKey("largeImages")]
 public sealed class LargeImagesSection : ReportSectionInfo
 {
     public sealed class Generator(ReportSectionGeneratorManager manager) : ReportSectionGenerator<LargeImagesSection>(manager)

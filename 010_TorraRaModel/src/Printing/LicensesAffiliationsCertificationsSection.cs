@@ -7,7 +7,7 @@ namespace TorraRa.Model.Printing;
 /// The layout sizes below are skipped by JSON, so every instance, including one read from a file,
 /// starts at the inch values given.
 /// </summary>
-[Core.Json.TypePersistenceKey("licensesAffiliationsCertifications")]
+[BriroZo.Core.Json.TypePersistenceKey("licensesAffiliationsCertifications")]
 public sealed class LicensesAffiliationsCertificationsSection : ReportSectionInfo
 {
     /// <summary>
@@ -54,21 +54,21 @@ public sealed class LicensesAffiliationsCertificationsSection : ReportSectionInf
 
     /// <summary>Width of the inspector profile photo. Not persisted.</summary>
     [JsonIgnore]
-    public Core.DeviceIndependentUnit ProfilePhotoWidth { get; set; } = Core.Globals.Inches(1.2);
+    public BriroZo.Core.DeviceIndependentUnit ProfilePhotoWidth { get; set; } = BriroZo.Core.Globals.Inches(1.2);
 
     /// <summary>Gap between photo and inspector text. Not persisted.</summary>
     [JsonIgnore]
-    public Core.DeviceIndependentUnit ProfilePhotoGap { get; set; } = Core.Globals.Inches(0.15);
+    public BriroZo.Core.DeviceIndependentUnit ProfilePhotoGap { get; set; } = BriroZo.Core.Globals.Inches(0.15);
 
     /// <summary>Width of the signature image. Not persisted.</summary>
     [JsonIgnore]
-    public Core.DeviceIndependentUnit SignatureWidth { get; set; } = Core.Globals.Inches(2.0);
+    public BriroZo.Core.DeviceIndependentUnit SignatureWidth { get; set; } = BriroZo.Core.Globals.Inches(2.0);
 
     /// <summary>Height of the signature image. Not persisted.</summary>
     [JsonIgnore]
-    public Core.DeviceIndependentUnit SignatureHeight { get; set; } = Core.Globals.Inches(0.75);
+    public BriroZo.Core.DeviceIndependentUnit SignatureHeight { get; set; } = BriroZo.Core.Globals.Inches(0.75);
 
     /// <summary>Space between inspector blocks. Not persisted.</summary>
     [JsonIgnore]
-    public Core.DeviceIndependentUnit InspectorGap { get; set; } = Core.Globals.Inches(0.125);
+    public BriroZo.Core.DeviceIndependentUnit InspectorGap { get; set; } = BriroZo.Core.Globals.Inches(0.125);
 }

@@ -3,7 +3,7 @@ using Newtonsoft.Json;
 
 namespace TorraRa.Model.Printing;
 
-[Core.Json.TypePersistenceKey("narratives")]
+[BriroZo.Core.Json.TypePersistenceKey("narratives")]
 public sealed class NarrativesSection : ReportSectionInfo
 {
     public sealed class Generator(ReportSectionGeneratorManager manager) : ReportSectionGenerator<NarrativesSection>(manager)
@@ -23,7 +23,7 @@ public sealed class NarrativesSection : ReportSectionInfo
     /// </summary>
     [JsonProperty("PrintInspectorNotes")] private bool PrintInspectorNotes_Compat  { set => PrintNotes = value; }
     [JsonProperty("InspectorNotesInItalics")] private bool InspectorNotesInItalics_Compat  { set => PrintNotesInItalics = value; }
-    [JsonProperty("InspectorNotesColorInfo")] private Core.Media.ColorInfo? InspectorNotesColorInfo_Compat { set => NotesColorInfo = value; }
+    [JsonProperty("InspectorNotesColorInfo")] private BriroZo.Core.Media.ColorInfo? InspectorNotesColorInfo_Compat { set => NotesColorInfo = value; }
 
     /// <summary>
     /// Fixed name; this section has no Heading.
@@ -97,10 +97,10 @@ public sealed class NarrativesSection : ReportSectionInfo
         set => SetProperty(value);
     }
 
-    public Core.Media.ColorInfo NotesColorInfo
+    public BriroZo.Core.Media.ColorInfo NotesColorInfo
     {
         // A null stored value, which the compat key can supply, reads as orange.
-        get => GetProperty((Core.Media.ColorInfo?)null) ?? Core.Media.ColorInfo.Orange;
+        get => GetProperty((BriroZo.Core.Media.ColorInfo?)null) ?? BriroZo.Core.Media.ColorInfo.Orange;
         set => SetProperty(value);
     }
 }

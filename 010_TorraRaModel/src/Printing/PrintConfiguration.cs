@@ -7,7 +7,7 @@ using System.Runtime.CompilerServices;
 
 namespace TorraRa.Model.Printing;
 
-public class PrintConfiguration : Core.ObservableStorage
+public class PrintConfiguration : BriroZo.Core.ObservableStorage
 {
     /// <summary>
     /// Not persisted, so every instance, new or loaded, starts with fresh options.
@@ -35,7 +35,7 @@ public class PrintConfiguration : Core.ObservableStorage
 
     public string Name
     {
-        get => GetProperty((string?)null) ?? throw new Core.Exceptions.PropertyNotInitializedException(nameof(Name));
+        get => GetProperty((string?)null) ?? throw new BriroZo.Core.Exceptions.PropertyNotInitializedException(nameof(Name));
         set => SetProperty(value);
     }
 

@@ -28,12 +28,12 @@ public class PrintConfigurationCollection
         // Disallow adding an item twice to the same collection.
         
         if (item.OwningCollection == this)
-            throw new Core.Exceptions.ItemAlreadyExistsException();
+            throw new BriroZo.Core.Exceptions.ItemAlreadyExistsException();
 
         // Disallow adding to multiple collections
         
         if (item.OwningCollection is not null)
-            throw new Core.Exceptions.MemberOfAnotherCollectionException();
+            throw new BriroZo.Core.Exceptions.MemberOfAnotherCollectionException();
 
         // The owner is set before the base insert, so CollectionChanged handlers already see the
         // item's Context.

@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace TorraRa.Model.Printing;
 
-[Core.Json.TypePersistenceKey("proposal")]
+[BriroZo.Core.Json.TypePersistenceKey("proposal")]
 public sealed class ProposalSection : EstimateSectionBase
 {
     public sealed class Generator(ReportSectionGeneratorManager manager) : ReportSectionGenerator<ProposalSection>(manager)
@@ -17,7 +17,7 @@ public sealed class ProposalSection : EstimateSectionBase
         /// The base returns null; this one defers to EstimateSectionBase with forProposal set. Add
         /// does not consult this message.
         /// </summary>
-        public override string? AddConflictMessage => GetAddConflictMessage(ManagedReportSections, forProposal: true);
+        public override string? AddConflictMessage => GetAddConflictMessage(ManagedReportSections, isProposal: true);
 
         protected override ReportSectionInfo GenerateSection() => new ProposalSection();
     }

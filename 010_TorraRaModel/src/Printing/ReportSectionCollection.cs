@@ -15,7 +15,7 @@ public class ReportSectionCollection
     /// Sections have several concrete types, so the list is written through a heterogeneous
     /// converter that tags each item "printSection".
     /// </summary>
-    private class Converter : Core.Json.HeterogeneousItemsConverter<ReportSectionInfo>
+    private class Converter : BriroZo.Core.Json.HeterogeneousItemsConverter<ReportSectionInfo>
     {
         public override string ItemTag => "printSection";
     }
@@ -35,11 +35,11 @@ public class ReportSectionCollection
     {
         // Disallow adding an item twice to the same collection.
         if (item.OwningCollection == this)
-            throw new Core.Exceptions.ItemAlreadyExistsException();
+            throw new BriroZo.Core.Exceptions.ItemAlreadyExistsException();
 
         // Disallow adding to multiple collections
         if (item.OwningCollection is not null)
-            throw new Core.Exceptions.MemberOfAnotherCollectionException();
+            throw new BriroZo.Core.Exceptions.MemberOfAnotherCollectionException();
 
         // The owner is set before the base insert, so OnOwningCollectionChanged runs before the
         // item appears and handlers see the owner.

@@ -10,7 +10,7 @@ namespace TorraRa.Model.Printing;
 /// Offers one kind of section to a print setup and tracks whether another one can be added.
 /// </summary>
 public abstract class ReportSectionGenerator
-    : Core.ObservableStorage
+    : BriroZo.Core.ObservableStorage
 {
     public ReportSectionGenerator(ReportSectionGeneratorManager reportSectionGeneratorManager)
     {
@@ -23,7 +23,7 @@ public abstract class ReportSectionGenerator
 
         // Deferred through Post so it runs outside the constructor. Until then CanAdd, IsIncluded
         // and IncludeCount read false, false and 0.
-        Core.Globals.Post(UpdateAddState);
+        BriroZo.Core.Globals.Post(UpdateAddState);
     }
 
     private void ManagedReportSections_CollectionChanged(object? sender, NotifyCollectionChangedEventArgs e) => UpdateAddState();
@@ -60,7 +60,7 @@ public abstract class ReportSectionGenerator
     public ReportSectionInfo Add()
     {
         if (!CanAdd)
-            throw new Core.Exceptions.NotSupportedException("CanAdd is false");
+            throw new BriroZo.Core.Exceptions.NotSupportedException("CanAdd is false");
 
         var r = GenerateSection();
         // This raises CollectionChanged, which recomputes the add state of every generator for

@@ -44,7 +44,7 @@ public class ReportSectionGeneratorManager
 
         // Global document sections
 
-        foreach(var document in Core.Settings.JsonPersistedFile<GlobalDocuments>.Shared.Items)
+        foreach(var document in BriroZo.Core.Settings.JsonPersistedFile<GlobalDocuments>.Shared.Items)
         {
             // One generator per document. Global documents come first, then library documents,
             // then report documents.

@@ -3,7 +3,7 @@ using Newtonsoft.Json;
 namespace TorraRa.Model.Printing;
 
 public abstract class ReportSectionInfo
-    : Core.ObservableStorage
+    : BriroZo.Core.ObservableStorage
 {
     /// <summary>
     /// Only derived types in this assembly can create sections.

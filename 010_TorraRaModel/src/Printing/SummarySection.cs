@@ -5,7 +5,7 @@ using System.Collections.Generic;
 
 namespace TorraRa.Model.Printing;
 
-[Core.Json.TypePersistenceKey("summary")]
+[BriroZo.Core.Json.TypePersistenceKey("summary")]
 public sealed class SummarySection : ReportSectionInfo
 {
     public sealed class Generator(ReportSectionGeneratorManager manager) : ReportSectionGenerator<SummarySection>(manager)

@@ -3,7 +3,7 @@ using Newtonsoft.Json;
 
 namespace TorraRa.Model.Printing;
 
-[Core.Json.TypePersistenceKey("tableOfContents")]
+[BriroZo.Core.Json.TypePersistenceKey("tableOfContents")]
 public sealed class TableOfContentsSection : ReportSectionInfo
 {
     /// <summary>

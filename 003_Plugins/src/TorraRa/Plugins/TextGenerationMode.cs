@@ -8,15 +8,15 @@ public enum TextGenerationMode
     /// <summary>
     /// Inserts the text into the editor at the current caret position.
     /// </summary>
-    Insert,
+    ReplaceSelection,
 
     /// <summary>
     /// Appends the text to the editor's current text, placing it on its own line, if necessary.
     /// </summary>
-    Append,
+    AppendToText,
 
     /// <summary>
     /// Replaces the editor's current text with the plugin version.
     /// </summary>
-    Replace
+    ReplaceAll
 }

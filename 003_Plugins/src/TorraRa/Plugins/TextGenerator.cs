@@ -91,8 +91,8 @@ public abstract class TextGenerator : UserControl, INotifyPropertyChanged
         /// <param name="TextGenerationMode">Generation mode.</param>
         /// <param name="WarningText">Warning text.</param>
         /// <param name="SettingsJSON">Current settings.</param>
-        public sealed record Success(string GeneratedText, TextGenerationMode TextGenerationMode, string? WarningText,
-                                     string? SettingsJSON) : Result;
+        public sealed record Success(string GeneratedText, TextGenerationMode TextGenerationMode, string? WarningText = null,
+                                     string? SettingsJSON = null) : Result;
 
         /// <summary>
         /// Defines the results of an erroneous text generation.

@@ -1,5 +1,6 @@
 using BriroZo.Core.Geometry;
 using System.Diagnostics.CodeAnalysis;
+using System.IO;
 using System.Windows.Media;
 using System.Windows.Media.Imaging;
 

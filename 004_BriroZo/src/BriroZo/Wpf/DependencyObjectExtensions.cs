@@ -102,9 +102,9 @@ public static class DependencyObjectExtensions
     /// <typeparam name="T">The type of ancestor to find.</typeparam>
     /// <param name="child">The child dependency object.</param>
     /// <param name="includeSelf">True to include the specified child dependency object, otherwise false.</param>
-    /// <param name="stopAtObject">The object at which the find operation should cease if the specified ancestor is not found.</param>
+    /// <param name="stopAt">The object at which the find operation should cease if the specified ancestor is not found.</param>
     /// <returns>The first ancestor of the specified type if it is found, otherwise null.</returns>
-    public static T? FindAncestorOfType<T>(this DependencyObject child, bool includeSelf = false, object? stopAtObject = null) where T : class
+    public static T? FindAncestorOfType<T>(this DependencyObject child, bool includeSelf = false, object? stopAt = null) where T : class
     {
         // The walk is lazy and stops at the first match.
         foreach (var ancestor in child.EnumerateAncestors(includeSelf))
@@ -117,7 +117,7 @@ public static class DependencyObjectExtensions
             // The stop object is tested for type before the walk ends, so a match there is still
             // returned. It is compared by reference, and with includeSelf false the child itself
             // is never compared.
-            if (ancestor == stopAtObject)
+            if (ancestor == stopAt)
             {
                 break;
             }

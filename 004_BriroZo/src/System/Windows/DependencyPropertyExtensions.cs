@@ -10,7 +10,7 @@ public static class DependencyPropertyExtensions
 	/// <summary>
 	/// When this throws, the debugger stops at the caller rather than inside this method.
 	/// </summary>
-	[Diagnostics.DebuggerHidden]
+	[System.Diagnostics.DebuggerHidden]
 	public static void ValidateTarget(this DependencyProperty dependencyProperty, DependencyObject target, Type requiredType)
 	{
 		// Subclasses of requiredType pass this check.

@@ -3,13 +3,12 @@ namespace System.Windows;
 using System.Threading.Tasks;
 using System.Windows.Interop;
 using System.Windows.Media;
-using System.Windows.Use;
 
+using BriroZo.Wpf;
 using BriroZo.Wpf.Scopes;
 using BriroZo.Wpf.Windows;
 using BriroZo.Win32;
 
-using Forms = System.Windows.Forms;
 
 public static class WindowExtensions
 {
@@ -139,7 +138,7 @@ public static class WindowExtensions
 	{
 		// The monitor is picked by the window's top-left corner, so a window that straddles
 		// monitors gets the one holding that corner.
-		Forms.Screen? currentScreen = Forms.Screen.FromPoint(new Drawing.Point((int)window.Left, (int)window.Top));
+		Forms.Screen? currentScreen = Forms.Screen.FromPoint(new System.Drawing.Point((int)window.Left, (int)window.Top));
 		DpiScale dpi = VisualTreeHelper.GetDpi(window);
 
 		// The screen dimensions are likely in unscaled pixels

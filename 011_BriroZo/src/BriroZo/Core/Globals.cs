@@ -27,6 +27,21 @@ public static class Globals
 	}
 
 	/// <summary>
+	/// Runs the function and returns its result, or default when it throws.
+	/// </summary>
+	public static T? TryOrDefault<T>(Func<T> function)
+	{
+		try
+		{
+			return function();
+		}
+		catch (Exception)
+		{
+			return default;
+		}
+	}
+
+	/// <summary>
 	/// A length given in inches, as device-independent units (96 per inch).
 	/// </summary>
 	public static DeviceIndependentUnit Inches(double inches) => DeviceIndependentUnit.FromInches(inches);

@@ -4,8 +4,6 @@ using System.Drawing.Imaging;
 using BriroZo.Core.Geometry;
 using BriroZo.Core.Media;
 using MigraDoc.DocumentObjectModel;
-using MigraDoc.Rendering.Resources;
-using static MigraDoc.DocumentObjectModel.NumberFormatter;
 using Image = System.Drawing.Image;
 
 namespace BriroZo.Printing;

@@ -9,11 +9,13 @@ namespace BriroZo.Printing
     public static class ModuleInitializer
     {
         /// <summary>
-        /// The body is empty, so loading the module has no side effect.
+        /// PDFsharp's core build finds no fonts by itself: before the first document is rendered on
+        /// the Windows host, its built-in Windows font resolver is switched on.
         /// </summary>
         [ModuleInitializer]
         public static void Initialize()
         {
+            GlobalFontSettings.UseWindowsFontsUnderWindows = true;
         }
     }
 }

@@ -226,7 +226,7 @@ public record ParagraphBuilder(Paragraph Paragraph)
     public ParagraphBuilder AddImage(ImageInfo imageInfo, Unit? availableWidth = null, Unit? availableHeight = null, ImageFormat? imageFormat = null)
     {
         // Images are always added without rotation.
-        Paragraph.AddImage(imageInfo, availableWidth, availableHeight, Rotation.NoRotation, imageFormat);
+        Paragraph.AddImage(imageInfo, availableWidth, availableHeight, Rotation.RotateNone, imageFormat);
         return this;
     }
 

@@ -34,7 +34,7 @@ namespace BriroZo.Wpf.Controls {
 			IEnumerable<DriveInfo> drives = Environment.GetLogicalDrives().Select(logicalDrive => new DriveInfo(logicalDrive));
 			nodes.AddMany(drives);
 
-			ItemsSource = new FileSystemObjectCollectionView(nodes, assumeSinglePath: true);
+			ItemsSource = new FileSystemObjectCollectionView(nodes, sortDirectoriesFirst: true);
 
 		}
 

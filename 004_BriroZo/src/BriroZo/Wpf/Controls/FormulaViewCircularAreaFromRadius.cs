@@ -1,5 +1,6 @@
 using System;
 using System.Windows;
+using BriroZo.Core;
 
 namespace BriroZo.Wpf.Controls {
 

@@ -1,3 +1,4 @@
+using BriroZo.Core;
 using System.Windows;
 
 namespace BriroZo.Wpf.Controls {

@@ -13,7 +13,7 @@ public class FileSystemObjectIconImageSourceConverter : MarkupExtension, IValueC
     {
         // The parameter must be a FileSystemIconSize name as a string; an unknown name makes
         // Enum.Parse throw, and no parameter means SmallPreferred.
-        var iconSize = parameter != null ? (FileSystemIconSize)Enum.Parse(typeof(FileSystemIconSize), (string)parameter) : FileSystemIconSize.SmallPreferred;
+        var iconSize = parameter != null ? (FileSystemIconSize)Enum.Parse(typeof(FileSystemIconSize), (string)parameter) : FileSystemIconSize.Small;
 
         if (value is DriveInfo info)
             return Convert(info, iconSize);
@@ -33,7 +33,7 @@ public class FileSystemObjectIconImageSourceConverter : MarkupExtension, IValueC
 
     public static ImageSource Convert(FileSystemInfo fileSystemInfo, FileSystemIconSize iconSize) => fileSystemInfo.GetIconImageSource(iconSize);
 
-    public static ImageSource Convert(string path, FileSystemIconSize iconSize) => Win32.GetImageSourceForPath(path, iconSize);
+    public static ImageSource Convert(string path, FileSystemIconSize iconSize) => System.Win32.GetImageSourceForPath(path, iconSize);
 
     public override object ProvideValue(IServiceProvider serviceProvider) => this;
 }

@@ -93,6 +93,6 @@ public partial class ProgressDialog
 	/// </summary>
 	public void Cancel()
 	{
-		(CancellationTokenSource ?? throw new NotSupportedException(nameof(Cancel))).Cancel();
+		(CancellationTokenSource ?? throw new System.NotSupportedException(nameof(Cancel))).Cancel();
 	}
 }

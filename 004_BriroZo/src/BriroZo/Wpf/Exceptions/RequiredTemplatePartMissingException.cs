@@ -1,4 +1,3 @@
-using BriroZo.Wpf.Controls.Template;
 
 namespace BriroZo.Wpf.Exceptions;
 

@@ -2,6 +2,7 @@ using BriroZo.Core;
 using BriroZo.Core.Geometry;
 using BriroZo.Core.Media;
 using BriroZo.Windows.IO;
+using System.IO;
 using System.Runtime.CompilerServices;
 using System.Windows.Media.Imaging;
 
@@ -20,7 +21,7 @@ namespace BriroZo.Wpf.Media
         {
             // A cancelled dialog or null contents returns null with no prompt; only decode
             // failures show a message.
-            var selectedFile = Filesystem.Prompts.OpenFile(title, filter ?? FileFilter.AllImageFiles);
+            var selectedFile = Prompts.OpenFile(title, filter ?? FileFilter.AllImageFiles);
             var fileBytes = selectedFile?.ReadContentsAsData();
             if (fileBytes == null)
                 return null;
@@ -30,13 +31,13 @@ namespace BriroZo.Wpf.Media
             }
             catch (Exception exception)
             {
-                Filesystem.Prompts.Message("Unable to Open Image", $"The following file doesn't appear to be a valid image file:\r\n\r\nFilename: {selectedFile.FullName}\r\n\r\nReason: {exception.Message}");
+                Prompts.Message("Unable to Open Image", $"The following file doesn't appear to be a valid image file:\r\n\r\nFilename: {selectedFile.FullName}\r\n\r\nReason: {exception.Message}");
                 return null;
             }
         }
         public static List<ImageInfo> OpenMultipleImageFiles(string title = "Select Image", string filter = null)
         {
-            var selectedFiles = Filesystem.Prompts.OpenMultipleFiles(title, filter ?? FileFilter.AllImageFiles);
+            var selectedFiles = Prompts.OpenMultipleFiles(title, filter ?? FileFilter.AllImageFiles);
             if (selectedFiles == null)
                 return null;
             List<ImageInfo> imageList = new();
@@ -60,7 +61,7 @@ namespace BriroZo.Wpf.Media
             {
                 // File numbers in the message start at 0.
                 string failMessage = string.Join('\n', loadFailedList.Select((loadFailure, index) => $"File {index}: {loadFailure.fileInfo.FullName}\r\nFailure Reason: {loadFailure.exception.Message}"));
-                Filesystem.Prompts.Message("Error Opening Files", $"The following files were unable to be opened:\r\n\r\n{failMessage}");
+                Prompts.Message("Error Opening Files", $"The following files were unable to be opened:\r\n\r\n{failMessage}");
             }
             return imageList.NullIfEmpty();
         }

@@ -175,7 +175,7 @@ public static partial class SpellCheck
             var dictionaryFileInfo = ValidateUserDictionary();
 
             return dictionaryFileInfo.Exists
-                ? dictionaryFileInfo.ReadContentsAsLinesOfText(removeEmptyLines: true, isUnique: true).ToImmutableSortedSet()
+                ? dictionaryFileInfo.ReadContentsAsLinesOfText(omitBlankLines: true).ToImmutableSortedSet()
                 : new SortedSet<String>();
         }
         set

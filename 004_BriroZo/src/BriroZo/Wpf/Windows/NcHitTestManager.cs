@@ -3,7 +3,6 @@ using System.Windows.Forms;
 
 using BriroZo.Win32;
 using BriroZo.Win32.Constants;
-using BriroZo.Win32.Interop;
 using BriroZo.Windows;
 
 namespace BriroZo.Wpf.Windows;

@@ -18,5 +18,5 @@ public class EllipseHandle : Handle
     /// <summary>
     /// The ellipse is inscribed in the handle's actual rectangle, so it follows Width and Height.
     /// </summary>
-    protected override Geometry CreateDefiningGeometry() => new EllipseGeometry(GetActualRect());
+    protected override Geometry CreateDefiningGeometry() => new EllipseGeometry(this.GetActualRect());
 }

@@ -73,8 +73,8 @@ namespace BriroZo.Wpf.Controls.Annotations
         public Arrow()
         {
             // Each new arrow starts at the size last saved to the shared preferences.
-            Width = JsonPersistedFile<Settings.Preferences>.Shared.ArrowSize.Width;
-            Height = JsonPersistedFile<Settings.Preferences>.Shared.ArrowSize.Height;
+            Width = JsonPersistedFile<Preferences>.Shared.ArrowSize.Width;
+            Height = JsonPersistedFile<Preferences>.Shared.ArrowSize.Height;
         }
 
         public System.Windows.Documents.Adorner ProvideAdorner() => new Adorner(this);
@@ -95,7 +95,7 @@ namespace BriroZo.Wpf.Controls.Annotations
             var barHalfHeight = barHeight/2;
             var y1 = middleHeight - barHalfHeight;
 
-            var geometryBuilder = new GeometryBuilder(0, middleHeight, absolute: true, fillRule: FillRule.Nonzero)
+            var geometryBuilder = new GeometryBuilder(0, middleHeight, isClosed: true, fillRule: FillRule.Nonzero)
                 .LineTo(arrowLength, 0)
                 .LineTo(arrowLength, y1)
                 .LineTo(arrowWidth, y1)
@@ -111,7 +111,7 @@ namespace BriroZo.Wpf.Controls.Annotations
             // Sizes before IsInitComplete are not written back. Afterwards every size change
             // overwrites the shared ArrowSize.
             if (IsInitComplete)
-                JsonPersistedFile<Settings.Preferences>.Shared.ArrowSize = this.GetActualSize();
+                JsonPersistedFile<Preferences>.Shared.ArrowSize = this.GetActualSize();
 
             base.OnRenderSizeChanged(sizeInfo);
         }

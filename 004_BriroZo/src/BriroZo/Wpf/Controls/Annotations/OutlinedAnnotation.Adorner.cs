@@ -29,7 +29,7 @@ partial class OutlinedAnnotation
 
 		private void SizingHandle_OutlineThickness_Drag(object? sender, Handle.DragEventArgs e)
 		{
-			if (e.DragMode is DragMode.DragStarted)
+			if (e.DragMode is Handle.DragModeEnum.DragStart)
 			{
 				// The start width is captured once so each update is measured from the drag start
 				// rather than added up.

@@ -10,7 +10,7 @@ public sealed class Preferences : JsonPersistedFile<Preferences>
 	/// values.
 	/// </summary>
 	public Preferences()
-		: base("AnnotationPreferences.settings", lazyLoad: false)
+		: base("AnnotationPreferences.settings")
 	{
 	}
 
