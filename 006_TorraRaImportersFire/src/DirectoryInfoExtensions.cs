@@ -1,3 +1,5 @@
+using System.IO;
+
 namespace TorraRa.Importers.Fire;
 
 internal static class DirectoryInfoExtensions

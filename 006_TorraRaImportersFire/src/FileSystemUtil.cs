@@ -31,7 +31,7 @@ internal static class FileSystemUtil
         var library = Library.TryGetFromFolder(selectedFolder);
         if (library is null)
         {
-            Prompts.Error(title: "Not A Valid Library", message: "The selected folder is not a valid library.");
+            Prompts.Error(caption: "Not A Valid Library", message: "The selected folder is not a valid library.");
             return null;
         }
 

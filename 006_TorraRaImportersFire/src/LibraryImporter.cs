@@ -33,7 +33,7 @@ public sealed class LibraryImporter : TorraRa.Importers.LibraryImporter
     {
         var importProgressPanel = new ImportProgressPanel();
 
-        var importProgressDialog = new ProgressDialog(cancellable: true)
+        var importProgressDialog = new ProgressDialog(supportsCancel: true)
         {
             Title = "Importing " + fireLibrary.Name + "...",
             MainContent = importProgressPanel,

@@ -51,6 +51,6 @@ public sealed partial class CircleFlueOpening : FlueOpening, IDataErrorInfo
             { "FlueOpeningProfile", FlueOpeningProfile.Circle.Name },
             { "Diameter", Diameter },
         });
-        return new TextGenerator.Result.Success(sb.ToString(), TextGenerationMode.External, SettingsJSON: jsonSettings);
+        return new TextGenerator.Result.Success(sb.ToString(), TextGenerationMode.ReplaceSelection, SettingsJSON: jsonSettings);
     }
 }

@@ -7,6 +7,7 @@ using System.Windows.Input;
 using CommunityToolkit.Mvvm.ComponentModel;
 using Newtonsoft.Json;
 using TorraRa.Core;
+using static BriroZo.Wpf.CommandBindingCollectionExtensions;
 
 namespace TorraRa.Plugins.SyriRia.Calculators
 {
@@ -221,7 +222,7 @@ namespace TorraRa.Plugins.SyriRia.Calculators
                 // The summary goes in front only after the loop, because the total is known only
                 // then. For example, 30×24 plus 12×24 gives a combined 1008.
                 result.Insert(0,
-                    $"There are {Openings.Count.AsWords(upperCaseFirstLetter: true)} fireplace " +
+                    $"There are {Openings.Count.AsWords()} fireplace " +
                     $"openings with a combined cross-sectional area of {combinedText}."
                 );
             }
@@ -230,7 +231,7 @@ namespace TorraRa.Plugins.SyriRia.Calculators
             string settingsJSON = GetSettingsJSON(Openings);
             return new Result.Success(
                 resultString,
-                TextGenerationMode.Individual,
+                TextGenerationMode.ReplaceSelection,
                 SettingsJSON: settingsJSON
             );
         }
@@ -340,7 +341,7 @@ namespace TorraRa.Plugins.SyriRia.Calculators
             });
             return new TextGenerator.Result.Success(
                 result,
-                TextGenerationMode.Individual,
+                TextGenerationMode.ReplaceSelection,
                 SettingsJSON: settingsJSON
             );
         }

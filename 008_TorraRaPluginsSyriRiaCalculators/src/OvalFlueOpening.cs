@@ -72,6 +72,6 @@ public sealed partial class OvalFlueOpening : FlueOpening, IDataErrorInfo
             { "Length", Length },
             { "Width", Width }
         });
-        return new TextGenerator.Result.Success(sb.ToString(), TextGenerationMode.External, WarningText: aspectRatioWarningText, SettingsJSON: jsonSettings);
+        return new TextGenerator.Result.Success(sb.ToString(), TextGenerationMode.ReplaceSelection, WarningText: aspectRatioWarningText, SettingsJSON: jsonSettings);
     }
 }

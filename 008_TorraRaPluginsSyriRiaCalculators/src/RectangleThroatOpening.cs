@@ -57,9 +57,9 @@ public sealed partial class RectangleThroatOpening : ThroatOpening, IDataErrorIn
         } );
 
         return new TextGenerator.Result.Success(
-            Text:         resultText,
-            Mode:         TextGenerationMode.ReplaceAll,
-            DebugString:  null,
+            GeneratedText:      resultText,
+            TextGenerationMode: TextGenerationMode.ReplaceAll,
+            WarningText:        null,
             SettingsJSON: settingsJSON);
     }
 }

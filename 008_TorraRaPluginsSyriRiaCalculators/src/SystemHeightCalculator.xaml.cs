@@ -2,9 +2,11 @@ using System.ComponentModel;
 using System.Windows;
 using System.Windows.Media;
 using CommunityToolkit.Mvvm.ComponentModel;
+using ObservableObject = CommunityToolkit.Mvvm.ComponentModel.ObservableObject;
 using BriroZo.Core;
 using Newtonsoft.Json;
 using TorraRa.Core;
+using Globals = TorraRa.Core.Globals;
 
 namespace TorraRa.Plugins.SyriRia.Calculators;
 
@@ -326,9 +328,9 @@ public partial class SystemHeightCalculator : TextGenerator
         var json = this.GetSettingsJSON(this._settings);
 
         return new Result.Success(
-            Text:     sectorText,
-            Mode:     TextGenerationMode.ReplaceAll,
-            DebugString:  null,
+            GeneratedText:      sectorText,
+            TextGenerationMode: TextGenerationMode.ReplaceAll,
+            WarningText:        null,
             SettingsJSON: json
         );
     }

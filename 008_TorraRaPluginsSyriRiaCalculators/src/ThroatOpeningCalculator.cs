@@ -2,6 +2,7 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using BriroZo.Core;
 using Newtonsoft.Json;
 using TorraRa.Core;
+using Globals = TorraRa.Core.Globals;
 using TorraRa.Plugins.Core;
 using System.ComponentModel;
 using System.Windows;
@@ -73,7 +74,7 @@ public sealed partial class TrapezoidThroatOpening : ThroatOpening, IDataErrorIn
         // exactly what the user typed.
         string settingsJSON = JsonConvert.SerializeObject(settings);
 
-        return new TextGenerator.Result.Success(text, TextGenerationMode.AppendParagraph, SettingsJSON: settingsJSON);
+        return new TextGenerator.Result.Success(text, TextGenerationMode.AppendToText, SettingsJSON: settingsJSON);
     }
 }
 

@@ -68,6 +68,6 @@ public sealed partial class UnlinedFlueOpening : FlueOpening, IDataErrorInfo
             { "Length", Length },
             { "Width", Width }
         });
-        return new TextGenerator.Result.Success(sb.ToString(), TextGenerationMode.External, WarningText: aspectRatioWarningText, SettingsJSON: jsonSettings);
+        return new TextGenerator.Result.Success(sb.ToString(), TextGenerationMode.ReplaceSelection, WarningText: aspectRatioWarningText, SettingsJSON: jsonSettings);
     }
 }

@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 
+using BriroZo.Wpf;
 using BriroZo.Wpf.Commands;
 using BriroZo.Wpf.Windows;
 
@@ -94,8 +95,8 @@ public partial class LibrarySelector : Window
   private void Browse_Click(object sender, RoutedEventArgs e)
   {
     // If the user cancels all available libraries are listed plus one for the selected master library
-    var available = FileSystemUtil.GetAvailableLibraries(userBrowse: true);
-    var library = available?.SelectedLibrary;
+    var available = FileSystemUtil.GetAvailableLibraries(forceBrowse: true);
+    var library = available?.foundLibrary;
     if (library is not null)
     {
       ChosenLibrary = library;
@@ -104,6 +105,6 @@ public partial class LibrarySelector : Window
     }
 
     // refresh list
-    this.LibrariesListBox.ItemsSource = available?.AvailableLibraries;
+    this.LibrariesListBox.ItemsSource = available?.foundLibraries;
   }
 }

@@ -7,7 +7,6 @@ using BriroZo.Core;
 
 using TorraRa.Importers.Fire.Dialogs;
 using TorraRa.Model;
-using TorraRa.Windows;
 
 namespace TorraRa.Importers.Fire.Model;
 
@@ -61,7 +60,7 @@ sealed class Library : ModelBase
   /// <summary>
   /// Keeps at most the first four non-blank, whitespace-collapsed lines of RType.lst.
   /// </summary>
-  private List<string> ReadNarrativeTypeNames() => Folder.GetFile("RType.lst").ReadContentsAsLinesOfText(discardWhiteSpaceLines: true, trimAndCollapseInnerWhiteSpace: true).Take(4).ToList();
+  private List<string> ReadNarrativeTypeNames() => Folder.GetFile("RType.lst").ReadContentsAsLinesOfText(trimLines: true, omitBlankLines: true).Take(4).ToList();
 
   public override string ToString() => base.ToString() + " (" + Name + ")";
 

@@ -1,7 +1,5 @@
 using System.IO;
 
-using BriroZo.IO;
-
 namespace TorraRa.Importers.Fire.Model;
 
 sealed class Narrative: ModelBase

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 
-using BriroZo.IO;
-
 namespace TorraRa.Importers.Fire.Model;
 
 sealed class NarrativeCollection : ReadOnlyCollection<Narrative>
@@ -18,7 +16,7 @@ sealed class NarrativeCollection : ReadOnlyCollection<Narrative>
       return;
     }
 
-    var namesList = componentList.ReadContentsAsLinesOfText(discardWhiteSpaceLines: true, trimAndCollapseInnerWhiteSpace: true);
+    var namesList = componentList.ReadContentsAsLinesOfText(trimLines: true, omitBlankLines: true);
     var processedNames = new HashSet<string>();
     foreach (var info in namesList)
     {

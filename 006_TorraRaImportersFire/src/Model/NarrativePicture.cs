@@ -1,7 +1,5 @@
 using System.IO;
 
-using BriroZo.IO;
-
 using System.Drawing;
 
 namespace TorraRa.Importers.Fire.Model;

@@ -1,8 +1,6 @@
 using System.Collections.ObjectModel;
 using System.Linq;
 
-using BriroZo.IO;
-
 namespace TorraRa.Importers.Fire.Model;
 
 // Narrative "NYMI Ceiling Smoke Detector (Not Fitted).MIV"
