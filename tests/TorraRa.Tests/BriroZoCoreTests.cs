@@ -14,8 +14,16 @@ using Xunit;
 namespace TorraRa.Tests;
 
 /// <summary>
+/// PersistableFile.SaveAll saves every settings file of the process, so these tests do not run
+/// alongside the other test classes, which create settings files of their own.
+/// </summary>
+[CollectionDefinition(nameof(BriroZoCoreTests), DisableParallelization = true)]
+public class BriroZoCoreTestsCollection { }
+
+/// <summary>
 /// One test per job of BriroZo.Core (011), plus the refusal of a wrong passphrase.
 /// </summary>
+[Collection(nameof(BriroZoCoreTests))]
 public class BriroZoCoreTests : IDisposable
 {
 	private readonly DirectoryInfo _folder = Directory.CreateTempSubdirectory("brirozo-core-tests-");
