@@ -67,6 +67,12 @@ public static class Commands
 
     public static readonly RoutedUICommand ShowWithNotes = CreateUiCommand("Show With Notes", nameof(ShowWithNotes), typeof(Commands), CreateKeyGesture(Key.T, ModifierKeys.Control));
 
+    public static readonly RoutedUICommand ShowWithEstimates = CreateUiCommand("Show With Estimates", nameof(ShowWithEstimates), typeof(Commands));
+
+    public static readonly RoutedUICommand FieldNotes = CreateUiCommand("Field Notes", nameof(FieldNotes), typeof(Commands));
+
+    public static readonly RoutedUICommand Estimate = CreateUiCommand("Estimate", nameof(Estimate), typeof(Commands));
+
     /// <summary>
     /// Ctrl+Escape rather than plain Escape, so that Escape stays free for closing popups and
     /// dialogs.

@@ -17,12 +17,14 @@ namespace TorraRa.Wpf;
 
 public static class Globals
 {
+	public static double Inches(double inches) => BriroZo.Core.Globals.Inches(inches);
+
 	public static void OpenLibrary(Library library, bool isNew)
 	{
 		OpenLibrary(library.Proxy, isNew);
 	}
 
-	public static void OpenLibrary(Library.ContextProxy libraryProxy, bool isNew)
+	public static void OpenLibrary(LibraryManager.ContextProxy libraryProxy, bool isNew)
 	{
 		// Recorded before opening, because CreateReport proposes the library with the latest
 		// LastAccessed when none is given.
@@ -31,7 +33,7 @@ public static class Globals
 		// TryFindResource returns null when the key is absent, so the window may get a null
 		// background brush.
 		var brush = (System.Windows.Media.Brush)System.Windows.Application.Current.TryFindResource(Brushes.AccentColorDarkBrushKey);
-		ContextEditorWindow.Display(libraryProxy.Context, isNew, backgroundBrush: brush, pg);
+		ContextEditorWindow.Display(libraryProxy.Context, isNew, accentColorBrush: brush, pg);
 	}
 
 	public static void RenameLibrary(Library library)
@@ -39,7 +41,7 @@ public static class Globals
 		RenameLibrary(library.Proxy);
 	}
 
-	public static void RenameLibrary(Library.ContextProxy libraryProxy)
+	public static void RenameLibrary(LibraryManager.ContextProxy libraryProxy)
 	{
 		using (new DimmingScope())
 		{
@@ -79,7 +81,7 @@ public static class Globals
 		}
 	}
 
-	public static void DuplicateLibrary(Library.ContextProxy sourceLibraryProxy)
+	public static void DuplicateLibrary(LibraryManager.ContextProxy sourceLibraryProxy)
 	{
 		DuplicateLibrary(sourceLibraryProxy.Context);
 	}
@@ -108,7 +110,7 @@ public static class Globals
 		CreateLibrary_Worker(proposedLibraryName: proposedLibraryName, getSourceContext: null, proposedNotes);
 	}
 
-	public static void CreateLibrary(Library.ContextProxy sourceLibraryProxy, string proposedLibraryName = null, string proposedNotes = null)
+	public static void CreateLibrary(LibraryManager.ContextProxy sourceLibraryProxy, string proposedLibraryName = null, string proposedNotes = null)
 	{
 		// Only the library-source overload falls back to the source's name.
 		proposedLibraryName ??= sourceLibraryProxy.Name;
@@ -116,7 +118,7 @@ public static class Globals
 		CreateLibrary_Worker(proposedLibraryName, () => sourceLibraryProxy.Context, proposedNotes);
 	}
 
-	public static void CreateLibrary(Report.ContextProxy sourceReportProxy, string proposedLibraryName = null, string proposedNotes = null)
+	public static void CreateLibrary(ReportManager.ContextProxy sourceReportProxy, string proposedLibraryName = null, string proposedNotes = null)
 	{
 		CreateLibrary_Worker(proposedLibraryName, () => sourceReportProxy.Context, proposedNotes);
 	}
@@ -139,7 +141,7 @@ public static class Globals
 		OpenReport(report.Proxy, isNew);
 	}
 
-	public static void OpenReport(Report.ContextProxy reportProxy, bool isNew)
+	public static void OpenReport(ReportManager.ContextProxy reportProxy, bool isNew)
 	{
 		reportProxy.TouchLastAccessed();
 		var report = reportProxy.Context;
@@ -166,7 +168,7 @@ public static class Globals
 		RenameReport(report.Proxy);
 	}
 
-	public static void RenameReport(Report.ContextProxy reportProxy)
+	public static void RenameReport(ReportManager.ContextProxy reportProxy)
 	{
 		using (new DimmingScope())
 		{
@@ -201,7 +203,7 @@ public static class Globals
 		}
 	}
 
-	public static void DuplicateReport(Report.ContextProxy sourceReportProxy)
+	public static void DuplicateReport(ReportManager.ContextProxy sourceReportProxy)
 	{
 		DuplicateReport(sourceReportProxy.Context);
 	}
@@ -228,7 +230,7 @@ public static class Globals
 		CreateReport(owner, library.Proxy, proposedName, proposedNotes);
 	}
 
-	public static void CreateReport(System.Windows.Window owner, Library.ContextProxy proposedLibraryProxy = null, string proposedName = null, string proposedNotes = null)
+	public static void CreateReport(System.Windows.Window owner, LibraryManager.ContextProxy proposedLibraryProxy = null, string proposedName = null, string proposedNotes = null)
 	{
 		var usedNames = Report.Proxies.Select(p => p.Name);
 		// Only null falls back to "New Report"; an empty string is passed to MakeUnique as it is.

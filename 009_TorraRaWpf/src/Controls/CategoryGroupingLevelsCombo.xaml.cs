@@ -1,3 +1,6 @@
+using System.Windows.Controls;
+using TorraRa.Model;
+
 namespace TorraRa.Wpf.Controls;
 
 /// <summary>

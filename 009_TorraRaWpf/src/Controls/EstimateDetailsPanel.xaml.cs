@@ -1,3 +1,4 @@
+using BriroZo.Core;
 using System.Windows;
 using BriroZo.Wpf.Controls;
 

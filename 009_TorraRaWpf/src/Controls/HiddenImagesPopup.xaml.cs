@@ -3,7 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using BriroZo.Model;
 using BriroZo.Wpf.ViewModels;
-using TorraRa.Wpf.Importers;
 
 namespace TorraRa.Wpf.Controls;
 

@@ -2,7 +2,6 @@ using BriroZo.Core.Interfaces;
 using BriroZo.Wpf.Commands;
 using BriroZo.Wpf.Controls;
 using TorraRa.Model;
-using TorraRa.Wpf.Extensions;
 using System.Collections;
 using System.Windows;
 using System.Windows.Controls;

@@ -1,10 +1,10 @@
+using BriroZo.Core;
 using BriroZo.Model;
 using BriroZo.Wpf;
 using BriroZo.Wpf.Commands;
 using BriroZo.Wpf.Controls;
 using BriroZo.Wpf.DragDrop;
 using BriroZo.Wpf.ViewModels;
-using TorraRa.Wpf.Extensions;
 using System.IO;
 using System.Windows;
 using System.Windows.Controls;
@@ -23,8 +23,8 @@ public partial class ImageStrip : Border
         InitializeComponent();
         InitializeCommands();
         // A drop accepts only these extensions; accepted files are imported without a prompt.
-        FileDropManager = new DragDropManager(this, new DragDropManager.Handler(
-            extensions: ["jpg", "jpeg", "png", "bmp"], action: HandleDroppedImages));
+        FileDropManager = new DragDropManager(this, [new DragDropManager.Handler(
+            filePatterns: ["jpg", "jpeg", "png", "bmp"], dropHandler: HandleDroppedImages)]);
     }
 
     public AnnotatedImageCollection AnnotatedImages
@@ -166,7 +166,7 @@ public partial class ImageStrip : Border
         foreach (var item in SelectedAnnotatedImages)
         {
             // Each image turns from its own current rotation, so mixed orientations stay mixed.
-            item.Rotation = resetOrientation ? Rotation.Normal : e.Command == ImageCommands.RotateLeft ? item.Rotation.RotateLeft() : item.Rotation.RotateRight();
+            item.Rotation = resetOrientation ? Rotation.RotateNone : e.Command == ImageCommands.RotateLeft ? item.Rotation.RotateLeft() : item.Rotation.RotateRight();
         }
     }
 

@@ -7,7 +7,7 @@ using System.Windows.Media;
 using System.Windows.Shapes;
 
 using BriroZo.Wpf.MarkupExtensions;
-using BriroZo.Wpf.VectorMasks.Arrow.Navigation;
+using static BriroZo.Wpf.VectorMasks.Arrow.Navigation;
 
 using Path = System.Windows.Shapes.Path;
 

@@ -3,7 +3,6 @@ using System.Windows.Data;
 using System.Windows.Input;
 using BriroZo.Wpf.Commands;
 using TorraRa.Model;
-using TorraRa.Model.Settings;
 using TorraRa.Wpf.Views.LibraryProxies;
 
 namespace TorraRa.Wpf.Controls;

@@ -1,3 +1,4 @@
+using BriroZo.Core;
 using System.Windows;
 using System.Windows.Media;
 using BriroZo.Wpf.Converters;

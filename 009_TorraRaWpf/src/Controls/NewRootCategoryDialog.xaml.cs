@@ -29,7 +29,7 @@ public partial class NewRootCategoryDialog : UserControl, ISupportsFocusFirst
         dialog.IsOkAllowed = () => window.IsValid;
         dialog.OkAction = dialogWindow =>
         {
-            if ((window.Library.ReportFormat == ReportFormat.Library) && (window.Library.LibraryFormat == LibraryFormat.Report))
+            if ((window.Library.ReportFormat == ReportFormat.MultiItem) && (window.Library.LibraryFormat == LibraryFormat.MultiTemplate))
             {
                 var extantNames = report.Categories.Select(c => c.Name);
                 // A blank name becomes "Category". The name is then made unique against the names
@@ -60,7 +60,7 @@ public partial class NewRootCategoryDialog : UserControl, ISupportsFocusFirst
                 report.Categories.Add(newCategory);
                 jumpTo(newCategory);
             }
-            else if ((window.Library.ReportFormat == ReportFormat.Library) && (window.Library.LibraryFormat != LibraryFormat.Report))
+            else if ((window.Library.ReportFormat == ReportFormat.MultiItem) && (window.Library.LibraryFormat != LibraryFormat.MultiTemplate))
             {
                 var extantNames = report.Categories.Select(c => c.Name);
                 var uniqueName = (window.ProposedItemName ?? "Category").MakeUnique(extantNames);
@@ -76,7 +76,7 @@ public partial class NewRootCategoryDialog : UserControl, ISupportsFocusFirst
                 report.Categories.Add(newCategory);
                 jumpTo(newCategory);
             }
-            else if ((window.Library.ReportFormat != ReportFormat.Library) && (window.Library.LibraryFormat == LibraryFormat.Report))
+            else if ((window.Library.ReportFormat != ReportFormat.MultiItem) && (window.Library.LibraryFormat == LibraryFormat.MultiTemplate))
             {
                 // Clone the categories
                 var newCategories = window.ProposedCategories?.Clone();

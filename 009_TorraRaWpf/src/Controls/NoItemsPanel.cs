@@ -25,7 +25,7 @@ public class NoItemsPanel : Control
     protected override void OnMouseDown(MouseButtonEventArgs e)
     {
         base.OnMouseDown(e);
-        this.FocusFirst(includeSelf: false);
+        MoveFocus(new TraversalRequest(FocusNavigationDirection.First));
     }
 
 

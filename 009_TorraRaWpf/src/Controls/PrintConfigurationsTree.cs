@@ -4,12 +4,9 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using TorraRa.Model.Printing;
-using TorraRa.Wpf.Commands;
 using TorraRa.Wpf.Pages;
 using BriroZo.Wpf;
 using BriroZo.Wpf.Commands;
-using BriroZo.Core.Windows;
-using BriroZo.Core.WPF;
 
 namespace TorraRa.Wpf.Controls
 {

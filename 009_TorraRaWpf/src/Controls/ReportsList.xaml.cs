@@ -1,12 +1,10 @@
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Data;
-using TorraRa.Model.Licensing;
 using TorraRa.Wpf.Pages;
 using TorraRa.Wpf.Views.ReportProxies;
 using BriroZo.Wpf.Commands;
 using BriroZo.Wpf.Controls;
-using BriroZo.Core.WPF;
 
 namespace TorraRa.Wpf.Controls
 {

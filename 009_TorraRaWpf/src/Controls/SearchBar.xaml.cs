@@ -8,7 +8,6 @@ using TorraRa.Wpf.Pages;
 using TorraRa.Wpf.Windows;
 using BriroZo.Wpf;
 using BriroZo.Core.Search;
-using BriroZo.Core.String;
 
 namespace TorraRa.Wpf.Controls
 {

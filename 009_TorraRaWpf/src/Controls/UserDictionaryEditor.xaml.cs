@@ -8,7 +8,6 @@ using BriroZo.Wpf;
 using BriroZo.Wpf.Spelling;
 using BriroZo.Wpf.Windows;
 
-using TorraRa.Wpf.Commands;
 using DialogWindow = BriroZo.Wpf.Windows.DialogWindow;
 
 namespace TorraRa.Wpf.Controls;
@@ -66,7 +65,7 @@ public partial class UserDictionaryEditor : UserControl
       var editor =
          new UserDictionaryEditor
          {
-            UserDefinedWords = [.. SpellCheck.UserDefinedWords]
+            UserDefinedWords = [.. BriroZo.Wpf.Spelling.SpellCheck.UserDefinedWords]
          };
 
       var dialog =
@@ -76,7 +75,7 @@ public partial class UserDictionaryEditor : UserControl
             OkAction      = (dialog) =>
                             {
                                dialog.DialogResult = true;
-                               SpellCheck.UserDefinedWords = editor.UserDefinedWords.ToSortedSet();
+                               BriroZo.Wpf.Spelling.SpellCheck.UserDefinedWords = editor.UserDefinedWords.ToSortedSet();
                             },
             SizeToContent = SizeToContent.WidthAndHeight,
             MinWidth      = 300,

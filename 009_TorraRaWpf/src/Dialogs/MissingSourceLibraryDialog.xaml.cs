@@ -95,7 +95,7 @@ namespace TorraRa.Wpf.Dialogs {
                 LibraryListBox.Height = visibleCount * itemHeight + chrome;
             };
 
-            this.FocusFirst(deferred: true);
+            this.FocusFirst(post: true);
         }
 
         private Library? SelectedLibrary => LibraryListBox.SelectedItem is LibraryChoice choice ? choice.Library : null;

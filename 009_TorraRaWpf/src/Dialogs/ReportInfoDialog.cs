@@ -30,7 +30,7 @@ public static class ReportInfoDialog
 		// The lambda reads dialog only when invoked, after it is assigned below. Choosing an item
 		// records it and closes through OK, so validation still runs; the jump itself waits until
 		// ShowDialog returns.
-		var jumpToItemFunction = jumpToItem is null ? null : (ContextItem contextItem) => 
+		Action<ContextItem>? jumpToItemFunction = jumpToItem is null ? null : (ContextItem contextItem) => 
 		{
 			itemToJumpTo = contextItem;
 			DialogCommands.OK.Execute(null, dialog);

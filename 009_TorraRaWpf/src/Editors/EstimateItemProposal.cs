@@ -6,7 +6,7 @@ using TorraRa.Model;
 
 namespace TorraRa.Wpf.Editors;
 
-public partial class EstimateItemProposal : ObservableObject, IDataErrorInfo
+public partial class EstimateItemProposal : CommunityToolkit.Mvvm.ComponentModel.ObservableObject, IDataErrorInfo
 {
     private const NumericOptions NonNegative = NumericOptions.AllowZero | NumericOptions.AllowPositive;
 

@@ -1,5 +1,5 @@
 using TorraRa.Model;
-using BriroZo.Wpf.Prompts;
+using BriroZo.Wpf;
 using BriroZo.Wpf.Windows;
 using BriroZo.Wpf.Scopes;
 using System;

@@ -160,9 +160,9 @@ public abstract class ContextEditorPageBase : PageBase, ISupportsSave
 	{
 		CommandBindings
 			.Add(Commands.ShowIncludedItems, ShowIncluded_Executed)
-			.Add(Commands.ShowItemsWithImages, ShowItemsWithImages_Executed)
-			.Add(Commands.ShowItemsWithNotes, ShowItemsWithNotes_Executed)
-			.Add(Commands.ShowItemsWithEstimates, ShowItemsWithEstimates_Executed)
+			.Add(Commands.ShowWithImages, ShowItemsWithImages_Executed)
+			.Add(Commands.ShowWithNotes, ShowItemsWithNotes_Executed)
+			.Add(Commands.ShowWithEstimates, ShowItemsWithEstimates_Executed)
 			.Add(Commands.Documents, Documents_Executed)
 			.Add(ApplicationCommands.Print, PrintConfiguration_Executed);
 	}

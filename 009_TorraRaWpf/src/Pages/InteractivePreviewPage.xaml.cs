@@ -92,6 +92,16 @@ namespace TorraRa.Wpf.Pages {
       }
 
 
+      private void TocItem_Clicked(object sender, RoutedEventArgs e) {
+         // Contents rows wrap their item in a TreeListItemViewModel.
+         if (sender is FrameworkElement { DataContext: var dataContext }
+         && GetContextItemFromDataContext(dataContext is TreeListItemViewModel row ? row.Item : dataContext) is ContextItem contextItem) {
+            ClosePage();
+            JumpToDelegate.Invoke(contextItem);
+         }
+      }
+
+
       [InUse("ImagesVisibilityConverter", "Used in the ItemsControl in the NarrativeImagesGrid")]
       private object ImagesVisibilityConverter(object value) {
          var narrativeVM = (NarrativeViewModel)value;

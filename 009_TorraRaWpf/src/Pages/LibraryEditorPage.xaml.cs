@@ -326,7 +326,7 @@ namespace TorraRa.Wpf.Pages {
 				// are appended.
 				int? insertAt = selectedCategory != null ? targetList.IndexOf(selectedCategory) + 1 : (int?) null;
 
-				var categoryNames = targetList.Select(category => category.Name).ToHashSet(false);
+				var categoryNames = targetList.Select(category => category.Name).ToHashSet<string>(false);
 				foreach(var category in clipboardObject.Categories) {
 					category.Name = category.Name.MakeUnique(categoryNames, comparisonType: StringComparison.CurrentCultureIgnoreCase);
 					// Each new name joins the set, so two clipboard items with the same name also
@@ -345,7 +345,7 @@ namespace TorraRa.Wpf.Pages {
 				if(owningCategory != null) {
 					var selectedNarrative = wantsPasteAsChild ? null : ActiveItem as Narrative;
 					int? insertNarrativeAt = selectedNarrative != null ? owningCategory.Narratives.IndexOf(selectedNarrative) + 1 : (int?) null;
-					var narrativeNames = owningCategory.Narratives.Select(narrative => narrative.Summary).ToHashSet(false);
+					var narrativeNames = owningCategory.Narratives.Select(narrative => narrative.Summary).ToHashSet<string>(false);
 					foreach(var narrative in clipboardObject.Narratives) {
 						narrative.Summary = narrative.Summary.MakeUnique(narrativeNames, comparisonType: StringComparison.CurrentCultureIgnoreCase);
 						narrativeNames.Add(narrative.Summary);

@@ -172,12 +172,12 @@ namespace TorraRa.Wpf.Pages
 
         protected virtual void MoveTo_CanExecute(object sender, CanExecuteRoutedEventArgs e)
         {
-            throw new NotSupportedException(nameof(MoveTo_CanExecute));
+            throw new System.NotSupportedException(nameof(MoveTo_CanExecute));
         }
 
         protected virtual void MoveTo_Executed(object sender, ExecutedRoutedEventArgs e)
         {
-            throw new NotSupportedException(nameof(MoveTo_Executed));
+            throw new System.NotSupportedException(nameof(MoveTo_Executed));
         }
 
         protected object GetEditorForItem(object[] values)

@@ -1,8 +1,8 @@
+using BriroZo.Core;
 using System.Diagnostics.CodeAnalysis;
 using System.IO;
 using System.Linq;
 using System.Windows;
-using BriroZo.Core.CommandLineInterface.Help;
 using BriroZo.Wpf;
 using BriroZo.Windows.IO;
 using BriroZo.Wpf.Collections;
@@ -13,13 +13,10 @@ using TorraRa.Printing;
 using TorraRa.Wpf.Controls;
 using TorraRa.Wpf.Editors;
 using TorraRa.Wpf.Editors.PrintSectionEditors;
-using TorraRa.Wpf.Properties;
 using TorraRa.Wpf.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using MigraDoc.Rendering;
-using MigraDoc.Rendering.Printing;
-using MigraDoc.Rendering.Printing.Pagination;
 using MigraDoc.DocumentObjectModel;
 
 namespace TorraRa.Wpf.Pages;

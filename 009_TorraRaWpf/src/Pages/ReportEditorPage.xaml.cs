@@ -442,7 +442,7 @@ public partial class ReportEditorPage : ContextEditorPageBase, INotifyPropertyCh
             int? insertAt = wantsPasteAsChild ? null : (ActiveItem as Category) is { } cat ? categories.IndexOf(cat) + 1 : null;
             // Each pasted name is added to the set before the next one is made unique, so two
             // pasted items with the same name still end up distinct.
-            HashSet<string> categoryNames = categories.Select(q => q.Name).ToHashSet();
+            HashSet<string> categoryNames = categories.Select(q => q.Name).ToHashSet<string>();
 
             foreach (Category pastedCategory in clipboardObject.Categories)
             {
@@ -468,7 +468,7 @@ public partial class ReportEditorPage : ContextEditorPageBase, INotifyPropertyCh
                     : (ActiveItem as Narrative) is { } narrative
                         ? destinationCategory.Narratives.IndexOf(narrative) + 1
                         : null;
-                HashSet<string> narrativeSummaries = destinationCategory.Narratives.Select(q => q.Summary).ToHashSet();
+                HashSet<string> narrativeSummaries = destinationCategory.Narratives.Select(q => q.Summary).ToHashSet<string>();
 
                 foreach (Narrative pastedNarrative in clipboardObject.Narratives)
                 {
@@ -504,7 +504,7 @@ public partial class ReportEditorPage : ContextEditorPageBase, INotifyPropertyCh
     /// The search starts at the source's parent (findStartObject: false).
     /// </summary>
     private HierarchyListBox GetHierarchyListBox(object originalSource) =>
-        (originalSource as FrameworkElement)?.FindAncestorOfType<HierarchyListBox>(findStartObject: false, owner: this) ?? LastFocusedHierarchyListBox;
+        (originalSource as FrameworkElement)?.FindAncestorOfType<HierarchyListBox>(includeSelf: false, stopAt: this) ?? LastFocusedHierarchyListBox;
 
     #endregion Hierarchy Commands
     #region General Commands
@@ -535,7 +535,7 @@ partial class ReportEditorPage : ContextEditorPageBase, INotifyPropertyChanged
 {
     protected override HierarchyListBox GetRootCategoriesList() => RootCategoriesList;
 
-    protected override SizableColumnsControl GetCascadedListsColumns() => MainSizableColumns;
+    protected override BriroZo.Wpf.Controls.SizableColumnsControl GetCascadedListsColumns() => MainSizableColumns;
 }
 
 #endregion Event Handling
@@ -668,7 +668,7 @@ public partial class ReportEditorPage : ContextEditorPageBase, INotifyPropertyCh
 {
     private void FocusActiveItemEditor()
     {
-        (ActiveItemEditorPresenter.Content as FrameworkElement ?? ActiveItemEditorPresenter).FocusFirst(first: true);
+        (ActiveItemEditorPresenter.Content as FrameworkElement ?? ActiveItemEditorPresenter).FocusFirst(post: true);
     }
 
     /// <summary>

@@ -12,7 +12,7 @@ namespace TorraRa.Wpf.Pages;
 public partial class ReportPreviewPage : PageBase
 {
     public ReportPreviewPage(
-        Document reportDocument,
+        MigraDoc.DocumentObjectModel.Document reportDocument,
         Context context,
         string pageTitle,
         string closeButtonText = "Close")

@@ -1,3 +1,4 @@
+using BriroZo.Core;
 using System;
 using System.Linq;
 using System.Windows;

@@ -21,7 +21,7 @@ namespace TorraRa.Wpf.Resources
 
             // Loaded can fire again when the text box re-enters the visual tree, and this handler
             // runs each time.
-            SpellCheck.MonitorUserDictionaryChanges(textBox, true);
+            BriroZo.Wpf.Spelling.SpellCheck.MonitorUserDictionaryChanges(textBox, true);
 
 			textBox.CommandBindings.Add(SpellingCommands.AddToDictionary,
 								SpellingCommands.AddToDictionary_Executed)
@@ -39,7 +39,7 @@ namespace TorraRa.Wpf.Resources
 			// and drops spelling suggestions for an earlier caret position.
 			menu.Items.Clear();
 
-			List<object>? spellingItems = SpellCheck.GetSpellingMenuItems(textBox);
+			List<object>? spellingItems = BriroZo.Wpf.Spelling.SpellCheck.GetSpellingMenuItems(textBox);
 			if (spellingItems != null)
 				menu.Items.AddMany(spellingItems);
 

@@ -1,7 +1,6 @@
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
-using BriroZo.IO;
 using BriroZo.Wpf;
 using BriroZo.Wpf.Controls;
 using BriroZo.Wpf.Dialogs;
@@ -76,7 +75,7 @@ public partial class LibrariesStartPage : DockPanel {
 			return;
 		}
 
-		Globals.OpenLibrary(libraryProxy);
+		Globals.OpenLibrary(libraryProxy, false);
 	}
 
 	private void Rename_CanExecute(object sender, CanExecuteRoutedEventArgs e) {
@@ -149,7 +148,7 @@ public partial class LibrariesStartPage : DockPanel {
 			return;
 		}
 
-		var dialog = new StrongDeleteDialog("Library", libraryProxy.Name);
+		var dialog = new StrongDeleteDialog("Library", libraryProxy.Name, "YES");
 
 		// The scope keeps the background dimmed while the confirmation dialog is open and is
 		// disposed even if deletion throws.

@@ -88,7 +88,7 @@ public partial class ReportsStartPage : DockPanel
             return;
         }
 
-        Globals.OpenReport(proxy.Context);
+        Globals.OpenReport(proxy.Context, false);
     }
 
 

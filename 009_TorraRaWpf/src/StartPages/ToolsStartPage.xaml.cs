@@ -7,8 +7,8 @@ using BriroZo.Wpf;
 using BriroZo.Wpf.MarkupExtensions;
 using TorraRa.Importers;
 using TorraRa.Wpf.Controls;
-using BriroZo.Wpf.VectorMasks.Arrow.Limit;
-using BriroZo.Wpf.VectorMasks.Outlet;
+using static BriroZo.Wpf.VectorMasks.Arrow.Limit;
+using static BriroZo.Wpf.VectorMasks.Outlet;
 
 using Globals=TorraRa.Core.Globals;
 

@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Input;
 using BriroZo.Core;
-using BriroZo.Core.Extensions;
 using BriroZo.Core.Interfaces;
 using BriroZo.Core.Scopes;
 using BriroZo.Wpf.Controls;

@@ -10,7 +10,6 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using BriroZo.Core;
 using BriroZo.Core.Interfaces;
-using BriroZo.Model.Independent.Commands;
 using BriroZo.Wpf;
 using BriroZo.Wpf.Controls;
 using BriroZo.Wpf.DragDrop;
@@ -19,16 +18,11 @@ using BriroZo.Wpf.MarkupExtensions;
 using BriroZo.Wpf.Windows;
 using BriroZo.Wpf.VectorMasks;
 
-using TorraRa.Core.DomainModel;
 using TorraRa.Core.Licensing;
 using TorraRa.Model;
-using TorraRa.Model.Validation;
 using TorraRa.Wpf.Controls;
 using TorraRa.Wpf.Editors;
-using TorraRa.Wpf.Markup;
 using TorraRa.Wpf.StartPages;
-using TorraRa.Wpf.StartPages.LibraryPageInternals;
-using TorraRa.Wpf.Utilities;
 
 using Library = TorraRa.Model.Library;
 
@@ -57,10 +51,10 @@ public partial class StartWindow : ISupportsDimming
 
         // Each dropped file is sent to the handler registered for its extension: libraries or
         // reports.
-        FileDropManager = new(this,
+        FileDropManager = new(this, [
             new(Context<Library>.FileTypeDetails.Extension, HandleDroppedLibraries),
             new(Context<Report>.FileTypeDetails.Extension, HandleDroppedReports)
-        );
+        ]);
     }
     
     private void InitializeStartItems()
@@ -119,26 +113,33 @@ public partial class StartWindow : ISupportsDimming
     {
         try
         {
+            // An existing library of the same file name is never overwritten; the import is refused.
+            if (Library.DefaultFolder.GetFile(libraryFile.Name).Exists)
+            {
+                Focus();
+                Prompts.Message("Library Exists", "There is already a library with the same filename.\r\n\r\nPlease delete the existing library and try again.");
+                return;
+            }
             // CopyTo without overwrite throws if a file of that name is already in the folder; the
             // catch below reports it.
             var newLibraryFile = libraryFile.CopyTo(Library.DefaultFolder.GetFile(libraryFile.Name).FullName);
             // The manager must be refreshed before the lookup so that it lists the copied file.
-            Library.Manager.Refresh();
+            Library.Shared.Refresh();
             // The imported library is found by comparing full paths to the copy.
-            var newLibraryProxy = Library.Manager.Proxies.FirstOrDefault(p => p.ContextFile.PathsAreEqual(newLibraryFile));
+            var newLibraryProxy = Library.Shared.Proxies.FirstOrDefault(p => p.ContextFile.PathsAreEqual(newLibraryFile));
             var newLibrary = newLibraryProxy?.Context;
             if (newLibrary is not null)
             {
                 // Every proxy except the new one counts, so the imported name cannot clash with an
                 // existing library.
-                var existingLibraryNames = Library.Manager.Proxies.Where(p 
+                var existingLibraryNames = Library.Shared.Proxies.Where(p 
                                             => p != newLibraryProxy).Select(p => p.Name).ToList();
                 newLibrary.Name = newLibrary.Name.MakeUnique(existingLibraryNames);
                 // Focus comes back to this window before the prompt, since the drop started
                 // outside it.
                 Focus();
                 if (Prompts.YesNo("Library Imported", "The library was imported successfully.\r\n\r\nWould you like to open it now?"))
-                    newLibraryProxy!.OpenEditor();
+                    Globals.OpenLibrary(newLibraryProxy!, true);
             }
         }
         catch (Exception ex)
@@ -155,19 +156,25 @@ public partial class StartWindow : ISupportsDimming
         try
         {
             var newReportFile = Report.DefaultFolder.GetFile(reportFile.Name);
+            if (newReportFile.Exists)
+            {
+                Focus();
+                Prompts.Message("Report File Exists", "There is already a report with the same filename.\r\n\r\nPlease delete the existing report and try again.");
+                return;
+            }
             reportFile.CopyTo(newReportFile.FullName);
-            Report.Manager.Refresh();
+            Report.Shared.Refresh();
             // Unlike libraries, the report is found by file name only, ignoring case.
-            var newReportProxy = Report.Manager.Proxies.FirstOrDefault(p => string.Equals(p.ContextFile.Name, reportFile.Name, StringComparison.OrdinalIgnoreCase));
+            var newReportProxy = Report.Shared.Proxies.FirstOrDefault(p => string.Equals(p.ContextFile.Name, reportFile.Name, StringComparison.OrdinalIgnoreCase));
             var newReport = newReportProxy?.Context;
             if (newReport is not null)
             {
-                var existingReportNames = Report.Manager.Proxies.Where(p => p != newReportProxy).Select(p => p.Name).ToList();
+                var existingReportNames = Report.Shared.Proxies.Where(p => p != newReportProxy).Select(p => p.Name).ToList();
                 newReport.Name = newReport.Name.MakeUnique(existingReportNames);
                 Focus();
 
                 if (Prompts.YesNo("Report Imported", "The report was imported successfully.\r\n\r\nWould you like to open it now?"))
-                    newReportProxy!.OpenEditor();
+                    Globals.OpenReport(newReportProxy!, true);
             }
         }
         catch (Exception ex)
@@ -208,7 +215,7 @@ public partial class StartWindow
         internal static StartItem LatestNews = new("Latest News", GeometryMarkup<News>.Geometry, new NewsStartPage(), IsVisible:false);
         internal static StartItem Reports = new("Reports", GeometryMarkup<Checklist>.Geometry, new ReportsStartPage(), IsVisible:true);
         internal static StartItem Libraries = new("Libraries", GeometryMarkup<BriroZo.Wpf.VectorMasks.Library>.Geometry, new LibrariesStartPage(), IsVisible:true);
-        internal static StartItem Documents = new("Documents", GeometryMarkup<Document>.Geometry, new DocumentsStartPage(), IsVisible:true);
+        internal static StartItem Documents = new("Documents", GeometryMarkup<BriroZo.Wpf.VectorMasks.Document>.Geometry, new DocumentsStartPage(), IsVisible:true);
         internal static StartItem CompanyInfo = new("Company Info", GeometryMarkup<BriroZo.Wpf.VectorMasks.Building.Commercial>.Geometry, new CompanyInfoEditor(), IsVisible:true);
         internal static StartItem Inspectors = new("Inspectors", GeometryMarkup<MagnifyingGlass>.Geometry, new InspectorList(), IsVisible:true);
         internal static StartItem Tools = new("Tools", GeometryMarkup<BriroZo.Wpf.VectorMasks.Tools>.Geometry, new ToolsStartPage(), IsVisible:true);
@@ -228,7 +235,7 @@ public partial class StartWindow
     {
         // Only a double-click on the thumb resets the scale to 1; double-clicks on the track are
         // ignored.
-        if  ((e.OriginalSource as DependencyObject)?.FindAncestorOfType<System.Windows.Controls.Primitives.Thumb>(sender: sender) is not null)
+        if  ((e.OriginalSource as DependencyObject)?.FindAncestorOfType<System.Windows.Controls.Primitives.Thumb>(stopAt: sender) is not null)
             LayoutManager.LayoutScale = 1;
     }
 

@@ -24,4 +24,18 @@ public partial class TestWindow : Window
     {
         ShowPlugin();
     }
+
+    /// <summary>
+    /// Runs the first text generator plug-in found and shows the text it generates.
+    /// </summary>
+    private void ShowPlugin()
+    {
+        if (Plugins.PluginsManager.Default.AllPluginInfos.OfType<Plugins.TextGenerator.Info>().FirstOrDefault() is not { } plugin)
+        {
+            MessageBox.Show("No TextGeneratorPlugin found");
+            return;
+        }
+
+        plugin.Show(this, result => MessageBox.Show(result.GeneratedText, "Generated Text"));
+    }
 }

@@ -1,5 +1,6 @@
 namespace TorraRa.Wpf.TabbedEditors.Tabs;
 
+using BriroZo.Core;
 using System.Windows.Input;
 using Model;
 

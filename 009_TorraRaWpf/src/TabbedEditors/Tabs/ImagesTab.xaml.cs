@@ -1,3 +1,4 @@
+using BriroZo.Core;
 using BriroZo.Model;
 using BriroZo.Wpf;
 using BriroZo.Wpf.Controls;

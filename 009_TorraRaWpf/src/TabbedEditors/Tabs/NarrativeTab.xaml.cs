@@ -1,3 +1,21 @@
+using TorraRa.Plugins;
+using BriroZo.Core;
+using BriroZo.Core.Interfaces;
+using BriroZo.Wpf;
+using BriroZo.Wpf.Commands;
+using BriroZo.Wpf.Controls;
+using TorraRa.Wpf.Controls;
+using TorraRa.Wpf.Dialogs;
+using TorraRa.Model;
+using TorraRa.Wpf.Windows;
+using System;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Input;
+using System.Windows.Threading;
+using System.ComponentModel;
+
 namespace TorraRa.Wpf.TabbedEditors.Tabs;
 
 
@@ -45,7 +63,7 @@ public partial class NarrativeTab : CustomTabItemBase, ISupportsIsDirtyCheck, IS
 	/// <summary>
 	/// Indicates whether the tab supports changing the Summary (if false, then the model instance may not change without losing control of the UI).
 	/// </summary>
-	public override bool SupportsSummaryChange => true;
+	public bool SupportsSummaryChange => true;
 
 	private NarrativeBaseline? narrativeBaseline;
 	private bool IsTrackingUserChanges = true;
@@ -116,7 +134,7 @@ public partial class NarrativeTab : CustomTabItemBase, ISupportsIsDirtyCheck, IS
 	private void ExpandEditor_Executed(object sender, ExecutedRoutedEventArgs e)
 	{
 		// Expansion only works when the tab is hosted in a ContextEditorWindow.
-		if (GetWindow(this) is not ContextEditorWindow mainWindow)
+		if (Window.GetWindow(this) is not ContextEditorWindow mainWindow)
 		{
 			return;
 		}
@@ -125,8 +143,8 @@ public partial class NarrativeTab : CustomTabItemBase, ISupportsIsDirtyCheck, IS
 
 		mainWindow.ModalContent = new ExpandedTextEditor
 		(
-			headline: "Narrative Full DisplayText:",
-			initialText: FullTextTextBox.Text,
+			heading: "Narrative Full DisplayText:",
+			text: FullTextTextBox.Text,
 			finished: text =>
 			{
 				FullTextTextBox.Text = text;
@@ -416,7 +434,7 @@ public partial class NarrativeTab : CustomTabItemBase, ISupportsIsDirtyCheck, IS
 
 		// update model
 
-		if (!NarrativeTypePicker.ValidateNarrativeType(allowEmptyName: true))
+		if (!NarrativeTypePicker.ValidateNarrativeType(promptToCreate: true))
 		{
 			return false;
 		}
@@ -466,7 +484,7 @@ public partial class NarrativeTab : CustomTabItemBase, ISupportsIsDirtyCheck, IS
 	{
 		// Changes are saved only when focus moves to another element of the same window outside
 		// this tab. If the save fails, handling the event keeps focus in the tab.
-		if (IsDirty && GetWindow(this) is { } window && e.NewFocus is FrameworkElement frameworkElement && !frameworkElement.IsDescendantOf(this) && frameworkElement.IsDescendantOf(window))
+		if (IsDirty && Window.GetWindow(this) is { } window && e.NewFocus is FrameworkElement frameworkElement && !frameworkElement.IsDescendantOf(this) && frameworkElement.IsDescendantOf(window))
 		{
 			var result = UpdateModelFromUI();
 			e.Handled = !result;
@@ -488,7 +506,7 @@ public partial class NarrativeTab : CustomTabItemBase, ISupportsIsDirtyCheck, IS
 			return;
 		}
 
-		var owner = GetWindow(this);
+		var owner = Window.GetWindow(this);
 
 		// Results go straight into the model, skipping UpdateModelFromUI's summary checks, and
 		// mark the narrative as included.
@@ -590,7 +608,7 @@ public partial class NarrativeTab : CustomTabItemBase, ISupportsIsDirtyCheck, IS
 
 	private NarrativeBaseline ComputeBaseline()
 	{
-		if (Narrative.FindSourceItem(isLibraryOnly: false) is Narrative sourceNarrative)
+		if (Narrative.FindSourceItem(createIfMissing: false) is Narrative sourceNarrative)
 		{
 			// use the library version as the baseline
 			return new NarrativeBaseline(sourceNarrative, isFromLibrary: true);
@@ -612,7 +630,7 @@ public partial class NarrativeTab : CustomTabItemBase, ISupportsIsDirtyCheck, IS
 		if (Prompts.YesNo("Reset Narrative", $"Would you like to reset your narrative to match the library version?"))
 		{
 			// look for the library version matching the baseline summary
-			if (Narrative.FindSourceItem(isLibraryOnly: false, otherItem: new Narrative() { Summary = baseline.Summary }) is Narrative sourceNarrative_)
+			if (Narrative.FindSourceItem(createIfMissing: false, leafMatchKey: new Narrative() { Summary = baseline.Summary }) is Narrative sourceNarrative_)
 			{
 				var baseline_ = new NarrativeBaseline(sourceNarrative_, isFromLibrary: true);
 
@@ -652,20 +670,20 @@ public partial class NarrativeTab : CustomTabItemBase, ISupportsIsDirtyCheck, IS
 		var tempTarget = new Narrative() { Summary = ProposedSummary };
 
 		// case 1: the current name is found in the library
-		var targetNarrative = Narrative.FindSourceItem(isLibraryOnly: false, otherItem: tempTarget) as Narrative;
+		var targetNarrative = Narrative.FindSourceItem(createIfMissing: false, leafMatchKey: tempTarget) as Narrative;
 
 		// case 2: original name pool is in the library (updates to name or key are like updating an existing)
 		if (targetNarrative is null && baseline.IsFromLibrary)
 		{
 			// Matching by the old summary makes a rename update the same library entry instead of
 			// adding one.
-			targetNarrative = Narrative.FindSourceItem(isLibraryOnly: true, otherItem: new Narrative() { Summary = baseline.Summary }) as Narrative;
+			targetNarrative = Narrative.FindSourceItem(createIfMissing: true, leafMatchKey: new Narrative() { Summary = baseline.Summary }) as Narrative;
 		}
 
 		// case 3: the current name is found in the library minus the exact match requirement
 		if (targetNarrative is null)
 		{
-			targetNarrative = Narrative.FindSourceItem(isLibraryOnly: true, otherItem: tempTarget) as Narrative;
+			targetNarrative = Narrative.FindSourceItem(createIfMissing: true, leafMatchKey: tempTarget) as Narrative;
 		}
 
 

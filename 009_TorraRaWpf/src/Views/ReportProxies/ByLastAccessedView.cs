@@ -3,7 +3,7 @@ using System.Windows.Data;
 
 using TorraRa.Model;
 
-using static TorraRa.Model.Context<TorraRa.Model.Report, TorraRa.Model.ReportManager>;
+using static TorraRa.Model.ContextManager<TorraRa.Model.Report, TorraRa.Model.ReportManager>;
 
 namespace TorraRa.Wpf.Views.ReportProxies;
 
@@ -13,9 +13,9 @@ namespace TorraRa.Wpf.Views.ReportProxies;
 /// </summary>
 public class ByLastAccessedView : ListCollectionView
 {
-    public ByLastAccessedView() : base(Manager.Proxies)
+    public ByLastAccessedView() : base(Shared.Proxies)
     {
-        InitializeLiveSorting(new SortDescription(nameof(ContextProxy.LastAccessed), ListSortDirection.Descending),
+        this.InitializeLiveSorting(new SortDescription(nameof(ContextProxy.LastAccessed), ListSortDirection.Descending),
                               new SortDescription(nameof(ContextProxy.Name), ListSortDirection.Ascending));
     }
 }

@@ -3,7 +3,7 @@ using System.Windows.Data;
 
 using TorraRa.Model;
 
-using static TorraRa.Model.Context<TorraRa.Model.Report, TorraRa.Model.ReportManager>;
+using static TorraRa.Model.ContextManager<TorraRa.Model.Report, TorraRa.Model.ReportManager>;
 
 namespace TorraRa.Wpf.Views.ReportProxies;
 
@@ -12,8 +12,8 @@ namespace TorraRa.Wpf.Views.ReportProxies;
 /// </summary>
 public class ByNameView : ListCollectionView
 {
-    public ByNameView() : base(Manager.Proxies)
+    public ByNameView() : base(Shared.Proxies)
     {
-        InitializeLiveSorting(new SortDescription(nameof(ContextProxy.Name), ListSortDirection.Ascending));
+        this.InitializeLiveSorting(new SortDescription(nameof(ContextProxy.Name), ListSortDirection.Ascending));
     }
 }

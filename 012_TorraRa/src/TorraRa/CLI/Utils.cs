@@ -27,14 +27,14 @@ public static class Utils
     /// </summary>
     public static Library? SelectLibrary() => ConsoleUtils.TryChooseItem(
         description: "Choose Library:",
-        Context<Library>.Shared.Proxies,
+        Library.Proxies,
         rp => rp.Name,
         out var result
     ) ? result.Context : null;
 
     public static Report? SelectReport() => ConsoleUtils.TryChooseItem(
         description: "Choose Report:",
-        Context<Report>.Shared.Proxies,
+        Report.Proxies,
         rp => rp.Name,
         out var result
     ) ? result.Context : null;
