@@ -34,8 +34,8 @@ public partial class ReportsStartPage : DockPanel
     private void NewReport_CanExecute(object sender, CanExecuteRoutedEventArgs e)
     {
         e.Handled = true;
-        // Disabled while ReportManager.Shared.Proxies is empty.
-        e.CanExecute = ReportManager.Shared.Proxies.Count > 0;
+        // Disabled while LibraryManager.Shared.Proxies is empty.
+        e.CanExecute = LibraryManager.Shared.Proxies.Count > 0;
     }
 
 
