@@ -60,7 +60,7 @@ public sealed class LibraryImporter : TorraRa.Importers.LibraryImporter
             importProgressDialog.Title = "Finished importing " + library.Name + "!";
             importProgressDialog.MainContent = "The import is complete. Would you like to open the library now?" +
                 $"\r\n\r\nImport Summary:\r\n{importProgressReporter.TotalAppliances} Appliances\r\n{importProgressReporter.TotalCategories} Categories\r\n{importProgressReporter.TotalComponents} Components\r\n{importProgressReporter.TotalNarratives} Narratives";
-            importProgressDialog.PercentComplete = 1.0;
+            importProgressDialog.PercentComplete = 100;
             importProgressDialog.OKButton!.Visibility = Visibility.Visible;
 
             // The library is opened only when the dialog result is true.

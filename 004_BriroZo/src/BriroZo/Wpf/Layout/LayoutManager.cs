@@ -27,7 +27,7 @@ namespace BriroZo.Wpf.Layout
                 // Setting the same value raises no notification.
                 if (_layoutScale == value)
                     return;
-                if (_layoutScale <= 0)
+                if (value <= 0)
                     throw new InvalidPropertyValueException("LayoutScale must be positive");
                 // Values between 0.98 and 1.02 snap to exactly 1; for example, 1.01 is stored as
                 // 1.
