@@ -181,9 +181,10 @@ public partial class NewRootCategoryDialog : UserControl, ISupportsFocusFirst
                                                                ?     proposedTemplateName
                                                                :     null;
 
+    // A field the constructor hid (no item type, or no template type) is not asked for.
     private Boolean IsValid
-        => !String.IsNullOrWhiteSpace(ProposedItemName)
-           && ProposedCategories is not null;
+        => (NameTextBox.Visibility != Visibility.Visible || !String.IsNullOrWhiteSpace(ProposedItemName))
+           && (SelectedTemplateTypeComboBox.Visibility != Visibility.Visible || ProposedCategories is not null);
 
     public void FocusFirst() => NameTextBox.Focus();
 

@@ -56,6 +56,13 @@ namespace TorraRa.Wpf.Pages {
 
 			SearchBar.JumpToDelegate = new JumpToDelegate(JumpTo);
 
+			// The editor pane follows the active item(s) (see PageBase.GetEditorForItem).
+			ActiveItemEditorPresenter.SetBinding(ContentPresenter.ContentProperty, new MultiBinding {
+				Converter = new BriroZo.Wpf.Converters.InlineMultiConverter { Convert = GetEditorForItem },
+				Bindings = { new Binding { Path = new PropertyPath(ActiveItemProperty), Source = this },
+							 new Binding { Path = new PropertyPath(ActiveItemsProperty), Source = this } }
+			});
+
 			// Gives the create and paste commands a target before any list has received focus.
 			LastFocusedHierarchyListBox = RootCategoriesList;
 			RootCategoriesList.SelectionChanged += HierarchyListBox_SelectionChanged;

@@ -46,6 +46,12 @@ public partial class PrintConfigurationPage : PageBase
 
 		NarrativeTocLevelsCombo.Context = context;
 		MainPrintConfigurationsTree.ItemsSource = context.PrintConfigurations.WithNoItemsPlaceholder();
+		// The right pane shows the editor for the selected configuration or section.
+		MainContentPresenter.SetBinding(ContentPresenter.ContentProperty, new System.Windows.Data.Binding(nameof(TreeView.SelectedItem))
+		{
+			Source = MainPrintConfigurationsTree,
+			Converter = new BriroZo.Wpf.Converters.InlineConverter { Convert = GetEditorForItem }
+		});
 	}
 
 	protected override void OnLoaded()

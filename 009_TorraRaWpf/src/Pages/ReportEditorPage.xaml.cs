@@ -726,6 +726,14 @@ public partial class ReportEditorPage : ContextEditorPageBase, INotifyPropertyCh
 
         SearchBar.JumpToDelegate = JumpTo;
 
+        // The editor pane follows the active item(s) (see PageBase.GetEditorForItem).
+        ActiveItemEditorPresenter.SetBinding(ContentPresenter.ContentProperty, new MultiBinding
+        {
+            Converter = new BriroZo.Wpf.Converters.InlineMultiConverter { Convert = GetEditorForItem },
+            Bindings = { new Binding { Path = new PropertyPath(ActiveItemProperty), Source = this },
+                         new Binding { Path = new PropertyPath(ActiveItemsProperty), Source = this } }
+        });
+
         // Runs once, on the first time the page becomes visible. An empty report is seeded after
         // the current dispatcher work finishes. suppressPrompt skips the Yes/No question but still
         // opens the library dialog where the library calls for it.

@@ -45,7 +45,8 @@ public partial class ContextEditorWindow : MainWindow, ISupportsDimming, ISuppor
         nameof(ModalContent),
         typeof(object),
         typeof(ContextEditorWindow),
-        new FrameworkPropertyMetadata(null));
+        // The overlay is shown while modal content is set (the editors set and restore it).
+        new FrameworkPropertyMetadata(null, (d, e) => ((ContextEditorWindow)d).ModalContentArea.Visibility = e.NewValue != null ? Visibility.Visible : Visibility.Collapsed));
 
     #region ModalScope
 
@@ -158,6 +159,8 @@ public partial class ContextEditorWindow : MainWindow, ISupportsDimming, ISuppor
         };
         InitializeComponent();
         InitializeCommands();
+        // The title follows the context's name, e.g. "Report1 - " and the product name.
+        SetBinding(TitleProperty, new System.Windows.Data.Binding($"{nameof(Context)}.{nameof(Context.Name)}") { Source = this, Converter = new BriroZo.Wpf.Converters.InlineConverter { Convert = TitleConverter } });
         // This must come after InitializeComponent, which creates MainContentLayerPanel.
         PushContent(initialContentStack);
     }

@@ -20,6 +20,9 @@ public partial class EstimateItemsTab
         DataContext = narrative;
         // ConvertTitle reads this property, not DataContext, to count the items.
         Narrative = narrative;
+        // The header counts the items (see ConvertTitle); it is refreshed when the count changes.
+        TabTitleTextBlock.SetBinding(System.Windows.Controls.TextBlock.TextProperty,
+            new System.Windows.Data.Binding(nameof(narrative.EstimateItems.Count)) { Source = narrative.EstimateItems, Converter = new BriroZo.Wpf.Converters.InlineConverter { Convert = ConvertTitle } });
     }
 
     public Narrative Narrative { get; init; }

@@ -7,6 +7,9 @@ using TorraRa.Wpf.Dialogs;
 using TorraRa.Wpf.Windows;
 using System.Linq;
 using System.Windows;
+using System.Windows.Controls;
+using System.Windows.Data;
+using BriroZo.Wpf.Converters;
 
 namespace TorraRa.Wpf.TabbedEditors.Tabs;
 
@@ -21,6 +24,8 @@ public partial class ImagesTab : CustomTabItemBase
         InitializeComponent();
 
         MainImageStrip.AnnotatedImages = images;
+        // The header counts the images (see ConvertTitle); it is refreshed when the count changes.
+        TabTitleTextBlock.SetBinding(TextBlock.TextProperty, new Binding(nameof(images.Count)) { Source = images, Converter = new InlineConverter { Convert = ConvertTitle } });
         MainImageStrip.MainListBox.ItemChosen += ImageStrip_MainListBox_ItemChosen;
     }
 
