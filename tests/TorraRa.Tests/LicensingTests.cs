@@ -166,6 +166,30 @@ public class LicensingTests : IDisposable
         }
     }
 
+    [Fact]
+    public async Task LicensingManager_ActivationAndRefreshRefusedByTheServerLeaveDemoMode()
+    {
+        using var server = new RefusingLicenseServer(RefusingLicenseServer.FreePort());
+        Environment.SetEnvironmentVariable("SYRIRIA_SERVER", server.Url);
+        try
+        {
+            var manager = new LicensingManager();
+
+            var result = await manager.ActivateAsync("TEST-KEY", "someone@example.com");
+            Assert.False(result.Success);
+            Assert.False(manager.IsLicensed);
+
+            manager.LicenseKey = "TEST-KEY";
+            await manager.RefreshAsync();
+            Assert.Equal(LicenseStatus.Unlicensed, manager.Status);
+            Assert.True(LicensingManager.IsDemo);
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("SYRIRIA_SERVER", TestSetup.UnreachableServer);
+        }
+    }
+
     private static async Task<(int ExitCode, string Out, string Error)> RunLicenseTest(params string[] args)
     {
         var entry = Assembly.Load("TorraRa.LicenseTest").EntryPoint!;
@@ -194,6 +218,17 @@ public class LicensingTests : IDisposable
 
         Assert.Equal(0, exitCode);
         Assert.Contains("Status: Unlicensed", output);
+    }
+
+    [Fact]
+    public async Task LicenseTest_EndToEndStopsAtTheRefusedTrial()
+    {
+        using var server = new RefusingLicenseServer(RefusingLicenseServer.FreePort());
+
+        var (exitCode, output, error) = await RunLicenseTest("--server", server.Url, "--pubkey", ThrowawayKey().PublicKey, "test");
+
+        Assert.Equal(1, exitCode);
+        Assert.Contains("expected: TrialCreated, got: Refused", output + error);
     }
 
     [Fact]

@@ -55,7 +55,8 @@ public class LicensingManager : ObservableJsonPersistedFile<LicensingManager>
         // The server URL and public key are fixed here, when the shared instance is first created,
         // so changing UseStagingServer afterwards has no effect on this instance.
         _publicKey = UseStagingServer ? StagingPublicKey : ProductionPublicKey;
-        var serverUrl = UseStagingServer ? StagingServerUrl : ProductionServerUrl;
+        // SYRIRIA_SERVER, the variable that TorraRa.LicenseTest reads too, points it at another server.
+        var serverUrl = Environment.GetEnvironmentVariable("SYRIRIA_SERVER") ?? (UseStagingServer ? StagingServerUrl : ProductionServerUrl);
         var tokenFile = ApplicationInfo.UserLocalDataFolder.GetFile("License.token");
         _client = new LicensingClient(serverUrl, _publicKey, new TokenCache(tokenFile.FullName));
     }
@@ -212,7 +213,7 @@ public class LicensingManager : ObservableJsonPersistedFile<LicensingManager>
         try
         {
             var snapshot = await _client.CheckAsync(key);
-            // Unknown signals no usable server answer, so the cached or offline state is kept
+            // Error signals no usable server answer, so the cached or offline state is kept
             // rather than overwritten.
             if (snapshot.Status == LicenseStatus.Error)
             {
