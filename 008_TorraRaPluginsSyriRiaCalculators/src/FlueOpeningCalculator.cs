@@ -25,7 +25,7 @@ public partial class FlueOpeningCalculator : TextGenerator
         if(settings is null)
             return;
 
-        var selectedProfile = FlueOpeningProfile.All.FirstOrDefault(p => p.Name == settings["FlueOpeningProfile"]);
+        var selectedProfile = FlueOpeningProfile.All.FirstOrDefault(p => p.Name == settings.GetValueOrDefault("FlueOpeningProfile"));
         if(selectedProfile is null)
             return;
 

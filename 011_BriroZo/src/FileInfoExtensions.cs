@@ -39,11 +39,12 @@ public static class FileInfoExtensions {
     /// Gets text contents of the file as lines of text, or an empty array if not found
     /// </summary>
     // ReSharper disable once MemberCanBePrivate.Global
-    public static string[] ReadContentsAsLinesOfText (this FileInfo fileInfo, bool trimLines = true, bool omitBlankLines = true)
+    public static string[] ReadContentsAsLinesOfText (this FileInfo fileInfo, bool trimLines = true, bool omitBlankLines = true, bool collapseInnerWhiteSpace = false)
             => (! fileInfo.Exists)
                     ? []
                     : File.ReadAllLines(fileInfo.FullName)
                             .Select(line => trimLines ? line.Trim() : line)
+                            .Select(line => collapseInnerWhiteSpace ? string.Join(' ', line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries)) : line)
                             .Where(line => omitBlankLines==false || line.Length > 0)
                             .ToArray();
 

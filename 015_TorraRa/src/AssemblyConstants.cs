@@ -3,6 +3,8 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Windows;
 
+[assembly: AssemblyProduct(AssemblyConstants.ProductName)]
+
 internal static class AssemblyConstants
 {
     public const string Version = "1.1.1";

@@ -26,7 +26,7 @@ sealed class ComponentCollection : ReadOnlyCollection<Component>
     // Where is lazy and checks processedNames as each line is enumerated, so a repeated name is
     // skipped after its first, with case-sensitive matching.
     var lstLines = componentList
-      .ReadContentsAsLinesOfText(trimLines: true, omitBlankLines: true)
+      .ReadContentsAsLinesOfText(trimLines: true, omitBlankLines: true, collapseInnerWhiteSpace: true)
       .Where(name => !processedNames.Contains(name));
 
     foreach (var name in lstLines)

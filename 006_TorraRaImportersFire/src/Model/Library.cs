@@ -60,7 +60,7 @@ sealed class Library : ModelBase
   /// <summary>
   /// Keeps at most the first four non-blank, whitespace-collapsed lines of RType.lst.
   /// </summary>
-  private List<string> ReadNarrativeTypeNames() => Folder.GetFile("RType.lst").ReadContentsAsLinesOfText(trimLines: true, omitBlankLines: true).Take(4).ToList();
+  private List<string> ReadNarrativeTypeNames() => Folder.GetFile("RType.lst").ReadContentsAsLinesOfText(trimLines: true, omitBlankLines: true, collapseInnerWhiteSpace: true).Take(4).ToList();
 
   public override string ToString() => base.ToString() + " (" + Name + ")";
 

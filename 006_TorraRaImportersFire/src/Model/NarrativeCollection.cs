@@ -16,7 +16,7 @@ sealed class NarrativeCollection : ReadOnlyCollection<Narrative>
       return;
     }
 
-    var namesList = componentList.ReadContentsAsLinesOfText(trimLines: true, omitBlankLines: true);
+    var namesList = componentList.ReadContentsAsLinesOfText(trimLines: true, omitBlankLines: true, collapseInnerWhiteSpace: true);
     var processedNames = new HashSet<string>();
     foreach (var info in namesList)
     {

@@ -2,6 +2,8 @@ using System.Reflection;
 
 #region Assembly Attribute Settings
 
+[assembly: AssemblyProduct(TorraRa.AssemblyConstants.ProductName)]
+
 namespace TorraRa;
 
 /// <summary>
