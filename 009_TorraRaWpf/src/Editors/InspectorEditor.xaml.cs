@@ -179,4 +179,7 @@ public partial class InspectorEditor : UserControl
     /// it.
     /// </summary>
     private Inspector? Inspector => DataContext as Inspector;
+
+    [InUse(nameof(GetBitmapImage), "InlineConverter in XAML")]
+    private object GetBitmapImage(object value) => ((ImageInfo)value).GetBitmapImage();
 }

@@ -183,6 +183,7 @@ namespace BriroZo.Wpf.Controls
         {
             var c = (ImageChooser)sender;
             var newValue = (ImageInfo?)e.NewValue;
+            c.MainImage.Source = newValue?.GetBitmapImage();
             c.OnImageInfoChanged(newValue);
         }
 

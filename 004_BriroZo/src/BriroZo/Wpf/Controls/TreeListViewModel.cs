@@ -11,8 +11,16 @@ namespace BriroZo.Wpf.Controls;
 /// Flat list of every node. The view it creates filters it down to the nodes visible in the
 /// hierarchy.
 /// </summary>
-public class TreeListViewModel(Func<object, IEnumerable?> getChildren, IEnumerable items) : ReadOnlyCollection<TreeListItemViewModel>(new List<TreeListItemViewModel>()), ICollectionViewFactory
+public class TreeListViewModel : ReadOnlyCollection<TreeListItemViewModel>, ICollectionViewFactory
 {
+    private readonly Func<object, IEnumerable?> getChildren;
+
+    public TreeListViewModel(Func<object, IEnumerable?> getChildren, IEnumerable items) : base(new List<TreeListItemViewModel>())
+    {
+        this.getChildren = getChildren;
+        Populate2(items, Hierarchy);
+    }
+
     public TreeListViewModel(params object[] items) : this((IEnumerable)items) 
     { }
 
