@@ -47,13 +47,11 @@ public partial class LibrariesList {
     }
     
     private void MainListBox_KeyDown(object sender, KeyEventArgs e) {
-        // Each handler returns true once it consumes the key, so the first command to respond wins
-        // and later ones never see that key.
-        if (CommonCommands.ItemChosen.TryRespondToKeyEvent(e, this, SelectedProxy))
-            return;
-        if (ApplicationCommands.Delete.TryRespondToKeyEvent(e, this, SelectedProxy))
-            return;
-        FileCommands.ShowInExplorer.TryRespondToKeyEvent(e, this, SelectedProxy);
+        // Each handler returns true once it consumes the key, so the first command to respond wins,
+        // later ones never see that key, and the key is handled so no binding runs it again.
+        e.Handled = CommonCommands.ItemChosen.TryRespondToKeyEvent(e, this, SelectedProxy)
+                 || ApplicationCommands.Delete.TryRespondToKeyEvent(e, this, SelectedProxy)
+                 || FileCommands.ShowInExplorer.TryRespondToKeyEvent(e, this, SelectedProxy);
     }
 
     #endregion

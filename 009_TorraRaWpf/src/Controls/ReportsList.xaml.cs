@@ -42,13 +42,11 @@ namespace TorraRa.Wpf.Controls
 
         private void MainListBox_KeyDown(object sender, KeyEventArgs e)
         {
-            // The key handlers are tried in order, and the first one that responds ends the
-            // handling.
-            if (CommonCommands.ItemChosen.TryRespondToKeyEvent(e, this, SelectedProxy)) return;
-
-            if (ApplicationCommands.Delete.TryRespondToKeyEvent(e, this, SelectedProxy)) return;
-
-            FileCommands.ShowInExplorer.TryRespondToKeyEvent(e, this, SelectedProxy);
+            // The key handlers are tried in order; the first one that responds handles the key, so
+            // the page's own bindings don't run the command again.
+            e.Handled = CommonCommands.ItemChosen.TryRespondToKeyEvent(e, this, SelectedProxy)
+                     || ApplicationCommands.Delete.TryRespondToKeyEvent(e, this, SelectedProxy)
+                     || FileCommands.ShowInExplorer.TryRespondToKeyEvent(e, this, SelectedProxy);
         }
     }
 }

@@ -62,11 +62,15 @@ public partial class SearchResultsPage
 
     /// <summary>
     /// Runs on the tunnelling press; elements whose DataContext is not a Narrative are ignored.
+    /// The press is handled, so the checkbox does not toggle itself over its one-way binding.
     /// </summary>
     private void NarrativeCheckBox_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
     {
         if (sender is FrameworkElement fe && fe.DataContext is Narrative narrative)
+        {
             narrative.IsIncluded = !narrative.IsIncluded;
+            e.Handled = true;
+        }
     }
 
     #endregion

@@ -101,8 +101,8 @@ namespace TorraRa.Wpf.Resources
         #region Event Handlers
 
         /// <summary>
-        /// Unlike the image handler, Handled stays false here unless the selection branch takes
-        /// over, so the click otherwise carries on to the checkbox.
+        /// The click is handled here, so the checkbox does not toggle itself as well and its
+        /// one-way binding keeps showing the model's value.
         /// </summary>
         private void NarrativeCheckBox_PreviewMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
         {
@@ -123,6 +123,7 @@ namespace TorraRa.Wpf.Resources
                     }
                 }
                 narrative.IsIncluded = !narrative.IsIncluded;
+                e.Handled = true;
             }
         }
 
