@@ -51,7 +51,7 @@ public class LicensesAffiliationsCertificationsSectionBuilder : SectionBuilder {
 		if(company.PeerReviewedBy is { } peerReviewedBy)
 			inspectors.Add(peerReviewedBy);
 
-		bool addProfilePhoto = inspectors.Select(inspector => inspector.ProfilePhoto).Any();
+		bool addProfilePhoto = inspectors.Any(inspector => inspector.ProfilePhoto != null);
 
 		// Stays -1 when the table has no photo column; it is read only when addProfilePhoto is
 		// true.
