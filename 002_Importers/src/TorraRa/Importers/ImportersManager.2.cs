@@ -56,9 +56,15 @@ public class ImportersManager
 	{
 		// Each concrete subclass needs a public parameterless constructor; every call replaces the
 		// list with new instances.
-		AllLibraryImporters = GetLibraryImporterAssemblies().SelectMany(assembly => assembly.GetTypes())
+		AllLibraryImporters = GetLibraryImporterAssemblies().SelectMany(GetLoadableTypes)
 											.Where(type => type.IsAssignableTo(typeof(LibraryImporter)) && !type.IsAbstract)
 											.Select(type => (LibraryImporter)Activator.CreateInstance(type)!)
 											.ToList().AsReadOnly();
+	}
+
+	private static IEnumerable<Type> GetLoadableTypes(Assembly assembly)
+	{
+		try { return assembly.GetTypes(); }
+		catch (ReflectionTypeLoadException e) { return e.Types.OfType<Type>(); }
 	}
 }

@@ -64,10 +64,20 @@ public class ImportersManager
 
     public void Refresh()
     {
-        // Assignment happens only after the whole list is built, so a type-loading or construction
-        // failure throws and keeps the previous list.
+        // Assignment happens only after the whole list is built, so a construction
+        // failure throws and keeps the previous list. Types that cannot load are skipped.
         AllLibraryImporters = GetLibraryImporterAssemblies()
-                                    .SelectMany(assembly => assembly.GetTypes())
+                                    .SelectMany(assembly =>
+                                    {
+                                        try
+                                        {
+                                            return assembly.GetTypes();
+                                        }
+                                        catch (ReflectionTypeLoadException e)
+                                        {
+                                            return e.Types.OfType<Type>().ToArray();
+                                        }
+                                    })
                                     .Where(type => type.IsAssignableTo(typeof(LibraryImporter)) && (type.IsAbstract == false))
                                     .Select(type => (LibraryImporter)Activator.CreateInstance(type)!)
                                     .ToList()
