@@ -47,13 +47,19 @@ public class PluginsManager
 		// Distinct relies on record equality, which removes duplicate types found through more
 		// than one path; the list is then sorted by display name.
 		AllPluginInfos = GetPluginAssemblies()
-			.SelectMany(assembly => assembly.GetTypes())
+			.SelectMany(GetLoadableTypes)
 			.Select(PluginInfo.TryCreate)
 			.OfType<PluginInfo>()
 			.Distinct()
 			.OrderBy(pluginInfo => pluginInfo.Name)
 			.ToList()
 			.AsReadOnly();
+	}
+
+	private static IEnumerable<Type> GetLoadableTypes(Assembly assembly)
+	{
+		try { return assembly.GetTypes(); }
+		catch (ReflectionTypeLoadException e) { return e.Types.OfType<Type>(); }
 	}
 
 	public PluginInfo? GetPluginByID(string pluginID)
