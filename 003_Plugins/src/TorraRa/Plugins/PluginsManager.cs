@@ -89,13 +89,26 @@ public class PluginsManager
     {
         // This builds a new sorted, de-duplicated collection and assigns it. Anything holding the
         // previous collection keeps that old snapshot.
-        AllPluginInfos = GetPluginAssemblies().SelectMany(assembly => assembly.GetTypes())
+        AllPluginInfos = GetPluginAssemblies().SelectMany(GetLoadableTypes)
                                               .Select(PluginInfo.TryCreate)
                                               .OfType<PluginInfo>()
                                               .Distinct()
                                               .OrderBy(pluginInfo => pluginInfo.Name)
                                               .ToList()
                                               .AsReadOnly();
+    }
+
+    // Returns the types of the assembly that could be loaded, skipping those whose dependencies are missing.
+    private static IEnumerable<System.Type> GetLoadableTypes(Assembly assembly)
+    {
+        try
+        {
+            return assembly.GetTypes();
+        }
+        catch (ReflectionTypeLoadException ex)
+        {
+            return ex.Types.OfType<System.Type>();
+        }
     }
 
     /// <summary>
