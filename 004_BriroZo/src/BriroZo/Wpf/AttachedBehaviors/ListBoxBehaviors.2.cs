@@ -35,8 +35,10 @@ public static class ListBoxBehaviors
         // A null value detaches both handlers; any delegate attaches them.
         if (e.NewValue is ItemChosenDelegate)
         {
-            // Assigning a second delegate attaches these handlers again, so one double-click or
-            // Enter would invoke the delegate twice.
+            // Detaching first keeps a single subscription when a second delegate is assigned,
+            // so one double-click or Enter invokes the delegate once.
+            listBox.MouseDoubleClick -= ListBox_MouseDoubleClick;
+            listBox.KeyDown -= ListBox_KeyDown;
             listBox.MouseDoubleClick += ListBox_MouseDoubleClick;
             listBox.KeyDown += ListBox_KeyDown;
         }
