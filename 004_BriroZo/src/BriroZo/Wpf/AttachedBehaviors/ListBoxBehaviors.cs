@@ -31,6 +31,8 @@ namespace BriroZo.Wpf.AttachedBehaviors
          // attached.
          if (e.NewValue is ItemChosenDelegate)
          {
+            listBox.MouseDoubleClick -= ListBox_MouseDoubleClick;
+            listBox.KeyDown -= ListBox_KeyDown;
             listBox.MouseDoubleClick += ListBox_MouseDoubleClick;
             listBox.KeyDown += ListBox_KeyDown;
          }
