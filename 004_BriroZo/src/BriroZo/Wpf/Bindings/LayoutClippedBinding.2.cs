@@ -84,13 +84,12 @@ public class LayoutClippedBinding : MarkupExtension
     {
         public object? Convert(object[] values, Type targetType, object parameter, CultureInfo culture)
         {
-            // values[0] is the TextBlock itself and values[1] the bound text, which must be a
-            // string or null for the cast.
-            var frameworkElement = (FrameworkElement)values[0];
-            var text = (string)values[1];
+            // values[0] is the TextBlock itself and values[1] the bound text; anything else yields null.
+            var frameworkElement = values[0] as FrameworkElement;
+            var text = values[1] as string;
                 
             // Null when not clipped, so a tooltip bound to it has no content.
-            return frameworkElement.GetIsLayoutClipped() ? text : null;
+            return frameworkElement != null && frameworkElement.GetIsLayoutClipped() ? text : null;
         }
 
         public object[] ConvertBack(object value, Type[] targetTypes, object parameter, CultureInfo culture)

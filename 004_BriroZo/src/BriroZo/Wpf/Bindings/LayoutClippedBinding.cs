@@ -74,10 +74,10 @@ public class LayoutClippedBinding : MarkupExtension {
 
 	private class TextIfClippedConverter : IMultiValueConverter {
 		public object? Convert(object[] values, Type targetType, object? parameter, CultureInfo? culture) {
-			FrameworkElement element = (FrameworkElement) values[0];
-			// A non-string text value throws on this cast.
-			string text = (string) values[1];
-			return element.GetIsLayoutClipped() ? text : null;
+			FrameworkElement? element = values[0] as FrameworkElement;
+			// A non-string text value yields null.
+			string? text = values[1] as string;
+			return element != null && text != null && element.GetIsLayoutClipped() ? text : null;
 		}
 
 		public object[]? ConvertBack(object? value, Type[] targetTypes, object? parameter, CultureInfo? culture) {
