@@ -14,7 +14,7 @@ public class TextToVisibilityBinding : SelfBinding
     /// </summary>
     public TextToVisibilityBinding() : base(TextBlock.TextProperty)
     {
-        Converter = new StringToVisibilityConverter();
+        base.Converter = new StringToVisibilityConverter();
     }
 
     public bool UseHidden
