@@ -94,8 +94,8 @@ public abstract class Handle : InteractiveShape, IAlignable
 	}
 	protected override void OnMouseMove(MouseEventArgs e)
 	{
-		// dragInfo is non-null only between a left-button down and its up, which marks an active
-		// drag.
+		// dragInfo is non-null only between a left-button down and its up or the loss of capture,
+		// which marks an active drag.
 		if (this.dragInfo is not null)
 		{
 			e.Handled = true;
@@ -119,6 +119,24 @@ public abstract class Handle : InteractiveShape, IAlignable
 			this.ReleaseMouseCapture();
 		}
 		base.OnMouseUp(e);
+	}
+	protected override void OnLostMouseCapture(MouseEventArgs e)
+	{
+		// Capture can be lost without a left-button up (e.g. window deactivation), which also ends
+		// the drag.
+		if (this.dragInfo is not null)
+		{
+			var window = Window.GetWindow(this);
+			if (window is not null)
+			{
+				window.PreviewKeyDown -= this.Window_PreviewKeyEvent;
+				window.PreviewKeyUp -= this.Window_PreviewKeyEvent;
+			}
+			var dragInfo = this.dragInfo;
+			this.dragInfo = null;
+			this.OnDrag(DragModeEnum.DragComplete, dragInfo);
+		}
+		base.OnLostMouseCapture(e);
 	}
 
 	private void Window_PreviewKeyEvent(object sender, KeyEventArgs e)
