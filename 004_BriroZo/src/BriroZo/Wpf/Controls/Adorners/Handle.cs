@@ -76,7 +76,8 @@ public abstract class Handle : InteractiveShape, IAlignable
             this.FocusFirst();
 
             // Key handlers go on the window, not the handle, so pressing or releasing a modifier
-            // re-raises Dragging even while the mouse is still. OnMouseUp detaches them.
+            // re-raises Dragging even while the mouse is still. OnMouseUp or OnLostMouseCapture
+            // detaches them.
             UIElement window = Window.GetWindow(this)!;
             window.PreviewKeyDown += Window_PreviewKeyEvent;
             window.PreviewKeyUp += Window_PreviewKeyEvent;
@@ -119,6 +120,23 @@ public abstract class Handle : InteractiveShape, IAlignable
             ReleaseMouseCapture();
         }
         base.OnMouseUp(e);
+    }
+
+    protected override void OnLostMouseCapture(MouseEventArgs e)
+    {
+        if (dragInfo != null)
+        {
+            // Capture is also lost when the handle leaves the tree, and then it has no window.
+            if (Window.GetWindow(this) is { } window)
+            {
+                window.PreviewKeyDown -= Window_PreviewKeyEvent;
+                window.PreviewKeyUp -= Window_PreviewKeyEvent;
+            }
+
+            OnDrag(DragModeEnum.DragComplete, dragInfo);
+            dragInfo = null;
+        }
+        base.OnLostMouseCapture(e);
     }
 
     // Re-raises the drag event if the 'modifier' keys (i.e. shift, ctrl, alt) are toggled after last mouse move.
