@@ -37,6 +37,10 @@ public class XamlAdorner : ContentControl
         }
 
         AdornerLayer al = AdornerLayer.GetAdornerLayer(content);
+        if (al is null)
+        {
+            return;
+        }
 
         // Each switch to visible adds a new InnerAdorner; nothing here removes an earlier one
         // first, so the visible state is expected to come from a hidden one.
@@ -49,7 +53,7 @@ public class XamlAdorner : ContentControl
         {
             // Only InnerAdorner instances are taken, so adorners added by other code on the same
             // element are left in place.
-            var adorners = al.GetAdorners(content)?.OfType<InnerAdorner>();
+            var adorners = al.GetAdorners(content)?.OfType<InnerAdorner>() ?? Enumerable.Empty<InnerAdorner>();
             foreach (var adorner in adorners)
             {
                 // Children are cleared before removal so the shared AdornerItems elements lose
@@ -105,7 +109,7 @@ new FrameworkPropertyMetadata(true, (s, e) => ((XamlAdorner)s).UpdateAdorner()))
         if (oldContent is UIElement oldElement)
         {
             var al = AdornerLayer.GetAdornerLayer(oldElement);
-            var oldAdorners = al.GetAdorners(oldElement)?.OfType<InnerAdorner>();
+            var oldAdorners = al?.GetAdorners(oldElement)?.OfType<InnerAdorner>() ?? Enumerable.Empty<InnerAdorner>();
             foreach (var adorner in oldAdorners)
             {
                 adorner.ClearChildren();
@@ -139,7 +143,10 @@ new FrameworkPropertyMetadata(true, (s, e) => ((XamlAdorner)s).UpdateAdorner()))
         void OnLoaded(object sender, RoutedEventArgs e)
         {
             frameworkElement.Loaded -= OnLoaded;
-            AddInnerAdorner();
+            if (IsAdornerVisible)
+            {
+                AddInnerAdorner();
+            }
         }
 
         void AddInnerAdorner()
