@@ -203,6 +203,12 @@ public class XamlAdorner : ContentControl
 
         AdornerLayer layer = AdornerLayer.GetAdornerLayer(adorned);
 
+        // Content that is not loaded yet has no adorner layer to use.
+        if (layer is null)
+        {
+            return;
+        }
+
         if (IsAdornerVisible)
         {
             InnerAdorner ad = new InnerAdorner(adorned, AdornerItems);
@@ -210,7 +216,7 @@ public class XamlAdorner : ContentControl
         }
         else
         {
-            foreach (InnerAdorner ad in layer.GetAdorners(adorned)!.OfType<InnerAdorner>())
+            foreach (InnerAdorner ad in layer.GetAdorners(adorned)?.OfType<InnerAdorner>() ?? Enumerable.Empty<InnerAdorner>())
             {
                 ad.ClearChildren();
                 layer.Remove(ad);
@@ -235,7 +241,7 @@ public class XamlAdorner : ContentControl
         {
             AdornerLayer layer = AdornerLayer.GetAdornerLayer(oldElement);
 
-            foreach (InnerAdorner ad in layer.GetAdorners(oldElement)!.OfType<InnerAdorner>())
+            foreach (InnerAdorner ad in layer?.GetAdorners(oldElement)?.OfType<InnerAdorner>() ?? Enumerable.Empty<InnerAdorner>())
             {
                 ad.ClearChildren();
                 layer.Remove(ad);
@@ -266,7 +272,9 @@ public class XamlAdorner : ContentControl
                     // Unsubscribes so that a later Loaded does not add a second adorner.
                     frameworkElement.Loaded -= OnLoaded;
 
-                    CreateAndAddAdorner();
+                    // Hiding before the load cancels the pending adorner.
+                    if (IsAdornerVisible)
+                        CreateAndAddAdorner();
                 }
 
                 frameworkElement.Loaded += OnLoaded;
