@@ -66,7 +66,7 @@ public class AdvancedStackPanel : FrameworkElement
     ///    The Dependency property for the <see cref="Background"/> property.
     /// </summary>
     public static readonly DependencyProperty BackgroundProperty =
-        Control.BackgroundProperty.AddOwner(typeof(AdvancedStackPanel), new FrameworkPropertyMetadata(Brushes.Transparent));
+        Control.BackgroundProperty.AddOwner(typeof(AdvancedStackPanel), new FrameworkPropertyMetadata(Brushes.Transparent, FrameworkPropertyMetadataOptions.AffectsRender));
 
     /// <summary>
     ///     Gets or sets a brush that is applied to the background of the <see cref="AdvancedStackPanel"/>.
@@ -130,7 +130,7 @@ public class AdvancedStackPanel : FrameworkElement
     public static readonly DependencyProperty OrientationProperty =
         StackPanel.OrientationProperty.AddOwner(typeof(AdvancedStackPanel),
             new FrameworkPropertyMetadata(Orientation.Horizontal,
-                FrameworkPropertyMetadataOptions.AffectsParentMeasure));
+                FrameworkPropertyMetadataOptions.AffectsMeasure | FrameworkPropertyMetadataOptions.AffectsArrange | FrameworkPropertyMetadataOptions.AffectsParentMeasure));
 
     /// <summary>
     ///     The orientation in which child elements are arranged.
