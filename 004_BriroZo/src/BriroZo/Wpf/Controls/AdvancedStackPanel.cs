@@ -17,14 +17,14 @@ public class AdvancedStackPanel : FrameworkElement
     /// always fills it.
     /// </summary>
     public static readonly DependencyProperty BackgroundProperty = Control.BackgroundProperty.AddOwner(typeof(AdvancedStackPanel),
-                                                                                                       new FrameworkPropertyMetadata(Brushes.Transparent));
+                                                                                                       new FrameworkPropertyMetadata(Brushes.Transparent, FrameworkPropertyMetadataOptions.AffectsRender));
 
     /// <summary>
     /// CenterChild is in no collection, so the change handler adds it as a visual child by hand.
     /// </summary>
     public static readonly DependencyProperty CenterChildProperty = DependencyProperty.Register(nameof(CenterChild), typeof(FrameworkElement), typeof(AdvancedStackPanel), new FrameworkPropertyMetadata(null, FrameworkPropertyMetadataOptions.AffectsMeasure, CenterChild_Changed));
     public static readonly DependencyProperty ChildSpacingProperty = DependencyProperty.Register(nameof(ChildSpacing), typeof(double), typeof(AdvancedStackPanel), new FrameworkPropertyMetadata(default(double), FrameworkPropertyMetadataOptions.AffectsMeasure));
-    public static readonly DependencyProperty OrientationProperty = StackPanel.OrientationProperty.AddOwner(typeof(AdvancedStackPanel), new FrameworkPropertyMetadata(Orientation.Horizontal, FrameworkPropertyMetadataOptions.AffectsArrange));
+    public static readonly DependencyProperty OrientationProperty = StackPanel.OrientationProperty.AddOwner(typeof(AdvancedStackPanel), new FrameworkPropertyMetadata(Orientation.Horizontal, FrameworkPropertyMetadataOptions.AffectsMeasure));
     public static readonly DependencyProperty PaddingProperty = Control.PaddingProperty.AddOwner(typeof(AdvancedStackPanel), new FrameworkPropertyMetadata(default(Thickness), FrameworkPropertyMetadataOptions.AffectsMeasure));
 
     public AdvancedStackPanel()
