@@ -93,7 +93,7 @@ public class CascadingListBoxes : Control
     #region SelectionMode
     public static readonly DependencyProperty SelectionModeProperty = DependencyProperty.Register(
         nameof(SelectionMode), typeof(System.Windows.Controls.SelectionMode),
-        typeof(CascadingListBoxes), new PropertyMetadata(System.Windows.Controls.SelectionMode.Single));
+        typeof(CascadingListBoxes), new PropertyMetadata(System.Windows.Controls.SelectionMode.Extended));
     public System.Windows.Controls.SelectionMode SelectionMode { get => (System.Windows.Controls.SelectionMode)GetValue(SelectionModeProperty); set => SetValue(SelectionModeProperty, value); }
     #endregion
 
@@ -248,7 +248,7 @@ public class CascadingListBoxes : Control
 
         ListBox newListBox = CreateListBox?.Invoke() ?? new ListBox();
 
-        newListBox.SelectionMode = System.Windows.Controls.SelectionMode.Extended;
+        newListBox.SelectionMode = SelectionMode;
         newListBox.SetBinding(ItemTemplateProperty, this, BindingMode.TwoWay, UpdateSourceTrigger.PropertyChanged);
         newListBox.SetBinding(ItemTemplateSelectorProperty, this, BindingMode.TwoWay, UpdateSourceTrigger.PropertyChanged);
         newListBox.SelectionChanged += ListBox_SelectionChanged;
@@ -268,8 +268,11 @@ public class CascadingListBoxes : Control
             // Each Add raises SelectionChanged, which finds this list box through IndexOf. It must
             // already be in _listBoxes, or IndexOf returns -1 and index 0 would wipe every column.
             // With several items, the next column is rebuilt once per item.
-            foreach (object itemToSelect in itemsToSelect)
-                newListBox.SelectedItems.Add(itemToSelect);
+            if (newListBox.SelectionMode == System.Windows.Controls.SelectionMode.Single)
+                newListBox.SelectedItem = itemsToSelect[0];
+            else
+                foreach (object itemToSelect in itemsToSelect)
+                    newListBox.SelectedItems.Add(itemToSelect);
             newListBox.ScrollIntoView(itemsToSelect[0]);
         }
     }
