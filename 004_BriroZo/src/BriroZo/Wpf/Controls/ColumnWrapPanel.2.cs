@@ -96,7 +96,7 @@ public class ColumnWrapPanel : Panel
 
 		// On our first measure pass, we force our children to give us their 'desired' size (most do - WrappingTextBlock does not)
 		// This is allowed because we don't know how big our columns are yet, allowing us to measure said columns
-		var columnWidthConstrainToChild = hasWidthConstraint ? (availableSize.Width - (this.ColumnSpacing * (this.Columns - 1))) / this.Columns : 0.0;
+		var columnWidthConstrainToChild = hasWidthConstraint ? Math.Max((availableSize.Width - (this.ColumnSpacing * (this.Columns - 1))) / this.Columns, 0.0) : 0.0;
 		var passSizeToChild             = hasWidthConstraint ? columnWidthConstrainToChild : double.PositiveInfinity;
 
 		this.layoutMetrics.RowHeights.Clear();
