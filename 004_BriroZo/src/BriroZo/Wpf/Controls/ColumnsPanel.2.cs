@@ -135,7 +135,7 @@ public class ColumnsPanel : Panel
         var measurementSize = new Size(columnWidth, double.PositiveInfinity);
 
         //  Measure all desired widths
-        foreach (UIElement child in Children)
+        foreach (UIElement child in children)
         {
             child.Measure(measurementSize);
             maxWidth = Math.Max(maxWidth, child.DesiredSize.Width);
@@ -145,14 +145,14 @@ public class ColumnsPanel : Panel
         var currentRowHeight = 0d;
 
         //  Measure all desired heights
-        for (var childIndex = 0; childIndex < Children.Count; childIndex++)
+        for (var childIndex = 0; childIndex < children.Count; childIndex++)
         {
-            var currentChild = Children[childIndex];
+            var currentChild = children[childIndex];
             // With 3 columns, child index 4 lands in column 1 of the second row.
             var currentColumn = childIndex % Columns;
             var firstItemInRow = currentColumn == 0;
             var lastItemInRow = currentColumn == Columns - 1;
-            var isLastItem = childIndex == Children.Count - 1;
+            var isLastItem = childIndex == children.Count - 1;
 
             if (firstItemInRow) currentRowHeight = 0;
 
@@ -179,13 +179,15 @@ public class ColumnsPanel : Panel
 
     protected override Size ArrangeOverride(Size finalSize)
     {
-        if (Children.Count == 0) return finalSize;
+        var children = GetRelaventChildren();
+
+        if (children.Count == 0) return finalSize;
 
         var gutterAllowance = (Columns - 1) * GutterWidth;
         var columnWidth = (finalSize.Width - gutterAllowance) / Columns;
         columnWidth = columnWidth < 0 ? 0 : columnWidth;
         // Rounds up so a partial last row counts, e.g. 7 children in 3 columns make 3 rows.
-        var rows = (int)Math.Ceiling(Children.Count / (double)Columns);
+        var rows = (int)Math.Ceiling(children.Count / (double)Columns);
         var heightRows = new double[rows];
 
         //  Pre-compute the row heights for each row.
@@ -195,10 +197,10 @@ public class ColumnsPanel : Panel
             for (var column = 0; column < Columns; column++)
             {
                 var childIndex = row * Columns + column;
-                if (childIndex >= Children.Count) break;
+                if (childIndex >= children.Count) break;
                 // Uses DesiredSize from the measure pass, so arrange depends on measure having run
                 // first.
-                maxRowHeight = Math.Max(maxRowHeight, Children[childIndex].DesiredSize.Height);
+                maxRowHeight = Math.Max(maxRowHeight, children[childIndex].DesiredSize.Height);
             }
 
             heightRows[row] = maxRowHeight;
@@ -213,8 +215,8 @@ public class ColumnsPanel : Panel
             {
                 var childIndex = row * Columns + column;
                 // The last row may be partly filled, so the loop stops at the final child.
-                if (childIndex >= Children.Count) break;
-                var child = Children[childIndex];
+                if (childIndex >= children.Count) break;
+                var child = children[childIndex];
                 // Every cell in a row gets that row's height, so shorter items are offered the
                 // tallest item's height.
                 var targetRect = new Rect(currentX, currentY, columnWidth, heightRows[row]);
