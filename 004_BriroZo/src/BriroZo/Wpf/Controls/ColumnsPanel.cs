@@ -156,16 +156,17 @@ public class ColumnsPanel : Panel
 			maxWidth = Math.Max(maxWidth, child.DesiredSize.Width);
 		}
 
+		List<UIElement> children = GetRelaventChildren();
 		double totalHeight = 0.0;
 		double maxRow = 0.0;
-		for (int i = 0; i < Children.Count; i++)
+		for (int i = 0; i < children.Count; i++)
 		{
-			UIElement child = Children[i];
+			UIElement child = children[i];
 
 			int col = i % Columns;
 			bool isFirstColumn = (col == 0);
 			bool isLastColumn = (col == Columns - 1);
-			bool isLastOverall = (i == (Children.Count - 1));
+			bool isLastOverall = (i == (children.Count - 1));
 
 			// if we're at the beginning of a "row", then set maxRow to zero, reseting it so we can get the maximum height for **this** row
 			if (isFirstColumn)
@@ -211,7 +212,8 @@ public class ColumnsPanel : Panel
 
 		// Rounds up so a partial last row still gets a height. For example, 5 children in 2
 		// columns give 3 rows.
-		int rows = (int)Math.Ceiling((double)Children.Count / Columns);
+		List<UIElement> children = GetRelaventChildren();
+		int rows = (int)Math.Ceiling((double)children.Count / Columns);
 		double[] rowHeights = new double[rows];
 		
 		for (int row = 0; row < rows; row++)
@@ -221,10 +223,10 @@ public class ColumnsPanel : Panel
 			for (int col = 0; col < Columns; col++)
 			{
 				int index = row * Columns + col;
-				if (index >= Children.Count)
+				if (index >= children.Count)
 					break;
 
-				maxH = Math.Max(maxH, Children[index].DesiredSize.Height);
+				maxH = Math.Max(maxH, children[index].DesiredSize.Height);
 			}
 
 			rowHeights[row] = maxH;
@@ -238,10 +240,10 @@ public class ColumnsPanel : Panel
 			for (int col = 0; col < Columns; col++)
 			{
 				int index = row * Columns + col;
-				if (index >= Children.Count)
+				if (index >= children.Count)
 					break;
 
-				UIElement child = Children[index];
+				UIElement child = children[index];
 				Rect rect = new Rect(
 					startX,
 					startY,
