@@ -71,8 +71,8 @@ public class DataGridCheckBoxColumn : System.Windows.Controls.DataGridCheckBoxCo
         {
             Convert = values =>
             {
-                bool isReadonly = (bool)values[0];
-                bool isDatagridReadOnly = (bool)values[1];
+                bool isReadonly = values[0] is true;
+                bool isDatagridReadOnly = values[1] is true;
                 // Hit testing stays on only when neither the column nor the grid is read-only, so
                 // a click toggles the box straight away.
                 return !(isReadonly || isDatagridReadOnly);
@@ -105,12 +105,12 @@ public class DataGridCheckBoxColumn : System.Windows.Controls.DataGridCheckBoxCo
         get { return base.Binding; }
         set
         {
-            base.Binding = value;
             // Only a plain Binding has UpdateSourceTrigger; a MultiBinding or PriorityBinding is
             // kept as given.
-            var binding = Binding as Binding;
+            var binding = value as Binding;
             if (binding != null)
                 binding.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
+            base.Binding = value;
         }
     }
     public HorizontalAlignment HorizontalHeaderAlignment
