@@ -68,13 +68,13 @@ public class DataGridCheckBoxColumn : System.Windows.Controls.DataGridCheckBoxCo
 			Path = new PropertyPath(IsReadOnlyProperty)
 		};
 		// values[0] is the column's IsReadOnly and values[1] is the grid's. The result is true
-		// only when both are false.
+		// unless one of them is true; an unset value (grid not found yet) counts as false.
 		var converter = new InlineMultiConverter
 		{
 			Convert = values =>
 			{
-				var isCellReadOnly = (bool)values[0];
-				var isDataGridReadOnly = (bool)values[1];
+				var isCellReadOnly = values[0] is true;
+				var isDataGridReadOnly = values[1] is true;
 				return !(isCellReadOnly || isDataGridReadOnly);
 			}
 		};
@@ -104,13 +104,13 @@ public class DataGridCheckBoxColumn : System.Windows.Controls.DataGridCheckBoxCo
 		get => base.Binding;
 		set
 		{
-			base.Binding = value;
 			// Only a plain Binding gets the trigger. MultiBinding and PriorityBinding keep their
 			// own behaviour.
-			if (Binding is Binding b)
+			if (value is Binding b)
 			{
 				b.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
 			}
+			base.Binding = value;
 		}
 	}
 	public HorizontalAlignment HorizontalHeaderAlignment
