@@ -50,7 +50,7 @@ public static class DataGridColumnHelper
     {
         var binding = source.Binding as Binding;
         // A non-Binding, or a Binding with no Path, leaves the header as it is.
-        if (source.Header == null && binding != null)
+        if (source.Header == null && binding?.Path != null)
             source.Header = binding.Path.Path.Split('.').Last();
     }
     public static HorizontalAlignment GetHorizontalHeaderAlignment(DependencyObject obj)

@@ -74,13 +74,13 @@ public static class DataGridColumnHelper
 	}
 
 	/// <summary>
-	/// Fills the header only while it is null and the binding is a plain Binding. It uses the last
-	/// path segment, so "Order.Customer.Name" becomes "Name". A Header set before Binding is kept.
+	/// Fills the header only while it is null and the binding is a plain Binding with a Path. It
+	/// uses the last path segment, so "Order.Customer.Name" becomes "Name". A Header set before Binding is kept.
 	/// </summary>
 	public static void InitHeader(this DataGridBoundColumn source)
 	{
 		var binding = source.Binding as Binding;
-		if (source.Header == null && binding is not null)
+		if (source.Header == null && binding?.Path is not null)
 		{
 			source.Header = binding.Path.Path.Split('.').Last();
 		}
