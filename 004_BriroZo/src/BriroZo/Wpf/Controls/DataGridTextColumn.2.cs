@@ -45,15 +45,19 @@ public class DataGridTextColumn : System.Windows.Controls.DataGridTextColumn
     private Setter _foregroundSetter;
     private bool _foregroundBindingIgnoresSelection = false;
     /// <summary>
-    /// One style shared by all display cells, so changes to it reach cells already generated.
+    /// One style shared by all display cells; cells bind to it through TextStyleProperty, so a
+    /// rebuilt style reaches cells already generated.
     /// </summary>
     private Style _textStyle = new Style();
+    private static readonly DependencyProperty TextStyleProperty = DependencyProperty.Register(
+        "TextStyle", typeof(Style), typeof(DataGridTextColumn), new PropertyMetadata(null));
     // Store these so they can be removed when the selection-related values change.
     private List<TriggerBase> _foregroundDataTriggers = new List<TriggerBase>();
 
     public DataGridTextColumn()
     {
         HeaderStyle = this.GetDefaultHeaderStyle();
+        SetValue(TextStyleProperty, _textStyle);
     }
     protected override FrameworkElement GenerateElement(DataGridCell cell, Object dataItem)
     {
@@ -61,9 +65,13 @@ public class DataGridTextColumn : System.Windows.Controls.DataGridTextColumn
         target.SetBinding(HorizontalAlignmentProperty, this, BindingMode.TwoWay, UpdateSourceTrigger.PropertyChanged, null, null);
         target.SetBinding(VerticalAlignmentProperty, this, BindingMode.TwoWay, UpdateSourceTrigger.PropertyChanged, null, null);
         target.SetBinding(MarginProperty, this, BindingMode.TwoWay, UpdateSourceTrigger.PropertyChanged, null, null);
-        // Display cells take the shared style, so foreground changes made in UpdateTextStyle apply
+        // Display cells bind to the shared style, so foreground changes made in UpdateTextStyle apply
         // without regenerating cells.
-        target.Style = _textStyle;
+        if (_textStyle.BasedOn != ElementStyle)
+        {
+            UpdateTextStyle();
+        }
+        target.SetBinding(FrameworkElement.StyleProperty, new Binding { Source = this, Path = new PropertyPath(TextStyleProperty) });
         // Long text is cut with an ellipsis rather than wrapped or clipped.
         target.TextTrimming = TextTrimming.CharacterEllipsis;
         return target;
@@ -160,6 +168,10 @@ public class DataGridTextColumn : System.Windows.Controls.DataGridTextColumn
     /// </summary>
     private void UpdateTextStyle()
     {
+        if (_textStyle.IsSealed || _textStyle.BasedOn != ElementStyle)
+        {
+            _textStyle = new Style(typeof(TextBlock), ElementStyle);
+        }
         // Get rid of all previous stuff based on the old foreground binding.
         if (_foregroundSetter != null)
         {
@@ -179,6 +191,7 @@ public class DataGridTextColumn : System.Windows.Controls.DataGridTextColumn
         // With no binding, text keeps the default colour in every state.
         if (_foregroundSetter is null)
         {
+            SetValue(TextStyleProperty, _textStyle);
             return;
         }
         // If the foreground is supposed to ignore selection, that's easy.
@@ -243,5 +256,6 @@ public class DataGridTextColumn : System.Windows.Controls.DataGridTextColumn
                 _textStyle.Triggers.Add(t);
             }
         }
+        SetValue(TextStyleProperty, _textStyle);
     }
 }
