@@ -34,8 +34,8 @@ public class DataGridTextColumn : System.Windows.Controls.DataGridTextColumn
 												 new PropertyMetadata(new Thickness(5, 0, 5, 0)));
 
 	/// <summary>
-	/// One instance shared by every TextBlock this column generates. UpdateTextStyle edits it in
-	/// place rather than replacing it.
+	/// One instance, based on ElementStyle, shared by every TextBlock this column generates.
+	/// UpdateTextStyle edits it in place until it is sealed or ElementStyle changes, then replaces it.
 	/// </summary>
 	private Style _textStyle = new();
 	private BindingBase? _foregroundBinding;
@@ -60,6 +60,10 @@ public class DataGridTextColumn : System.Windows.Controls.DataGridTextColumn
 		text.SetBinding(VerticalAlignmentProperty, this);
 		text.SetBinding(MarginProperty, this);
 
+		if (_textStyle.BasedOn != ElementStyle)
+		{
+			UpdateTextStyle();
+		}
 		text.Style = _textStyle;
 
 		// Overlong text is cut at a character boundary and ends with an ellipsis.
@@ -144,6 +148,7 @@ public class DataGridTextColumn : System.Windows.Controls.DataGridTextColumn
 			}
 			_foregroundBinding = value;
 			UpdateTextStyle();
+			NotifyPropertyChanged(nameof(ElementStyle));
 		}
 	}
 
@@ -159,6 +164,7 @@ public class DataGridTextColumn : System.Windows.Controls.DataGridTextColumn
 			_foregroundBindingIgnoresSelection = value;
 
 			UpdateTextStyle();
+			NotifyPropertyChanged(nameof(ElementStyle));
 		}
 	}
 
@@ -168,6 +174,10 @@ public class DataGridTextColumn : System.Windows.Controls.DataGridTextColumn
 	/// </summary>
 	private void UpdateTextStyle()
 	{
+		if (_textStyle.IsSealed || _textStyle.BasedOn != ElementStyle)
+		{
+			_textStyle = new Style(typeof(TextBlock), ElementStyle);
+		}
 		if (_foregroundSetter != null)
 		{
 			_textStyle.Setters.Remove(_foregroundSetter);
