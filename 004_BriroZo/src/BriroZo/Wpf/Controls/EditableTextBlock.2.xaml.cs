@@ -218,7 +218,8 @@ public partial class EditableTextBlock : TextBox
         base.OnTextChanged(e);
 
         BindingExpressionBase bindingExpression = BindingOperations.GetBindingExpressionBase(this, TextProperty);
-        Validation.ClearInvalid(bindingExpression);
+        if (bindingExpression != null)
+            Validation.ClearInvalid(bindingExpression);
 
         if (PART_SaveButton is { } saveButton)
             saveButton.IsEnabled = IsTextValid;
