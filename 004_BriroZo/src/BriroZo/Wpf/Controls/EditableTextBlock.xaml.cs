@@ -238,7 +238,8 @@ public partial class EditableTextBlock : TextBox
     base.OnTextChanged(e);
 
     // This will remove the error status from the textbox
-    Validation.ClearInvalid(BindingOperations.GetBindingExpressionBase(this, TextProperty));
+    var expression = BindingOperations.GetBindingExpressionBase(this, TextProperty);
+    if (expression != null) Validation.ClearInvalid(expression);
 
     var saveButton = PART_SaveButton;
     if (saveButton != null) saveButton.IsEnabled = IsTextValid;
