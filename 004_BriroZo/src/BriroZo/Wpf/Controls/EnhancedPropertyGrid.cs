@@ -41,12 +41,14 @@ public class EnhancedPropertyGrid : PropertyGrid
 
     public void SetPropertyOrderForType(Type type, params string[] orderedPropertyNames)
     {
+        Dictionary<string, int> orders = new();
         foreach ((int order, string propertyName) in orderedPropertyNames.Enumerated())
         {
             // Names not found on the type are skipped silently.
             if (TypeDescriptor.GetProperties(type).OfType<PropertyDescriptor>().FirstOrDefault(x => x.Name == propertyName) is { } propertyDescriptor)
-                TypeDescriptor.AddAttributes(propertyDescriptor, new PropertyOrderAttribute(order));
+                orders[propertyDescriptor.Name] = order;
         }
+        TypeDescriptor.AddProvider(new PropertyOrderProvider(TypeDescriptor.GetProvider(type), orders), type);
     }
 
     protected void OnIsPropertyBrowsable(object sender, IsPropertyBrowsableArgs e)
@@ -83,5 +85,39 @@ public class EnhancedPropertyGrid : PropertyGrid
         // boundaries.
         if (!attributes.HasAttribute<DisplayNameAttribute>())
             propertyItem.DisplayName = propertyItem.PropertyDescriptor.Name.SeparateCamelCase();
+    }
+
+    private sealed class PropertyOrderProvider : TypeDescriptionProvider
+    {
+        readonly Dictionary<string, int> orders;
+
+        public PropertyOrderProvider(TypeDescriptionProvider parent, Dictionary<string, int> orders) : base(parent)
+        {
+            this.orders = orders;
+        }
+
+        public override ICustomTypeDescriptor GetTypeDescriptor(Type objectType, object? instance)
+            => new PropertyOrderDescriptor(base.GetTypeDescriptor(objectType, instance), orders);
+    }
+
+    private sealed class PropertyOrderDescriptor : CustomTypeDescriptor
+    {
+        readonly Dictionary<string, int> orders;
+
+        public PropertyOrderDescriptor(ICustomTypeDescriptor? parent, Dictionary<string, int> orders) : base(parent)
+        {
+            this.orders = orders;
+        }
+
+        public override PropertyDescriptorCollection GetProperties() => Apply(base.GetProperties());
+
+        public override PropertyDescriptorCollection GetProperties(Attribute[]? attributes) => Apply(base.GetProperties(attributes));
+
+        PropertyDescriptorCollection Apply(PropertyDescriptorCollection properties)
+            => new(properties.OfType<PropertyDescriptor>()
+                .Select(p => orders.TryGetValue(p.Name, out int order)
+                    ? TypeDescriptor.CreateProperty(p.ComponentType, p, new PropertyOrderAttribute(order))
+                    : p)
+                .ToArray());
     }
 }
