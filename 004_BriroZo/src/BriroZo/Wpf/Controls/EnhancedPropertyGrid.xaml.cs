@@ -49,14 +49,42 @@ public class EnhancedPropertyGrid : PropertyGrid
   {
     // Order numbers are positions in the argument list. Unknown names are skipped but keep their
     // position, so ("A", "X", "B") with no X gives A 0 and B 2.
+    var order = new Dictionary<string, int>();
     foreach (var (index, propertyName) in orderedPropertyNames.Enumerated())
     {
       var property = TypeDescriptor.GetProperties(type).OfType<PropertyDescriptor>().FirstOrDefault(x => x.Name == propertyName);
       if (property != null)
       {
-        TypeDescriptor.AddAttributes(property, new PropertyOrderAttribute(index));
+        order[propertyName] = index;
       }
     }
+    TypeDescriptor.AddProvider(new PropertyOrderProvider(TypeDescriptor.GetProvider(type), order), type);
+  }
+
+  private sealed class PropertyOrderProvider : TypeDescriptionProvider
+  {
+    private readonly Dictionary<string, int> order;
+
+    public PropertyOrderProvider(TypeDescriptionProvider parent, Dictionary<string, int> order) : base(parent) => this.order = order;
+
+    public override ICustomTypeDescriptor GetTypeDescriptor(Type objectType, object instance) =>
+      new PropertyOrderDescriptor(base.GetTypeDescriptor(objectType, instance), order);
+  }
+
+  private sealed class PropertyOrderDescriptor : CustomTypeDescriptor
+  {
+    private readonly Dictionary<string, int> order;
+
+    public PropertyOrderDescriptor(ICustomTypeDescriptor parent, Dictionary<string, int> order) : base(parent) => this.order = order;
+
+    public override PropertyDescriptorCollection GetProperties() => Apply(base.GetProperties());
+
+    public override PropertyDescriptorCollection GetProperties(Attribute[] attributes) => Apply(base.GetProperties(attributes));
+
+    private PropertyDescriptorCollection Apply(PropertyDescriptorCollection properties) =>
+      new PropertyDescriptorCollection(properties.Cast<PropertyDescriptor>()
+        .Select(p => order.TryGetValue(p.Name, out var i) ? TypeDescriptor.CreateProperty(p.ComponentType, p, new PropertyOrderAttribute(i)) : p)
+        .ToArray());
   }
 
   protected void OnIsPropertyBrowsable(object sender, IsPropertyBrowsableArgs e)
