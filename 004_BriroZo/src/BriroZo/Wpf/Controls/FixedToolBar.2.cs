@@ -149,7 +149,7 @@ public class FixedToolBar : Control, INotifyPropertyChanged
 			var items = oldNearItems.OfType<UIElement>().ToList();
 			if( PART_NearItemsPanel is not null )
 			{
-				_unattachedNearItems!.Clear();
+				oldNearItems.Clear();
 				PART_NearItemsPanel.Children.AddMany( items );
 			}
 			else
@@ -167,7 +167,7 @@ public class FixedToolBar : Control, INotifyPropertyChanged
 			var items = oldFarItems.OfType<UIElement>().ToList();
 			if( PART_FarItemsPanel is not null )
 			{
-				_unattachedFarItems!.Clear();
+				oldFarItems.Clear();
 				PART_FarItemsPanel.Children.AddMany( items );
 			}
 			else
