@@ -156,7 +156,7 @@ namespace BriroZo.Wpf.Controls {
 				if (PART_NearItemsPanel != null) {
 					// An element can have only one visual parent, so it must leave the old
 					// collection before the panel can take it.
-					_unattachedNearItems.Clear();
+					oldNearItems.Clear();
 					PART_NearItemsPanel.Children.AddMany(nearItems);
 				}
 				else {
@@ -174,7 +174,7 @@ namespace BriroZo.Wpf.Controls {
 				var farItems = oldFarItems.OfType<UIElement>().ToList();
 
 				if (PART_FarItemsPanel != null) {
-					_unattachedFarItems.Clear();
+					oldFarItems.Clear();
 					PART_FarItemsPanel.Children.AddMany(farItems);
 				}
 				else {
