@@ -102,9 +102,9 @@ public abstract class GeometryBasedElement : UIElement
 		RenderBounds = geoBounds;
 		RenderSize = RenderBounds.Size;
 
-		// The returned desired size is always zero, so the parent's layout reserves no space for
-		// this element.
-		return new Size();
+		// The desired size is the size of the bounds, so the parent's layout reserves room for the
+		// element; empty bounds ask for none.
+		return RenderBounds.IsEmpty ? new Size() : RenderBounds.Size;
 	}
 
 	protected override void ArrangeCore(Rect finalRect)

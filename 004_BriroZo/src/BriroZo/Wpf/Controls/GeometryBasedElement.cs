@@ -95,7 +95,7 @@ namespace BriroZo.Wpf.Controls
 
             RenderSize = RenderBounds.Size;
 
-            return default;
+            return RenderBounds.IsEmpty ? default : RenderBounds.Size;
         }
 
 
