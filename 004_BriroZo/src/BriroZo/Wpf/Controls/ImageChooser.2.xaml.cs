@@ -42,7 +42,7 @@ public partial class ImageChooser : UserControl
 		DependencyProperty.Register("MaxImageWidth", typeof(int?), typeof(ImageChooser),
 			new FrameworkPropertyMetadata(null));
 
-	[TypeConverter(typeof(LengthConverter))]
+	[TypeConverter(typeof(Int32Converter))]
 	public int? MaxImageWidth
 	{
 		get => (int?)GetValue(MaxImageWidthProperty);
@@ -53,7 +53,7 @@ public partial class ImageChooser : UserControl
 		DependencyProperty.Register("MaxImageHeight", typeof(int?), typeof(ImageChooser),
 			new FrameworkPropertyMetadata(null));
 
-	[TypeConverter(typeof(LengthConverter))]
+	[TypeConverter(typeof(Int32Converter))]
 	public int? MaxImageHeight
 	{
 		get => (int?)GetValue(MaxImageHeightProperty);

@@ -147,7 +147,7 @@ namespace BriroZo.Wpf.Controls
         /// <para>This property is used when creating a brand new <see cref="Media.ImageInfo"/>.</para>
         /// <para>This property is not related to <seealso cref="MaxDisplayedImageWidth"/>.</para>
         /// </summary>
-        [System.ComponentModel.TypeConverter(typeof(System.Windows.LengthConverter))]
+        [System.ComponentModel.TypeConverter(typeof(System.ComponentModel.Int32Converter))]
         public int? MaxImageWidth
         {
             get => (int?)GetValue(MaxImageWidthProperty);
@@ -159,7 +159,7 @@ namespace BriroZo.Wpf.Controls
         /// <para>This property is used when creating a brand new <see cref="Media.ImageInfo"/>.</para>
         /// <para>This property is not related to <seealso cref="MaxDisplayedImageHeight"/>.</para>
         /// </summary>
-        [System.ComponentModel.TypeConverter(typeof(System.Windows.LengthConverter))]
+        [System.ComponentModel.TypeConverter(typeof(System.ComponentModel.Int32Converter))]
         public int? MaxImageHeight
         {
             get => (int?)GetValue(MaxImageHeightProperty);
