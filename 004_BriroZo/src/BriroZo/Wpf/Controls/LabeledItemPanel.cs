@@ -204,6 +204,7 @@ namespace BriroZo.Wpf.Controls
         private void LabeledItems_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             childrenDirty = true;
+            InvalidateMeasure();
 
             IEnumerable<FrameworkElement> removedFieldsEnum = e.OldItems?.OfType<FrameworkElement>();
             if (removedFieldsEnum != null)
@@ -240,7 +241,8 @@ namespace BriroZo.Wpf.Controls
             labelColWidth = 0;
             fieldColWidth = 0;
 
-            if (childrenDirty) CleanChildren();
+            if (childrenDirty || LabeledItems.Any(f => HasLabel(f) && !(LabelCache.TryGetValue(f, out var p) && Children.Contains(p))))
+                CleanChildren();
 
             // An empty panel asks for no space at all.
             if (LabeledItems.Count == 0)
