@@ -184,6 +184,7 @@ public class LabeledItemPanel : Panel
         // The edits below only add or remove fields; labels are added to Children when
         // CleanChildren rebuilds it on the next measure.
         childrenDirty = true;
+        InvalidateMeasure();
 
         // Stop tracking any deleted items, and allow them to be GC'd (assuming there's nothing else tracking them).
         foreach(FrameworkElement deletedField in e.OldItems?.OfType<FrameworkElement>() ?? [])
@@ -249,7 +250,7 @@ public class LabeledItemPanel : Panel
         labelColWidth = 0.0;
         fieldColWidth = 0.0;
 
-        if(childrenDirty) CleanChildren();
+        if(childrenDirty || LabeledItems.Any(f => HasLabel(f) && !LabelCache.TryGetValue(f, out _))) CleanChildren();
 
         if(LabeledItems.Count == 0) return Size.Empty;
 
