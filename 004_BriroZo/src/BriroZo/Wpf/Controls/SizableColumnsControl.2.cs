@@ -168,6 +168,7 @@ public class SizableColumnsControl: ItemsControl
     /// </param>
     protected override void OnRenderSizeChanged(SizeChangedInfo sizeInfo)
     {
+        base.OnRenderSizeChanged(sizeInfo);
         // If this method is called then we should update the scroll bar range.
         UpdateScrollBarRange(false);
     }
