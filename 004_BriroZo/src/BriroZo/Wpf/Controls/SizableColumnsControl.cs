@@ -155,7 +155,11 @@ public class SizableColumnsControl : ItemsControl
 	}
 
 	/// <summary>Reevaluates the size of the target element.</summary>
-	protected override void OnRenderSizeChanged(SizeChangedInfo sizeInfo) => UpdateScrollBarRange(false);
+	protected override void OnRenderSizeChanged(SizeChangedInfo sizeInfo)
+	{
+		base.OnRenderSizeChanged(sizeInfo);
+		UpdateScrollBarRange(false);
+	}
 
 
 	// ================================================================================ Events
