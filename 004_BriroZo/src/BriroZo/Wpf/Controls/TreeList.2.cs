@@ -79,7 +79,7 @@ public class TreeList : ListBox
         {
             // if multi-items selected, expand all items at once
 
-            TreeListViewModel.BatchUpdate(
+            TreeListViewModel?.BatchUpdate(
                 action: () => selectedItems.ForEach(
                     vm => vm.IsExpanded = true));
         }
@@ -108,7 +108,7 @@ public class TreeList : ListBox
 
         // Batched so the whole set of changes goes through one BatchUpdate call rather than one
         // per item.
-        TreeListViewModel.BatchUpdate(
+        TreeListViewModel?.BatchUpdate(
             action: () => selectedItems.ForEach(
                 vm => vm.ExpandAll()));
     }
@@ -154,7 +154,7 @@ public class TreeList : ListBox
         {
             // if multi-items selected, collapse all items at once
 
-            TreeListViewModel.BatchUpdate(
+            TreeListViewModel?.BatchUpdate(
                 action: () => selectedItems.ForEach(
                     vm => vm.IsExpanded = false));
         }
@@ -178,7 +178,7 @@ public class TreeList : ListBox
     {
         var selectedItems = SelectedItemViewModels;
 
-        TreeListViewModel.BatchUpdate(
+        TreeListViewModel?.BatchUpdate(
             action: () => selectedItems.ForEach(
                 vm => vm.CollapseAll()));
     }
