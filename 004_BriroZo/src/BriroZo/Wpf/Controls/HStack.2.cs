@@ -15,7 +15,7 @@ public class HStack : Panel
 		Stretch
 	}
 
-	public static readonly DependencyProperty ChildSpacingProperty = DependencyProperty.Register(nameof(ChildSpacing), typeof(double), typeof(HStack), new FrameworkPropertyMetadata(default(double), FrameworkPropertyMetadataOptions.AffectsParentMeasure));
+	public static readonly DependencyProperty ChildSpacingProperty = DependencyProperty.Register(nameof(ChildSpacing), typeof(double), typeof(HStack), new FrameworkPropertyMetadata(default(double), FrameworkPropertyMetadataOptions.AffectsMeasure | FrameworkPropertyMetadataOptions.AffectsParentMeasure));
 
 	public static readonly DependencyProperty ChildVerticalAlignmentProperty = DependencyProperty.Register(nameof(ChildVerticalAlignment), typeof(ChildVerticalAlignmentEnum), typeof(HStack), new FrameworkPropertyMetadata(ChildVerticalAlignmentEnum.Stretch, FrameworkPropertyMetadataOptions.AffectsArrange));
 

@@ -15,7 +15,7 @@ public class VStack : Panel
 		Stretch
 	}
 
-	public static readonly DependencyProperty ChildSpacingProperty = DependencyProperty.Register(nameof(ChildSpacing), typeof(double), typeof(VStack), new FrameworkPropertyMetadata(default(double), FrameworkPropertyMetadataOptions.AffectsParentMeasure));
+	public static readonly DependencyProperty ChildSpacingProperty = DependencyProperty.Register(nameof(ChildSpacing), typeof(double), typeof(VStack), new FrameworkPropertyMetadata(default(double), FrameworkPropertyMetadataOptions.AffectsMeasure | FrameworkPropertyMetadataOptions.AffectsParentMeasure));
 
 	public static readonly DependencyProperty ChildHorizontalAlignmentProperty = DependencyProperty.Register(nameof(ChildHorizontalAlignment), typeof(ChildHorizontalAlignmentEnum), typeof(VStack), new FrameworkPropertyMetadata(ChildHorizontalAlignmentEnum.Stretch, FrameworkPropertyMetadataOptions.AffectsArrange));
 
