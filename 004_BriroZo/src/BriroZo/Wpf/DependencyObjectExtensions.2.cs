@@ -123,9 +123,8 @@ public static class DependencyObjectExtensions
 			if (childObject is T childOfType && (childName is null || (childObject as FrameworkElement)?.Name == childName))
 				yield return childOfType;
 
-			// Only direct children are checked against the name. Deeper matches are returned
-			// whatever their name.
-			foreach (T result in childObject.FindChildrenOfType<T>())
+			// Children at every depth are checked against the name.
+			foreach (T result in childObject.FindChildrenOfType<T>(childName))
 				yield return result;
 		}
 	}
