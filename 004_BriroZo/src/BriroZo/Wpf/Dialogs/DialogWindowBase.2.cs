@@ -93,10 +93,10 @@ public class DialogWindowBase : Window
         // Rounding up keeps the minimum a whole number not below the measured size. For example,
         // 312.4 becomes 313.
         if (AutoMinWidth)
-            MinWidth = Math.Ceiling(DesiredSize.Width);
+            MinWidth = Math.Ceiling(results.Width);
 
         if (AutoMinHeight)
-            MinHeight = Math.Ceiling(DesiredSize.Height);
+            MinHeight = Math.Ceiling(results.Height);
 
         return results;
     }

@@ -57,12 +57,12 @@ public class DialogWindowBase : Window
 	protected override Size MeasureOverride(Size availableSize)
 	{
 		Size result = base.MeasureOverride(availableSize);
-		// Pins the minimum size to the desired size, rounded up (312.4 becomes 313), so the user
+		// Pins the minimum size to the measured size, rounded up (312.4 becomes 313), so the user
 		// cannot shrink the window below its content.
 		if (this.AutoMinWidth)
-			this.MinWidth = Math.Ceiling(DesiredSize.Width);
+			this.MinWidth = Math.Ceiling(result.Width);
 		if (this.AutoMinHeight)
-			this.MinHeight = Math.Ceiling(DesiredSize.Height);
+			this.MinHeight = Math.Ceiling(result.Height);
 		return result;
 	}
 }
