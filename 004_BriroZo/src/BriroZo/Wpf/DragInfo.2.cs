@@ -24,12 +24,14 @@ namespace BriroZo.Wpf
 			Update(e.GetPosition(MousePositionReference));
 		}
 		/// <summary>
-		/// Only CurrentMousePosition is updated; the delta and local properties are never set here
-		/// and keep their default values.
+		/// Updates the current position and the delta and local properties derived from it.
 		/// </summary>
 		private void Update(Point currentMousePosition)
 		{
 			CurrentMousePosition = currentMousePosition;
+			MouseDelta = CurrentMousePosition - StartMousePosition;
+			LocalCurrentMousePosition = MousePositionReference.TranslatePoint(CurrentMousePosition, DraggedUiElement);
+			LocalMouseDelta = LocalCurrentMousePosition - LocalStartMousePosition;
 		}
 
 		private Point LocalStartMousePosition { get; }

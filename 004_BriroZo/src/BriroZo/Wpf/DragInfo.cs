@@ -31,6 +31,9 @@ public class DragInfo
     private void Update(Point currentMousePosition)
     {
         CurrentMousePosition = currentMousePosition;
+        MouseDelta = CurrentMousePosition - StartMousePosition;
+        LocalCurrentMousePosition = MousePositionReference.TranslatePoint(CurrentMousePosition, DraggedUiElement);
+        LocalMouseDelta = LocalCurrentMousePosition - LocalStartMousePosition;
     }
     
     private Point LocalStartMousePosition { get; }
