@@ -54,6 +54,8 @@ public static class GridExtensions
 	private static IEnumerable<GridLength> ParseGridLengths(string value)
 	{
 		var gridLengthConverter = new GridLengthConverter();
-		return value.Split(',').Select(v => (GridLength)gridLengthConverter.ConvertFrom(v)!);
+		if (value.Length == 0)
+			return Enumerable.Empty<GridLength>();
+		return value.Split(',').Select(v => (GridLength)gridLengthConverter.ConvertFromInvariantString(v)!);
 	}
 }

@@ -71,6 +71,10 @@ public static class GridExtensions
         var gridLengthConverter = new GridLengthConverter();
         // GridLengthConverter reads the same text GridLength.ToString writes, such as "Auto", "*",
         // "2*" or "100".
-        return value.Split(',').Select(v => (GridLength) gridLengthConverter.ConvertFrom(v)!);
+        if (value.Length == 0)
+        {
+            return Enumerable.Empty<GridLength>();
+        }
+        return value.Split(',').Select(v => (GridLength) gridLengthConverter.ConvertFromInvariantString(v)!);
     }
 }
