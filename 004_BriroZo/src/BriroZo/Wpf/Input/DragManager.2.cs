@@ -93,10 +93,10 @@ public class DragManager
 
     private void Captured_LostMouseCapture(object sender, MouseEventArgs e)
     {
-        // With recapture on, losing capture never ends the drag; only releasing the button over
-        // the element completes it.
-        if (ForceRecapture)
-            DraggedElement.CaptureMouse();
+        // With recapture on, capture is taken back while the button is still held; if the button
+        // is up or recapture fails, the drag ends as interrupted.
+        if (ForceRecapture && Mouse.LeftButton == MouseButtonState.Pressed && DraggedElement.CaptureMouse())
+            return;
         else
             Completed(true);
     }

@@ -106,11 +106,13 @@ public class DragManager
 
     private void Captured_LostMouseCapture(object sender, MouseEventArgs e)
     {
-        // With recapture on, losing capture does not end the drag. Only the left-button release
-        // does.
-        if (ForceRecapture)
+        // With recapture on, capture is taken back while the button is still held; if the button
+        // is up or recapture fails, the drag ends as interrupted.
+        if (ForceRecapture
+            && Mouse.LeftButton == MouseButtonState.Pressed
+            && DraggedElement.CaptureMouse())
         {
-            DraggedElement.CaptureMouse();
+            return;
         }
         else
         {
