@@ -8,5 +8,5 @@ public static class KeyEventArgsExtensions
 	/// Modifiers must match exactly, so an extra held Shift fails the match.
 	/// </summary>
 	public static bool Matches(this KeyEventArgs keyEventArgs, Key key, ModifierKeys modifierKeys = ModifierKeys.None) =>
-		keyEventArgs.Key == key && keyEventArgs.KeyboardDevice.Modifiers == modifierKeys;
+		(keyEventArgs.Key == Key.System ? keyEventArgs.SystemKey : keyEventArgs.Key) == key && keyEventArgs.KeyboardDevice.Modifiers == modifierKeys;
 }

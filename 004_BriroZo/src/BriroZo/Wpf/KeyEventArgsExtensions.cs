@@ -13,5 +13,5 @@ public static class KeyEventArgsExtensions
     /// <param name="keyEventArgs">The event args to test.</param>
     /// <param name="key">The key to test for.</param>
     /// <param name="modifierKeys">The modifier keys to test for.</param>
-    public static bool Matches(this KeyEventArgs keyEventArgs, Key key, ModifierKeys modifierKeys = ModifierKeys.None) => keyEventArgs.Key == key && keyEventArgs.KeyboardDevice.Modifiers == modifierKeys;
+    public static bool Matches(this KeyEventArgs keyEventArgs, Key key, ModifierKeys modifierKeys = ModifierKeys.None) => (keyEventArgs.Key == Key.System ? keyEventArgs.SystemKey : keyEventArgs.Key) == key && keyEventArgs.KeyboardDevice.Modifiers == modifierKeys;
 }
