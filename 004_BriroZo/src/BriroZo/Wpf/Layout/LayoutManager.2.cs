@@ -17,9 +17,8 @@ namespace BriroZo.Wpf.Layout
 				if (_layoutScale == value)
 					return;
 
-				// This checks the old value, not the new one, so a new value of zero or less is
-				// still stored.
-				if (_layoutScale <= 0)
+				// A new value of zero or less is rejected.
+				if (value <= 0)
 					throw new InvalidPropertyValueException("LayoutScale must be positive");
 
 				// Values within 2 percent of 1 snap to exactly 1. For example, 1.015 becomes 1.
