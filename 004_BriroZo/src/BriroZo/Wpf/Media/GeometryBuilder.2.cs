@@ -379,9 +379,8 @@ public class GeometryBuilder
 		GeometryCombineMode geometryCombineMode = GeometryCombineMode.Union)
 	{
 		NewPath(startPoint, isStroked, geometryCombineMode, FillRule.EvenOdd);
-		// Integer division, so sides that do not divide 360 lose the remainder. For example, 7
-		// sides gives 51 degrees.
-		int turnAngle = 360 / sides;
+		// For example, 7 sides gives a turn of about 51.43 degrees.
+		double turnAngle = 360d / sides;
 
 		for (int i = 1; i < sides; i++)
 		{

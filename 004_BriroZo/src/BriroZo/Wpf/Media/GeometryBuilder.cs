@@ -274,7 +274,7 @@ namespace BriroZo.Wpf.Media
         {
             // With EvenOdd, areas covered twice by overlapping spikes stay unfilled.
             NewPath(startPoint, isStroked, geometryCombineMode, FillRule.EvenOdd);
-            int angle = 360 / sides;
+            double angle = 360.0 / sides;
             for (int i = 1; i < sides; ++i)
                 MoveForward(sideLength).TurnBy(angle)
                     .MoveForward(sideLength).TurnBy(angle)
