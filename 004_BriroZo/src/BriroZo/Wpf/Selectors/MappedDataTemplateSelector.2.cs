@@ -19,8 +19,8 @@ public class MappedDataTemplateSelector : DataTemplateSelector
 				? new TryFindResourceDelegate(frameworkElement.TryFindResource)
 				: new TryFindResourceDelegate(Application.Current.TryFindResource);
 
-		// The item must not be null.
-		var dataType = item.GetType();
+		// A null item matches no mapping and falls through to the default template.
+		var dataType = item?.GetType();
 
 		foreach (var mapping in Mappings)
 		{

@@ -33,7 +33,7 @@ public class MappedDataTemplateSelector
                             ? new TryFindResourceDelegate(frameworkElement.TryFindResource)
                             : new TryFindResourceDelegate(Application.Current.TryFindResource);
 
-        var                 itemType       = item.GetType();
+        var                 itemType       = item?.GetType();
 
         // Mappings are tried in order, and a base type also matches derived items, so list the
         // more specific types first. A matching mapping whose template isn't found falls through
