@@ -57,7 +57,7 @@ public class NCHitTestManager : WPFNativeWindow
 		// Only WM_NCHITTEST results are rewritten; other messages pass through unchanged.
 		if (m.Msg == WM.NCHITTEST)
 		{
-			if (Mappings.TryGetValue(ht, out var to))
+			if (Enabled && Mappings.TryGetValue(ht, out var to))
 				m.Result = (nint)to;
 		}
 

@@ -47,7 +47,7 @@ public class NCHitTestManager : WPFNativeWindow
             case (int)WM.NCHITTEST:
             {
                 // Remap the hit test if needed
-                if (Mappings.TryGetValue(hitTest, out var remapped))
+                if (Enabled && Mappings.TryGetValue(hitTest, out var remapped))
                     m.Result = (nint)remapped;
                 break;
             }
