@@ -217,14 +217,15 @@ public static class WindowStateManager
         // keeps the existing subscriptions and stores later state under the new key.
         if (oldValue == null)
         {
+            // Attached before the restore, which detaches and reattaches them itself, so each
+            // handler is attached once.
+            MonitorPositionChanges(win, true);
+
             // Restore the last state information
             RestoreWindowState(win);
 
             // Begin tracking for changes
             TrackedWindows.Add(win);
-            // Handlers are attached after the restore so the restore's own moves are not queued as
-            // user changes.
-            MonitorPositionChanges(win, true);
 
             // And make sure the state restore is applied again once the window is shown
             win.Initialized += Window_Initialized;
@@ -367,15 +368,15 @@ public static class WindowStateManager
     }
     static void Window_BoundsChanged(object sender, ElapsedEventArgs e)
     {
-        // Copied and cleared before dispatching so windows queued while saving go into the next
-        // batch instead of being lost.
-        List<Window> windowsToStore = QueuedWindowsToStore.ToList();
-        QueuedWindowsToStore.Clear();
-
         // Runs on the timer thread; Invoke blocks it until the UI thread has saved every window in
         // the batch.
         Application.Current.Dispatcher.Invoke(() =>
         {
+            // Copied and cleared on the UI thread so windows queued while saving go into the next
+            // batch instead of being lost.
+            List<Window> windowsToStore = QueuedWindowsToStore.ToList();
+            QueuedWindowsToStore.Clear();
+
             // Keep track of each window's position and desktop arrangement
             foreach (var win in windowsToStore)
             {
@@ -393,6 +394,7 @@ public static class WindowStateManager
 
         // Saves on close even if a batched save is still pending, so the final bounds are kept.
         SaveWindowState(window);
+        QueuedWindowsToStore.Remove(window);
         TrackedWindows.Remove(window);
     }
 
