@@ -206,9 +206,9 @@ public static class WindowStateManager
          if (oldKey == null)
          {
             // Start managing this window's state
+            MonitorPositionChanges(window, true);
             RestoreWindowState(window);
             TrackedWindows.Add(window);
-            MonitorPositionChanges(window, true);
             // Restores once more after initialization, when XAML has applied its own sizes, then
             // unhooks itself.
             window.Initialized += Window_Initialized;
@@ -318,16 +318,16 @@ public static class WindowStateManager
    }
 
    /// <summary>
-   /// Elapsed is raised on a thread-pool thread. The queue is copied and cleared first; window
-   /// properties are then read on the UI thread through the dispatcher.
+   /// Elapsed is raised on a thread-pool thread. The queue is copied and cleared, and window
+   /// properties are read, on the UI thread through the dispatcher.
    /// </summary>
    private static void Window_BoundsChanged(object sender, System.Timers.ElapsedEventArgs e)
    {
       // Save the state of all windows queued since the last debounce
-      var windowsToStore = QueuedWindowsToStore.ToList();
-      QueuedWindowsToStore.Clear();
       Application.Current.Dispatcher.Invoke(() =>
       {
+         var windowsToStore = QueuedWindowsToStore.ToList();
+         QueuedWindowsToStore.Clear();
          foreach (var window in windowsToStore)
             SaveWindowState(window);
       });
@@ -337,9 +337,12 @@ public static class WindowStateManager
    {
       var window = (Window) sender;
       // Saves the final bounds and stops tracking, so later arrangement changes leave the closed
-      // window alone.
+      // window alone. A cancelled close keeps the bounds handlers, as the window stays open.
       SaveWindowState(window);
       TrackedWindows.Remove(window);
+      QueuedWindowsToStore.Remove(window);
+      if (!e.Cancel)
+         MonitorPositionChanges(window, false);
    }
 
    private static void Application_Exit(object sender, ExitEventArgs e)
