@@ -26,12 +26,13 @@ public static class RectExtensions
     }
     
     /// <summary>
-    /// With no overlap the empty rect has negative-infinity width and height, so the product is
-    /// +infinity, not 0.
+    /// With no overlap the empty rect has negative-infinity width and height, so the area is
+    /// reported as 0 for that case.
     /// </summary>
     public static double GetIntersectedArea(this Rect thisRect, Rect otherRect)
     {
-        return thisRect.GetIntersection(otherRect).GetArea();
+        var intersection = thisRect.GetIntersection(otherRect);
+        return intersection.IsEmpty ? 0 : intersection.GetArea();
     }
 
     public static Point GetCenter(this Rect thisRect)
