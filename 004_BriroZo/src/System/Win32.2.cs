@@ -10,6 +10,8 @@ namespace System
     // ReSharper disable CheckNamespace
     public static class Win32
     {
+        [DllImport("user32.dll", SetLastError = true)]
+        private static extern bool DestroyIcon(IntPtr hIcon);
         /// <summary>
         /// Returns null when the shell gives no icon handle. Icon.FromHandle does not take
         /// ownership, so disposing the Icon leaves the HICON unreleased.
@@ -35,8 +37,17 @@ namespace System
             if (icon == null)
                 return default;
 
-            var source = Imaging.CreateBitmapSourceFromHIcon(icon.Handle, new Int32Rect(0, 0, icon.Width, icon.Height), BitmapSizeOptions.FromEmptyOptions());
-            return source;
+            var handle = icon.Handle;
+            try
+            {
+                var source = Imaging.CreateBitmapSourceFromHIcon(handle, new Int32Rect(0, 0, icon.Width, icon.Height), BitmapSizeOptions.FromEmptyOptions());
+                return source;
+            }
+            finally
+            {
+                icon.Dispose();
+                DestroyIcon(handle);
+            }
         }
     }
 }
