@@ -33,13 +33,25 @@ public static class Win32
 	{
 		if (GetIconForPath(path, iconSize) is SysDrawing.Icon icon)
 		{
-			return WinInterop.Imaging.CreateBitmapSourceFromHIcon(
-				icon.Handle,
-				new Windows.Int32Rect(0, 0, icon.Width, icon.Height),
-				SysMedia.Imaging.BitmapSizeOptions.FromEmptyOptions());
+			IntPtr hIcon = icon.Handle;
+			try
+			{
+				return WinInterop.Imaging.CreateBitmapSourceFromHIcon(
+					hIcon,
+					new Windows.Int32Rect(0, 0, icon.Width, icon.Height),
+					SysMedia.Imaging.BitmapSizeOptions.FromEmptyOptions());
+			}
+			finally
+			{
+				icon.Dispose();
+				_ = DestroyIcon(hIcon);
+			}
 		}
 
 		// This is null whenever GetIconForPath found no icon.
 		return null;
 	}
+
+	[Runtime.InteropServices.DllImport("user32.dll")]
+	private static extern bool DestroyIcon(IntPtr hIcon);
 }
