@@ -4,8 +4,8 @@ namespace System.Windows;
 
 /// <summary>
 /// Rect.Intersect returns Rect.Empty when the rectangles do not overlap, and Empty's width and
-/// height are negative infinity. GetIntersectedArea multiplies them, so it then returns positive
-/// infinity, not 0. MakeRectangle casts each value to int, which truncates toward zero, so 10.9
+/// height are negative infinity. GetIntersectedArea returns 0 in that case rather than multiplying
+/// them. MakeRectangle casts each value to int, which truncates toward zero, so 10.9
 /// becomes 10.
 /// </summary>
 public static class RectExtensions
@@ -38,7 +38,8 @@ public static class RectExtensions
 	/// <param name="thisRect">  The thisRect to act on. </param>
 	/// <param name="otherRect"> The other rectangle. </param>
 	/// <returns>   The intersection area. </returns>
-	public static double GetIntersectedArea(this Rect thisRect, Rect otherRect) => thisRect.GetIntersection(otherRect).GetArea();
+	public static double GetIntersectedArea(this Rect thisRect, Rect otherRect) =>
+		thisRect.GetIntersection(otherRect) is var intersection && !intersection.IsEmpty ? intersection.GetArea() : 0;
 
 	/// <summary>
 	/// For example, Rect(10, 20, 100, 50) gives (60, 45).
