@@ -202,7 +202,7 @@ public partial class DocumentEditor:ISupportsIsDirtyCheck
 	{
 		if(!IsDirty) return;
 		// Prompts only when focus leaves this editor for another element in the same window.
-		var newFocusElement=(FrameworkElement)e.NewFocus;
+		if(e.NewFocus is not FrameworkElement newFocusElement) return;
 		var focusLeavingOurHierarchy=!newFocusElement.IsDescendantOf(this)
 			&&newFocusElement.IsDescendantOf(Window.GetWindow(this)!);
 		if(!focusLeavingOurHierarchy) return;
