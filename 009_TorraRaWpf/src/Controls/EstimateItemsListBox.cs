@@ -33,7 +33,7 @@ public class EstimateItemsListBox : ListBox
 
         // Handlers stay attached only while the control is loaded, so an unloaded list does not
         // keep reacting to the report's collections.
-        Loaded += delegate { Attach(Report); };
+        Loaded += delegate { Attach(Report); Rebuild(); };
         Unloaded += delegate { Attach(null); };
     }
 
@@ -389,7 +389,7 @@ public class EstimateItemsListBox : ListBox
     private void Copy_Executed(object sender, ExecutedRoutedEventArgs e)
     {
         e.Handled = true;
-        var items = SelectedRows.Select(row => row.EstimateItem).ToArray();
+        var items = GetTargetRows(e.Parameter).Select(row => row.EstimateItem).ToArray();
         if (items.Length > 0)
             ClipboardHelper.SetData(items);
     }
