@@ -28,8 +28,9 @@ public sealed class InlineNarrativeTypePicker : InlineControl
     private readonly ContextMenu    _picker;
     private Narrative?              _narrative;
     /// <summary>
-    /// Set by a menu item click and consumed in Picker_Closed, so TypeChosen fires once, after the
-    /// menu closes, and only when a category was picked.
+    /// Set by a menu item click that arrives while the menu is still open and consumed in
+    /// Picker_Closed; a click that arrives after the menu has closed raises TypeChosen itself.
+    /// Either way TypeChosen fires once, and only when a category was picked.
     /// </summary>
     private bool                    _typeChosen;
 
@@ -148,8 +149,13 @@ public sealed class InlineNarrativeTypePicker : InlineControl
                 if (_narrative is null)
                     return;
 
-                _typeChosen = true;
                 _narrative.NarrativeType = type;
+
+                // The click may arrive after the menu has already closed.
+                if (_picker.IsOpen)
+                    _typeChosen = true;
+                else
+                    TypeChosen?.Invoke(this, EventArgs.Empty);
             };
 
             _picker.Items.Add(item);
