@@ -70,7 +70,7 @@ public class NarrativeTypesListBox : ListBox, ISupportsFocusFirst
     private void MoveDown_CanExecute(object sender, CanExecuteRoutedEventArgs e)
     {
         e.Handled = true;
-        e.CanExecute = NarrativeTypes is not null && NarrativeTypes.Count > 0 && SelectedIndex.IsInRange(0, NarrativeTypes.Count - 1);
+        e.CanExecute = NarrativeTypes is not null && NarrativeTypes.Count > 0 && SelectedIndex >= 0 && SelectedIndex < NarrativeTypes.Count - 1;
     }
 
     private void MoveDown_Executed(object sender, ExecutedRoutedEventArgs e)
