@@ -162,15 +162,15 @@ public partial class NewRootCategoryDialog : UserControl, ISupportsFocusFirst
     }
 
     /// <summary>
-    /// OK needs a non-blank name and a selected preset entry; the placeholder has no category list
-    /// and so fails the check.
+    /// OK needs a non-blank name and a selected preset entry when those controls are shown; the
+    /// placeholder has no category list and so fails the check.
     /// </summary>
     private bool IsValid
     {
         get
         {
-            if (string.IsNullOrWhiteSpace(ProposedItemName)) return false;
-            if (ProposedCategories is not { }) return false;
+            if (Library.ReportItemType is not null && string.IsNullOrWhiteSpace(ProposedItemName)) return false;
+            if (Library.LibraryTemplateType is not null && ProposedCategories is not { }) return false;
             return true;
         }
     }
