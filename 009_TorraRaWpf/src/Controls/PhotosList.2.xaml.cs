@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -12,9 +13,9 @@ public partial class PhotosList : UserControl
 
     public PhotosList() => InitializeComponent();
 
-    public bool ItemsSource
+    public IEnumerable ItemsSource
     {
-        get => (bool)GetValue(ItemsSourceProperty);
+        get => (IEnumerable)GetValue(ItemsSourceProperty);
         set => SetValue(ItemsSourceProperty, value);
     }
 }

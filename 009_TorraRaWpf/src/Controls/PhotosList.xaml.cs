@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Windows;
 using System.Windows.Controls;
 
@@ -20,9 +21,9 @@ public partial class PhotosList : UserControl
 
     public PhotosList() => InitializeComponent();
 
-    public Boolean ItemsSource
+    public IEnumerable ItemsSource
     {
-        get => (Boolean)GetValue(ItemsSourceProperty);
+        get => (IEnumerable)GetValue(ItemsSourceProperty);
         set => SetValue(ItemsSourceProperty, value);
     }
 }
