@@ -139,7 +139,7 @@ public partial class NarrativeTypesEditor : ISupportsIsDirtyCheck
 	private void EditDetailGrid_PreviewLostKeyboardFocus(object sender,KeyboardFocusChangedEventArgs e)
 	{
 		if(!IsDirty) return;
-		var newFocusElement=(FrameworkElement)e.NewFocus;
+		if(e.NewFocus is not FrameworkElement newFocusElement) return;
 		// Prompts only when focus moves elsewhere in the same window; moves within the editor pass
 		// without a prompt.
 		var focusLeavingOurHierarchy=!newFocusElement.IsDescendantOf(this)&&
@@ -174,7 +174,7 @@ public partial class NarrativeTypesEditor : ISupportsIsDirtyCheck
 		var window=Window.GetWindow(this);
 		if(window is null) return;
 		if(SelectedNarrativeType==null) return;
-		var newFocusElement=(FrameworkElement)e.NewFocus;
+		if(e.NewFocus is not FrameworkElement newFocusElement) return;
 		// Unlike the editor-level handler, leaving the tab saves without prompting, and a failed
 		// save keeps focus in the tab.
 		var focusLeavingOurHierarchy=!newFocusElement.IsDescendantOf(EditorTab)&&

@@ -184,7 +184,7 @@ namespace TorraRa.Wpf.Dialogs
             var newFocus = (FrameworkElement)e.NewFocus;
 
             // Prompts only when focus moves outside this dialog but stays in the same window.
-            if (!(!newFocus.IsDescendantOf(this) && newFocus.IsDescendantOf(Window.GetWindow(this))))
+            if (newFocus == null || !(!newFocus.IsDescendantOf(this) && newFocus.IsDescendantOf(Window.GetWindow(this))))
             {
                 return;
             }
@@ -235,7 +235,7 @@ namespace TorraRa.Wpf.Dialogs
 
             // Focus moves within the Details tab without saving. Leaving the tab for elsewhere in
             // the window saves without a prompt.
-            if (!(!newFocus.IsDescendantOf(EditorTab) && newFocus.IsDescendantOf(window)))
+            if (newFocus == null || !(!newFocus.IsDescendantOf(EditorTab) && newFocus.IsDescendantOf(window)))
             {
                 return;
             }
