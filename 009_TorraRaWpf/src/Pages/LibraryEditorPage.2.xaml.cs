@@ -469,8 +469,8 @@ namespace TorraRa.Wpf.Pages
                 childListBox.SelectionChanged += HierarchyListBox_SelectionChanged;
                 MainSizableColumns.Items.Add(childListBox);
                 childListBox.CommandBindings
-                    .Add(Commands.MoveToPreviousList, MoveToPreviousList_Executed)
-                    .Add(Commands.MoveToNextList, MoveToNextList_Executed)
+                    .Add(Commands.MoveToPreviousList, MoveToPreviousList_Executed, MoveTo_CanExecute)
+                    .Add(Commands.MoveToNextList, MoveToNextList_Executed, MoveTo_CanExecute)
                     .Add(ApplicationCommands.Delete, Delete_Executed, Delete_CanExecute)
                 ;
                 Commands.MoveToCommands.ForEach(c => 

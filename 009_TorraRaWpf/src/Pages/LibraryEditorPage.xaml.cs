@@ -425,8 +425,8 @@ namespace TorraRa.Wpf.Pages {
 				// Child lists are created here, so each one needs its own navigation and delete
 				// bindings.
 				childListBox.CommandBindings
-					.Add(Commands.MoveToPreviousList, MoveToPreviousList_Executed)
-					.Add(Commands.MoveToNextList, MoveToNextList_Executed)
+					.Add(Commands.MoveToPreviousList, MoveToPreviousList_Executed, MoveTo_CanExecute)
+					.Add(Commands.MoveToNextList, MoveToNextList_Executed, MoveTo_CanExecute)
 					.Add(ApplicationCommands.Delete, Delete_Executed, Delete_CanExecute);
 				Commands.MoveToCommands
 					.ForEach((c) => childListBox.CommandBindings

@@ -164,8 +164,8 @@ public partial class ReportEditorPage : ContextEditorPageBase, INotifyPropertyCh
 
                 this.MainSizableColumns.Items.Add(childListBox);
 
-                childListBox.CommandBindings.Add(Commands.MoveToPreviousList, this.MoveToPreviousList_Executed);
-                childListBox.CommandBindings.Add(Commands.MoveToNextList, this.MoveToNextList_Executed);
+                childListBox.CommandBindings.Add(Commands.MoveToPreviousList, this.MoveToPreviousList_Executed, this.MoveTo_CanExecute);
+                childListBox.CommandBindings.Add(Commands.MoveToNextList, this.MoveToNextList_Executed, this.MoveTo_CanExecute);
 
                 childListBox.CommandBindings.Add(ApplicationCommands.Delete, Delete_Executed, Delete_CanExecute);
 

@@ -586,8 +586,8 @@ public partial class ReportEditorPage : ContextEditorPageBase, INotifyPropertyCh
 
             MainSizableColumns.Items.Add(childListBox);
 
-            childListBox.CommandBindings.Add(Commands.MoveToPreviousList, MoveToPreviousList_Executed);
-            childListBox.CommandBindings.Add(Commands.MoveToNextList, MoveToNextList_Executed);
+            childListBox.CommandBindings.Add(Commands.MoveToPreviousList, MoveToPreviousList_Executed, MoveTo_CanExecute);
+            childListBox.CommandBindings.Add(Commands.MoveToNextList, MoveToNextList_Executed, MoveTo_CanExecute);
             childListBox.CommandBindings.Add(ApplicationCommands.Delete, Delete_Executed, Delete_CanExecute);
             Commands.MoveToCommands.ForEach(moveToCommand => childListBox.CommandBindings.Add(moveToCommand, MoveTo_Executed));
 
