@@ -240,7 +240,7 @@ public partial class SearchResultsPage
     private void Item_MouseDoubleClick(object sender, MouseButtonEventArgs e)
     {
         var contextItem = SelectedContextItem;
-        if (contextItem != null) JumpTo_Worker(contextItem);
+        if (!IsDirty && contextItem != null) JumpTo_Worker(contextItem);
     }
 
     /// <summary>

@@ -189,11 +189,11 @@ public partial class SearchResultsPage
     }
 
     /// <summary>
-    /// Unlike the JumpTo command, this path does not check IsDirty.
+    /// Like the JumpTo command, this path does nothing while IsDirty is set.
     /// </summary>
     private void Item_MouseDoubleClick(object sender, MouseButtonEventArgs e)
     {
-        if (SelectedContextItem != null)
+        if (!IsDirty && SelectedContextItem != null)
             JumpTo_Worker(SelectedContextItem);
     }
 
