@@ -46,7 +46,7 @@ namespace TorraRa.Wpf.TabbedEditors.Tabs {
         public bool IsDirty => ProposedSummary != Narrative.Summary ||
                                ProposedNarrativeTypeText != Narrative.NarrativeTypeName ||
                                (ProposedFullText ?? ProposedSummary) != (Narrative.FullText ?? Narrative.Summary) ||
-                               TextGeneratorSelectorCombo.SelectedPluginInfo != Narrative.TextGeneratorInfo;
+                               (CanAssignTextGenerator && TextGeneratorSelectorCombo.SelectedPluginInfo != Narrative.TextGeneratorInfo);
 
         bool ISupportsIsDirtyCheck.SaveChanges() => UpdateModelFromUI();
 
