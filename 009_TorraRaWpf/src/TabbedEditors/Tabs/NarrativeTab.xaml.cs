@@ -300,7 +300,7 @@ public partial class NarrativeTab : CustomTabItemBase, ISupportsIsDirtyCheck, IS
 				ProposedSummary != Narrative.Summary ||
 				ProposedNarrativeTypeText != Narrative.NarrativeTypeName ||
 				(ProposedFullText ?? ProposedSummary) != (Narrative.FullText ?? Narrative.Summary) ||
-				TextGeneratorSelectorCombo.SelectedPluginInfo != (PluginInfo?)Narrative.TextGeneratorInfo;
+				(CanAssignTextGenerator && TextGeneratorSelectorCombo.SelectedPluginInfo != (PluginInfo?)Narrative.TextGeneratorInfo);
 		}
 	}
 
