@@ -43,6 +43,20 @@ public class DocumentCollection : ObservableCollection<Document>
         base.RemoveItem(index);
     }
 
+    protected override void SetItem(int index, Document item)
+    {
+        var replaced = this[index];
+        if (item.OwningCollection is not null && item != replaced)
+        {
+            throw new MemberOfAnotherCollectionException();
+        }
+
+        item.Name = PrepName(item.Name, replaced);
+        replaced.OwningCollection = null;
+        item.OwningCollection = this;
+        base.SetItem(index, item);
+    }
+
     protected override void ClearItems()
     {
         // ClearItems does not call RemoveItem, so ownership is released here for each document.
