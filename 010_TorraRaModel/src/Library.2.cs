@@ -13,11 +13,11 @@ public sealed class Library : Context<Library>
 
     [JsonIgnore]
     public LibraryFormat LibraryFormat =>
-        LibraryTemplateType == null ? LibraryFormat.SimpleLibrary : LibraryFormat.MultipleLibrary;
+        LibraryTemplateType == null ? LibraryFormat.SingleTemplate : LibraryFormat.MultiTemplate;
     
     [JsonIgnore]
     public ReportFormat ReportFormat =>
-        ReportItemType == null ? ReportFormat.SimpleReport : ReportFormat.MultipleReport;
+        ReportItemType == null ? ReportFormat.SingleItem : ReportFormat.MultiItem;
 
     /// <summary>
     /// Cloning uses a JSON round trip, so ignored members such as Proxy are rebuilt on access
