@@ -223,6 +223,27 @@ public sealed class NarrativeCollection(Category category) : ObservableCollectio
         base.RemoveItem(index);
     }
 
+    protected override void SetItem(int index, Narrative narrative)
+    {
+        // The replaced narrative is detached and the new one attached, with the same rules as insert.
+        var oldNarrative = Items[index];
+        if (!ReferenceEquals(oldNarrative, narrative))
+        {
+            if (ReferenceEquals(narrative.Siblings, this))
+                throw new ItemAlreadyExistsException();
+
+            if (narrative.Siblings is not null)
+                throw new MemberOfAnotherCollectionException();
+
+            if (SummaryExists(narrative.Summary, oldNarrative))
+                throw new DuplicateKeyException(nameof(Narrative.Summary));
+
+            oldNarrative.Siblings = null;
+            narrative.Siblings = this;
+        }
+        base.SetItem(index, narrative);
+    }
+
     protected override void ClearItems()
     {
         foreach (var narrative in Items)
@@ -238,7 +259,7 @@ public sealed class NarrativeCollection(Category category) : ObservableCollectio
     }
 
     /// <summary>
-    /// ignoredNarrative lets a narrative being renamed skip its own current summary.
+    /// ignoredNarrative lets a narrative being renamed, or the one being replaced, skip its own summary.
     /// </summary>
     public bool SummaryExists(string summary, Narrative? ignoredNarrative = null) =>
                                             this.Where(narrative => narrative != ignoredNarrative)
