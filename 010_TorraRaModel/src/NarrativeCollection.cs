@@ -68,6 +68,34 @@ public sealed class NarrativeCollection(Category category) : ObservableCollectio
         base.RemoveItem(index);
     }
 
+    protected override void SetItem(int index, Narrative narrative)
+    {
+        var oldItem = Items[index];
+
+        if (oldItem != narrative)
+        {
+            if (narrative.Siblings == this)
+            {
+                throw new ItemAlreadyExistsException();
+            }
+
+            if (narrative.Siblings is not null)
+            {
+                throw new MemberOfAnotherCollectionException();
+            }
+
+            if (SummaryExists(narrative.Summary, oldItem))
+            {
+                throw new DuplicateKeyException(nameof(Narrative.Summary));
+            }
+
+            oldItem.Siblings = null;
+            narrative.Siblings = this;
+        }
+
+        base.SetItem(index, narrative);
+    }
+
     protected override void ClearItems()
     {
         foreach (var item in Items)
