@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using BriroZo.Core.Exceptions;
 
@@ -10,7 +11,7 @@ public class RestrictingObservableCollection<T> : ObservableCollection<T>
     public bool AllowsDuplicates { get; }
 
     /// <summary>
-    /// Subclasses can add rules here; InsertItem throws the exception given back, or
+    /// Subclasses can add rules here; InsertItem and SetItem throw the exception given back, or
     /// InvalidOperationException when none is given.
     /// </summary>
     public virtual bool CanInsertItem(T item, out Exception? failureException)
@@ -38,5 +39,13 @@ public class RestrictingObservableCollection<T> : ObservableCollection<T>
             throw ex ?? new InvalidOperationException("CanInsertItem returned false");
 
         base.InsertItem(index, item);
+    }
+
+    protected override void SetItem(int index, T item)
+    {
+        if (!EqualityComparer<T>.Default.Equals(this[index], item) && !CanInsertItem(item, out Exception? ex))
+            throw ex ?? new InvalidOperationException("CanInsertItem returned false");
+
+        base.SetItem(index, item);
     }
 }
