@@ -27,12 +27,13 @@ public class WeakDictionary<TKey, TItem> : IDictionary<TKey, TItem> where TItem 
     /// <summary>
     /// Assigning null removes the key instead of storing it.
     /// </summary>
-    public TItem? this[TKey key] { get => this[key, null]; set { if (value is not null) Add(key, value); else _itemStorage.Remove(key); } }
+    public TItem? this[TKey key] { get => this[key, null]; set { if (value is not null) Add(key, value); else lock (_itemStorage) _itemStorage.Remove(key); } }
     public TItem? this[TKey key, Func<TKey, TItem>? createItem]
     {
         get
         {
-            TItem? item = _itemStorage.GetValue(key)?.GetTarget();
+            TItem? item;
+            lock (_itemStorage) item = _itemStorage.GetValue(key)?.GetTarget();
             // The createItem argument wins over DefaultCreateItem; with neither, a missing or
             // collected value yields null.
             if (item is null && (createItem?? DefaultCreateItem) is {} spinUpItem)
@@ -49,23 +50,23 @@ public class WeakDictionary<TKey, TItem> : IDictionary<TKey, TItem> where TItem 
     public void Add(TKey key, TItem value)
     {
         if (value is null) throw new ArgumentNullException("This dictionary cannot store null values");
-        _itemStorage[key] = new(value);
+        lock (_itemStorage) _itemStorage[key] = new(value);
         // A value stored under several keys shares one KeySet, so all of its keys are removed
         // together.
         KeySet keys = _keySetManager.GetValue(value, itemAsKey => new KeySet(this));
         keys.Add(key);
     }
 
-    public void Clear() => _itemStorage.Clear();
+    public void Clear() { lock (_itemStorage) _itemStorage.Clear(); }
     public bool IsReadOnly => false;
 
-    public bool Remove(TKey key) => _itemStorage.Remove(key);
+    public bool Remove(TKey key) { lock (_itemStorage) return _itemStorage.Remove(key); }
 
     public bool TryGetValue(TKey key, out TItem? value)
     {
 #pragma warning disable IDE0046 // Convert to conditional expression
         // An entry whose target has been collected returns false with a null value.
-        if (_itemStorage.TryGetValue(key, out WeakReference<TItem>? wr)) return wr.TryGetTarget(out value);
+        lock (_itemStorage) if (_itemStorage.TryGetValue(key, out WeakReference<TItem>? wr)) return wr.TryGetTarget(out value);
         else
         {
             value = default;
@@ -81,11 +82,14 @@ public class WeakDictionary<TKey, TItem> : IDictionary<TKey, TItem> where TItem 
 
         /// <summary>
         /// Runs on the finalizer thread once the value is unreachable, removing every key recorded
-        /// for it.
+        /// for it that does not now hold a live value.
         /// </summary>
         ~KeySet()
         {
-            foreach (TKey key in this) Owner._itemStorage.Remove(key);
+            lock (Owner._itemStorage)
+                foreach (TKey key in this)
+                    if (Owner._itemStorage.TryGetValue(key, out WeakReference<TItem>? wr) && !wr.TryGetTarget(out _))
+                        Owner._itemStorage.Remove(key);
         }
     }
 
