@@ -47,6 +47,8 @@ public abstract class HeterogeneousItemsConverter : JsonConverter
             else
             {
                 Log.Error($"Encountered unknown {nameof(itemType)} value '{itemType}' while decoding JSON for {objectType.FullName}");
+                reader.ValidatePropertyNamed(ItemTag);
+                reader.Skip();
             }
 
             reader.Read();  // Closing brace.
