@@ -49,7 +49,7 @@ public sealed class LaTeXBuilder
         if (exponent is not null)
         {
             // The exponent goes after the closing brace of \mathrm. For example, AddUnits("s", 2)
-            // produces " \,\mathrm{s}^2".
+            // produces " \,\mathrm{s}^{2}".
             AddExponent(exponent!);
         }
         return this;
@@ -62,8 +62,8 @@ public sealed class LaTeXBuilder
     /// <returns>The same <see cref="LaTeXBuilder"/> instance.</returns>
     public LaTeXBuilder AddExponent(object exponent)
     {
-        // No braces are added around the exponent. For example, AddExponent(2) appends "^2".
-        ch += $"^{exponent}";
+        // The exponent is wrapped in braces. For example, AddExponent(2) appends "^{2}".
+        ch += $"^{{{exponent}}}";
         return this;
     }
 

@@ -26,7 +26,7 @@ public sealed class LaTeXBuilder
     public LaTeXBuilder AddUnits(string units, int? exponent = null)
     {
         // Doubled braces are literal braces, and \, adds a thin space. For example, AddUnits("m",
-        // 2) gives " \,\mathrm{m}^2".
+        // 2) gives " \,\mathrm{m}^{2}".
         str += $" \\,\\mathrm{{{units}}}";
         if (exponent.HasValue)
         {
@@ -37,9 +37,9 @@ public sealed class LaTeXBuilder
 
     public LaTeXBuilder AddExponent(object exponent)
     {
-        // No braces are written around the exponent, so LaTeX raises only its first token; pass a
-        // braced value for longer exponents.
-        str += $"^{exponent}";
+        // The exponent is wrapped in braces, so a negative or multi-digit exponent is raised whole.
+        // For example, AddExponent(-1) appends "^{-1}".
+        str += $"^{{{exponent}}}";
         return this;
     }
 
