@@ -165,7 +165,7 @@ public class ColorInfo :
     /// </summary>
     public bool Equals(ColorInfo? otherColorInfo)
     {
-        return otherColorInfo != null &&
+        return otherColorInfo is not null &&
                R == otherColorInfo.R &&
                G == otherColorInfo.G &&
                B == otherColorInfo.B &&
@@ -175,7 +175,7 @@ public class ColorInfo :
     public override int GetHashCode() =>
         Tuple.Create(R, G, B, A).GetHashCode();
 
-    public static bool operator ==(ColorInfo? lhs, ColorInfo? rhs) => lhs?.Equals(rhs) ?? false;
+    public static bool operator ==(ColorInfo? lhs, ColorInfo? rhs) => lhs?.Equals(rhs) ?? rhs is null;
 
     public static bool operator !=(ColorInfo? lhs, ColorInfo? rhs) =>
         !(lhs == rhs);
