@@ -11,7 +11,7 @@ namespace BriroZo.Core.Media
 	{
 		public ImageInfo( Size size, DPI dpi, byte[] imageData )
 		{
-			if( size.Width <= 0 && size.Height <= 0 )
+			if( size.Width <= 0 || size.Height <= 0 )
 			{
 				throw new ArgumentException( "Size width and height must be positive", nameof( size ) );
 			}
