@@ -43,7 +43,7 @@ public struct PaperSize : IEquatable<PaperSize>
 
         public override object? ConvertTo(ITypeDescriptorContext? context, System.Globalization.CultureInfo culture, object value, Type destinationType)
             => destinationType == typeof(string) && value is PaperSize paperSize
-                ? paperSize.ToString()
+                ? paperSize.Width.ToString(culture) + (culture ?? System.Globalization.CultureInfo.CurrentCulture).NumberFormat.NumberGroupSeparator + paperSize.Height.ToString(culture)
                 : base.ConvertTo(context, culture, value, destinationType);
     }
 
@@ -58,8 +58,8 @@ public struct PaperSize : IEquatable<PaperSize>
         // Orientation is not read, so it keeps default(PaperOrientation).
         return new PaperSize
         {
-            Width = double.Parse(parts[0]),
-            Height = double.Parse(parts[1])
+            Width = double.Parse(parts[0], culture),
+            Height = double.Parse(parts[1], culture)
         };
     }
 

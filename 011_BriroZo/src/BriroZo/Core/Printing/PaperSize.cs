@@ -52,8 +52,8 @@ public struct PaperSize : IEquatable<PaperSize>
 		var textAr = value.Split(culture.NumberFormat.NumberGroupSeparator);
 		var newInstance = new PaperSize
 		{
-			Width = double.Parse(textAr[0]),
-			Height = double.Parse(textAr[1]),
+			Width = double.Parse(textAr[0], culture),
+			Height = double.Parse(textAr[1], culture),
 		};
 
 		return newInstance;
@@ -119,7 +119,9 @@ public struct PaperSize : IEquatable<PaperSize>
 			if (destinationType != typeof(string) || value is not PaperSize paperSize)
 				return base.ConvertTo(context, culture, value, destinationType);
 
-			return paperSize.ToString();
+			var formatCulture = culture ?? CultureInfo.CurrentCulture;
+			return paperSize.Width.ToString(formatCulture) + formatCulture.NumberFormat.NumberGroupSeparator
+				+ paperSize.Height.ToString(formatCulture);
 		}
 	}
 }
