@@ -71,7 +71,7 @@ public abstract class KeyedScopeBase<T, TKey> : IDisposable where TKey : class
 
     protected virtual void Dispose(bool explicitlyDisposing)
     {
-        if( disposed )
+        if( disposed || !explicitlyDisposing )
             return;
 
         if (!isInitialized)
@@ -150,7 +150,7 @@ public abstract class ScopeBase<T> : IDisposable
 
     protected virtual void Dispose(bool explicitlyDisposing)
     {
-        if( disposed )
+        if( disposed || (!isInitialized && !explicitlyDisposing) )
             return;
 
         if (!isInitialized)
