@@ -58,7 +58,8 @@ public abstract class KeyedScopeBase<T, TKey> : IDisposable
 
 	protected virtual void Dispose(bool explicitlyDisposing)
 	{
-		if (disposed)
+		// The finalizer pops nothing: the entry on top may belong to a live scope.
+		if (disposed || !explicitlyDisposing)
 			return;
 		// With autoInitialize false, OnScopeInitialized must be called before Dispose.
 		if (!isInitialized)
