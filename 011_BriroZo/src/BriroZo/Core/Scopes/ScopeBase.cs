@@ -52,6 +52,8 @@ public abstract class ScopeBase<T> : IDisposable
 		// A second Dispose does nothing.
 		if (disposed)
 			return;
+		if (!isInitialized && !explicitlyDisposing)
+			return;
 		if (!isInitialized)
 			throw new InvalidOperationException("Scope not initialized. You must call 'OnScopeInitialized()'");
 
