@@ -155,7 +155,7 @@ public static class IEnumerable_Extensions {
         }
 
         foreach (T itemInList in items) {
-            if (itemInList.Equals(item)) {
+            if (object.Equals(itemInList, item)) {
                 return true;
             }
         }
