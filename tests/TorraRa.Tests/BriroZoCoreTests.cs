@@ -144,6 +144,8 @@ public class BriroZoCoreTests : IDisposable
 		Assert.Equal(["I", "IV", "IX", "XIV", "MCMXCIV"], new[] { 1, 4, 9, 14, 1994 }.Select(number => RomanNumeral.FromInt(number)));
 		Assert.Equal(1994, RomanNumeral.ToInt("MCMXCIV"));
 		Assert.Equal(["A", "Z", "AA", "AB"], new[] { 1, 26, 27, 28 }.Select(number => AlphaIndex.FromInt(number)));
+		// char compares by difference, not by -1/0/1.
+		Assert.False('a'.IsInRange('c', 'z'));
 	}
 
 	public class TestSettings : JsonPersistedFile<TestSettings>

@@ -15,14 +15,14 @@ public static class IComparableTExtensions
 			throw new ArgumentException("lowerLimit must be less than or equal to upperLimit");
 
 		var lowerCompareResult = comparer.Compare(value, lowerLimit);
-		if ((lowerCompareResult == -1) ||
+		if ((lowerCompareResult < 0) ||
 			(lowerCompareResult == 0 && options.HasFlag(MathEx.RangeOptions.ExcludeLower)))
 		{
 			return false;
 		}
 
 		var upperCompareResult = comparer.Compare(value, upperLimit);
-		if ((upperCompareResult == 1) ||
+		if ((upperCompareResult > 0) ||
 			(upperCompareResult == 0 && options.HasFlag(MathEx.RangeOptions.ExcludeUpper)))
 		{
 			return false;
