@@ -99,7 +99,7 @@ public class PluginsManager
     }
 
     // Returns the types of the assembly that could be loaded, skipping those whose dependencies are missing.
-    private static IEnumerable<System.Type> GetLoadableTypes(Assembly assembly)
+    private static IEnumerable<Type> GetLoadableTypes(Assembly assembly)
     {
         try
         {
@@ -107,7 +107,7 @@ public class PluginsManager
         }
         catch (ReflectionTypeLoadException ex)
         {
-            return ex.Types.OfType<System.Type>();
+            return ex.Types.OfType<Type>();
         }
     }
 

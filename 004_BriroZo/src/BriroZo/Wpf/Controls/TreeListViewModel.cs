@@ -18,7 +18,7 @@ public class TreeListViewModel : ReadOnlyCollection<TreeListItemViewModel>, ICol
     public TreeListViewModel(Func<object, IEnumerable?> getChildren, IEnumerable items) : base(new List<TreeListItemViewModel>())
     {
         this.getChildren = getChildren;
-        Populate2(items, Hierarchy);
+        Populate(items, Hierarchy);
     }
 
     public TreeListViewModel(params object[] items) : this((IEnumerable)items) 
@@ -30,9 +30,9 @@ public class TreeListViewModel : ReadOnlyCollection<TreeListItemViewModel>, ICol
     public TreeListViewModel(Func<object, IEnumerable> getChildren, params object[] items) : this(getChildren, items as IEnumerable)
     { }
     
-    private void Populate2(IEnumerable items2, TreeListItemViewModelCollection collection) 
+    private void Populate(IEnumerable items, TreeListItemViewModelCollection collection) 
     {
-        foreach (var item in items2)
+        foreach (var item in items)
         {
             var newItem = new TreeListItemViewModel(item);
             collection.Add(newItem);
@@ -41,7 +41,7 @@ public class TreeListViewModel : ReadOnlyCollection<TreeListItemViewModel>, ICol
             var children = getChildren(item);
 
             if (children != null) 
-                Populate2(children, newItem.Children);
+                Populate(children, newItem.Children);
         }
     }
 
