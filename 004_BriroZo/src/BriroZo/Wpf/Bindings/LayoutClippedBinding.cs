@@ -77,7 +77,7 @@ public class LayoutClippedBinding : MarkupExtension {
 			FrameworkElement? element = values[0] as FrameworkElement;
 			// A non-string text value yields null.
 			string? text = values[1] as string;
-			return element != null && text != null && element.GetIsLayoutClipped() ? text : null;
+			return element != null && element.GetIsLayoutClipped() ? text : null;
 		}
 
 		public object[]? ConvertBack(object? value, Type[] targetTypes, object? parameter, CultureInfo? culture) {
