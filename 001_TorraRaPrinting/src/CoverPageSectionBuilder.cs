@@ -131,8 +131,8 @@ public class CoverPageSectionBuilder(ReportBuilder ReportBuilder, CoverPageSecti
                     // agent name gives no "Represented by" text.
                     string? representingText = GeneralInfo.ClientAgent.Name?.Map(s =>
                     {
-                        return GeneralInfo.ClientAgent.CompanyName is { } csname
-                                              ? "Represented by " + s + " - " + csname
+                        return GeneralInfo.ClientAgent.CompanyName is { } companyName
+                                              ? "Represented by " + s + " - " + companyName
                                               : "Represented by " + s;
 											});
 
@@ -197,11 +197,11 @@ public class CoverPageSectionBuilder(ReportBuilder ReportBuilder, CoverPageSecti
         // time is dropped. With no date the result is null even when times are set.
         string? inspectionDate = GeneralInfo.InspectionDate?.ToString("D")?.Map(s =>
                                                            {
-															                     return GeneralInfo.InspectionStartTime?.ToString("t") is not { } time1
+															                     return GeneralInfo.InspectionStartTime?.ToString("t") is not { } startTime
 																					     ? s
-																					     : GeneralInfo.InspectionEndTime?.ToString("t") is { } time2
-																					     ? $"{s} from {time1} to {time2}"
-																					     : s + " at " + time1;
+																					     : GeneralInfo.InspectionEndTime?.ToString("t") is { } endTime
+																					     ? $"{s} from {startTime} to {endTime}"
+																					     : s + " at " + startTime;
 														                });
 
         const string inspectionDateError = "Inspection Date";

@@ -140,14 +140,14 @@ public class GeneralInfoSectionBuilder: SectionBuilder
          return;
       }
 
-      var labelFormat = new TextFormat(
+      var valueFormat = new TextFormat(
          Bold: true
       );
 
       Section.BuildParagraph(ReportBuilder.Styles.GeneralInfoRow)
          .AddText(label)
          .AddTab(1)
-         .AddText(valueText, labelFormat);
+         .AddText(valueText, valueFormat);
    }
 
    /// <summary>

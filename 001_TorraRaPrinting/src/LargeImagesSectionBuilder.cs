@@ -37,13 +37,13 @@ public class LargeImagesSectionBuilder: SectionBuilder
    {
       // Flattens the images of all narratives into one list. Items that aren't narratives are
       // skipped by OfType.
-      var narrativeViewModels =
+      var annotatedImageViewModels =
          NarrativesViewModel
             .OfType<NarrativesViewModel.NarrativeViewModel>()
             .SelectMany(narrativeViewModel => narrativeViewModel.AnnotatedImageViewModels)
             .ToList();
 
-      if (narrativeViewModels.Count == 0)
+      if (annotatedImageViewModels.Count == 0)
       {
          // No images present, so nothing to print
 
@@ -60,7 +60,7 @@ public class LargeImagesSectionBuilder: SectionBuilder
       // 6.375 in.
       var maximumImageWidth = ContentWidth - Unit.FromInch(0.125);
 
-      foreach (var imageViewModel in narrativeViewModels)
+      foreach (var imageViewModel in annotatedImageViewModels)
       {
          // Uses the annotated rendering when there is one, and falls back to the source image
          // otherwise.
@@ -78,13 +78,13 @@ public class LargeImagesSectionBuilder: SectionBuilder
 
          annotationParagraph.AddFormattedText(captionText, MigraDoc.DocumentObjectModel.TextFormat.Bold);
 
-         var imageDescription = imageViewModel.AnnotatedImage.Caption;
+         var caption = imageViewModel.AnnotatedImage.Caption;
          
          // A null caption leaves just "Image 3". A caption gives "Image 3: " followed by the
          // caption.
-         if (imageDescription != null)
+         if (caption != null)
          {
-            annotationParagraph.AddText($": {imageDescription}");
+            annotationParagraph.AddText($": {caption}");
          }
          
          if (SectionInfo.IncludeImageDescriptions)

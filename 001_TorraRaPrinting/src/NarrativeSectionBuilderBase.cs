@@ -76,10 +76,10 @@ namespace TorraRa.Printing
                     // The notes paragraph joins the paragraph list for page-break handling. It is
                     // kept out of formattedTexts, so narrative colouring never reaches it.
                     var para = Section.AddParagraph("\t", ReportBuilder.Styles.Narrative);
-                    var color2 = NotesColorInfo?.ToMigraDocColor();
-                    if (color2 is not null)
+                    var notesColor = NotesColorInfo?.ToMigraDocColor();
+                    if (notesColor is not null)
                     {
-                        para.Format.Font.Color = color2.Value;
+                        para.Format.Font.Color = notesColor.Value;
                     }
 
                     para.Format.Font.Italic = PrintNotesInItalics;

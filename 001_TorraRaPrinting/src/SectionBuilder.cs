@@ -62,13 +62,13 @@ public abstract class SectionBuilder
 
     protected Paragraph AddDefaultSectionFooter()
     {
-        var returnYearText = ReportBuilder.Report.GeneralInfo.FileReportNo;
-        var reportName = ((Context)ReportBuilder.Report).Name;
+        var fileReportNo = ReportBuilder.Report.GeneralInfo.FileReportNo;
+        var reportName = ReportBuilder.Report.Name;
         // No report number gives the name alone. A name equal to the number gives the number only.
         // Otherwise both are shown.
-        var fileReportNoText = returnYearText == null ? reportName :
-            reportName == returnYearText ? $"File/Report No.: {returnYearText}" :
-            $"{reportName} - File/Report No.: {returnYearText}";
+        var fileReportNoText = fileReportNo == null ? reportName :
+            reportName == fileReportNo ? $"File/Report No.: {fileReportNo}" :
+            $"{reportName} - File/Report No.: {fileReportNo}";
 
         var paragraph = new Paragraph().Build()
             .Style(ReportBuilder.Styles.PageFooter)

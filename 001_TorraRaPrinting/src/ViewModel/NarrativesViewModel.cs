@@ -193,7 +193,7 @@ public class NarrativesViewModel : ReadOnlyCollection<object>
 					// A record `with` keeps the runtime type and shares the same
 					// UsedNarrativeTypeNames set. TocDepth 0 removes the indent and makes GetPath
 					// skip nothing.
-					CategoryViewModel summary = (CategoryViewModel)lastCategoryViewModel with { TocDepth = 0 };
+					CategoryViewModel summary = lastCategoryViewModel with { TocDepth = 0 };
 					list.Add(summary);
 					lastCategoryViewModel = null;
 				}
