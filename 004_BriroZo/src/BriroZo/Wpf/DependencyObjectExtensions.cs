@@ -109,7 +109,7 @@ public static class DependencyObjectExtensions
         // The walk is lazy and stops at the first match.
         foreach (var ancestor in child.EnumerateAncestors(includeSelf))
         {
-            if (ancestor as T is T result)
+            if (ancestor is T result)
             {
                 return result;
             }
@@ -143,7 +143,7 @@ public static class DependencyObjectExtensions
             {
                 var child = VisualTreeHelper.GetChild(parent, i);
 
-                if (child as T is T result)
+                if (child is T result)
                 {
                     // When a name is given, only FrameworkElements can match; other objects of
                     // type T are skipped.

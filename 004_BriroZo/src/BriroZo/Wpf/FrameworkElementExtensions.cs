@@ -87,16 +87,16 @@ public static class FrameworkElementExtensions
         var actualSize = frameworkElement.GetActualSize();
         // A local MaxHeight is kept so it can be restored. A value from any other source comes
         // back when the local value is cleared.
-        var nullable = valueSource.BaseValueSource == BaseValueSource.Local ? frameworkElement.MaxHeight : new double?();
+        var localMaxHeight = valueSource.BaseValueSource == BaseValueSource.Local ? frameworkElement.MaxHeight : new double?();
         // Lifting the height cap lets the measure report the full content height.
         frameworkElement.MaxHeight = double.PositiveInfinity;
         // Unwrapped content is measured at unlimited width. Wrapping content keeps its current
         // width, so only its height can grow.
-        var num = (TextWrapping)frameworkElement.GetValue(TextBlock.TextWrappingProperty) == TextWrapping.NoWrap ? double.PositiveInfinity : actualSize.Width;
-        frameworkElement.Measure(new Size(num, double.PositiveInfinity));
-        if (nullable.HasValue)
+        var measureWidth = (TextWrapping)frameworkElement.GetValue(TextBlock.TextWrappingProperty) == TextWrapping.NoWrap ? double.PositiveInfinity : actualSize.Width;
+        frameworkElement.Measure(new Size(measureWidth, double.PositiveInfinity));
+        if (localMaxHeight.HasValue)
         {
-            frameworkElement.MaxHeight = nullable.Value;
+            frameworkElement.MaxHeight = localMaxHeight.Value;
         }
         else
         {

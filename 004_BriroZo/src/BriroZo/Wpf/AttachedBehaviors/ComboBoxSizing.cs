@@ -216,8 +216,7 @@ namespace BriroZo.Wpf.AttachedBehaviors
             Source = source,
          };
          BindingOperations.SetBinding(evaluator, PathEvaluator.ValueProperty, binding);
-         var value = evaluator.Value;
-         return value;
+         return evaluator.Value;
       }
 
       private static double MeasureTextWidth(ComboBox comboBox, string text)

@@ -199,7 +199,7 @@ public class CartesianPanel : Panel
         // Arrange the size of the panel children.
         foreach (UIElement child in Children)
         {
-            var intendedPosition = (Point)GetLocation(child);
+            var intendedPosition = GetLocation(child);
             // Snapping is done here, not in ConvertRelativeToAbsolute, so that the snapped value
             // can be published through ActualLocation.
             if (SnapsToGrid) {
@@ -231,7 +231,7 @@ public class CartesianPanel : Panel
         var gridPen = new Pen(Brushes.Gray, 0.5);
         // Minor lines use this 0.25 pen and major lines use the 0.5 gridPen, so major lines come
         // out heavier.
-        var majorGridPen = new Pen(Brushes.Gray, 0.25);
+        var minorGridPen = new Pen(Brushes.Gray, 0.25);
         // Abs keeps the step positive when a scale is negative. A negative step would never reach
         // the loop bounds. GridSize.Width 10 with ScaleX -2 gives 20.
         double gridWidth = Math.Abs(GridSize.Width * ScaleX);
@@ -249,22 +249,22 @@ public class CartesianPanel : Panel
             // Lines go outward from the origin in both directions, so one always passes through
             // it. The second loop starts one step back to avoid drawing the origin line twice.
             for (double x = origin.X; x <= ActualWidth; x += gridWidth) {
-                dc.DrawLine(majorGridPen, new Point(x, 0), new Point(x, ActualHeight));
+                dc.DrawLine(minorGridPen, new Point(x, 0), new Point(x, ActualHeight));
             }
 
             for (double x = origin.X - gridWidth; x >= 0; x -= gridWidth) {
-                dc.DrawLine(majorGridPen, new Point(x, 0), new Point(x, ActualHeight));
+                dc.DrawLine(minorGridPen, new Point(x, 0), new Point(x, ActualHeight));
             }
         }
 
         // Draw minor horizontal grid lines.
         if (gridHeight > 1) {
             for (double y = origin.Y; y <= ActualHeight; y += gridHeight) {
-                dc.DrawLine(majorGridPen, new Point(0, y), new Point(ActualWidth, y));
+                dc.DrawLine(minorGridPen, new Point(0, y), new Point(ActualWidth, y));
             }
 
             for (double y = origin.Y - gridHeight; y >= 0; y -= gridHeight) {
-                dc.DrawLine(majorGridPen, new Point(0, y), new Point(ActualWidth, y));
+                dc.DrawLine(minorGridPen, new Point(0, y), new Point(ActualWidth, y));
             }
         }
 

@@ -70,16 +70,16 @@ public class DraggableClientArea: Border
 		{
 			// Converted to screen coordinates because the window moves under the pointer, which
 			// would shift window-relative positions.
-			var startScreenPos = Mouse.GetPosition(window);
+			var mousePositionInWindow = Mouse.GetPosition(window);
 			Window = window;
 			StartWindowPos = new Point(window.Left, window.Top);
-			StartMousePos = window.PointToScreen(startScreenPos);
+			StartMousePos = window.PointToScreen(mousePositionInWindow);
 		}
 
 		public void UpdatePosition()
 		{
-			var curScreenPos = Mouse.GetPosition(Window);
-			var diff = Window.PointToScreen(curScreenPos) - StartMousePos;
+			var mousePositionInWindow = Mouse.GetPosition(Window);
+			var diff = Window.PointToScreen(mousePositionInWindow) - StartMousePos;
 			Window.Left = StartWindowPos.X + diff.X;
 			Window.Top = StartWindowPos.Y + diff.Y;
 		}

@@ -204,7 +204,7 @@ namespace BriroZo.Wpf.Controls
                             .AddUnits(Unit)
                     : new LaTeXBuilder(SideCLabel) as LaTeXBuilder;
 
-                var presultLabel = Result is double result
+                var resultLabel = Result is double result
                     ? new LaTeXBuilder("")
                             .AddNumber(result, NumberFormat)
                             .AddUnits(Unit, 2)
@@ -215,7 +215,7 @@ namespace BriroZo.Wpf.Controls
                 labelA.WrapInColor(SideAColor);
                 labelB.WrapInColor(SideBColor);
                 labelC.WrapInColor(SideCColor);
-                presultLabel.WrapInColor(ResultColor);
+                resultLabel.WrapInColor(ResultColor);
 
                 // Each piece is coloured on its own, so the "+", "2" and "=" stay in the default
                 // colour.
@@ -226,7 +226,7 @@ namespace BriroZo.Wpf.Controls
                             .Add(2)
                         .StopFraction()
                         .AddDot()
-                        .Add(labelC, "=", presultLabel)
+                        .Add(labelC, "=", resultLabel)
                     .ToString();
             }
         }

@@ -24,11 +24,8 @@ public class DoubleToThicknessConverter : MarkupExtension, IValueConverter
 
     public DoubleToThicknessConverter(Thickness scalingMask, double scaleFactor = 1)
     {
-        var mask = scalingMask;
-        var value = scaleFactor;
-
-        this.ScalingMask = mask;
-        this.ScaleFactor = value;
+        this.ScalingMask = scalingMask;
+        this.ScaleFactor = scaleFactor;
     }
 
     public Thickness Convert(double width) => Convert(width, this.ScalingMask, this.ScaleFactor);

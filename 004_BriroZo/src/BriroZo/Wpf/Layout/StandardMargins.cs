@@ -72,12 +72,12 @@ public class StandardMargins : SelfBinding
     /// at layout-time, the actual margin is derived from this.
     /// </summary>
     [AttachedPropertyBrowsableForType(typeof(FrameworkElement))]
-    public static double GetWidth(FrameworkElement width) => (double)width.GetValue(WidthProperty);
+    public static double GetWidth(FrameworkElement element) => (double)element.GetValue(WidthProperty);
     /// <summary>
     /// Sets the Width property. This dependency property indicates the base margin width;
     /// at layout-time, the actual margin is derived from this.
     /// </summary>
-    public static void SetWidth(FrameworkElement width, double value) => width.SetValue(WidthProperty, value);
+    public static void SetWidth(FrameworkElement element, double value) => element.SetValue(WidthProperty, value);
 }
 
 /// <summary>

@@ -288,10 +288,10 @@ namespace BriroZo.Wpf.Media
         /// </summary>
         public static Geometry GenerateRacetrack(Point startPoint, Point endPoint, double trackWidth)
         {
-            double trackLength = startPoint.AngleTo(endPoint);
+            double trackAngle = startPoint.AngleTo(endPoint);
             double trackDistance = startPoint.DistanceTo(endPoint);
             double trackWidth2 = trackWidth * 0.5f;
-            return new GeometryBuilder(startPoint.GetPointFromAngleAndDistance(trackLength - 90, trackWidth2))
+            return new GeometryBuilder(startPoint.GetPointFromAngleAndDistance(trackAngle - 90, trackWidth2))
                 .ArcAround(startPoint, -180)
                 .LineForward(trackDistance)
                 .ArcAround(endPoint, -180)
@@ -328,7 +328,7 @@ namespace BriroZo.Wpf.Media
         {
             if (capStyle == CapStyle.Rounded)
                 return GenerateRacetrack(startPoint, endPoint, lineWidth);
-            double trackLength = startPoint.AngleTo(endPoint);
+            double trackAngle = startPoint.AngleTo(endPoint);
             double trackDistance = startPoint.DistanceTo(endPoint);
             double lineWidth2 = lineWidth * 0.5f;
             double lineCapOffset = 0;
@@ -340,7 +340,7 @@ namespace BriroZo.Wpf.Media
             // The move keeps its heading along the line while stepping half the width to the side,
             // so the first edge runs parallel to it.
             return new GeometryBuilder(startPoint)
-                .TurnTo(trackLength).MoveForward(lineCapOffset, -lineWidth2, false).LineForward(trackDistance).TurnRight().LineForward(lineWidth).TurnRight().LineForward(trackDistance)
+                .TurnTo(trackAngle).MoveForward(lineCapOffset, -lineWidth2, false).LineForward(trackDistance).TurnRight().LineForward(lineWidth).TurnRight().LineForward(trackDistance)
                 .Geometry;
         }
     }

@@ -49,14 +49,14 @@ public class CenterModalWindowScope
 
             if (isComplete) return;
 
-            var tp = (WM)mi.Msg;
+            var msg = (WM)mi.Msg;
 
-            switch (tp)
+            switch (msg)
             {
                 case WM.SHOWWINDOW:
                 case WM.WINDOWPOSCHANGING:
 
-                    if (tp == WM.WINDOWPOSCHANGING)
+                    if (msg == WM.WINDOWPOSCHANGING)
                     {
                         var wp = User32.GetWindowPlacement(Handle);
                         if (!wp.HasValue)
@@ -67,16 +67,16 @@ public class CenterModalWindowScope
                         }
 
                         var rect = wp.Value.rcNormalPosition;
-                        var workSize = rect.Size;
+                        var dialogSize = rect.Size;
                         var wndPos   = PtrToStructure<WINDOWPOS>(mi.LParam);
                         // Clearing these flags makes Windows apply the new position and size.
                         wndPos.flags &= ~(SWP.NOSIZE | SWP.NOMOVE);
                         // Example: a center of (800, 450) and a 400 by 300 dialog give x 600 and y
                         // 300.
-                        wndPos.x     =  (Int32)(centerForDialog.X - workSize.width / 2);
-                        wndPos.y     =  (Int32)(centerForDialog.Y - workSize.height / 2);
-                        wndPos.cx    =  workSize.width;
-                        wndPos.cy    =  workSize.height;
+                        wndPos.x     =  (Int32)(centerForDialog.X - dialogSize.width / 2);
+                        wndPos.y     =  (Int32)(centerForDialog.Y - dialogSize.height / 2);
+                        wndPos.cx    =  dialogSize.width;
+                        wndPos.cy    =  dialogSize.height;
                         StructureToPtr(wndPos, mi.LParam, true);
                         isComplete   = true;
                     }

@@ -35,7 +35,7 @@ public  class ModalWindowScope
     {
         base.WndProc(ref mi);
 
-        var tp = (WM)mi.Msg;
+        var msg = (WM)mi.Msg;
 
         if (isHookActive)
         {
@@ -45,7 +45,7 @@ public  class ModalWindowScope
 
         // A deactivation message (WParam zero) carries in LParam the handle of the window being
         // activated, which is taken as the modal. Only the first one is reported.
-        if (tp == WM.ACTIVATE && mi.WParam == IntPtr.Zero)
+        if (msg == WM.ACTIVATE && mi.WParam == IntPtr.Zero)
         {
             isHookActive = true;
             OnHandleObtained(mi.LParam);

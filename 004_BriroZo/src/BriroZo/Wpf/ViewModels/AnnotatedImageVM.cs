@@ -35,7 +35,7 @@ public class AnnotatedImageVM : AnnotatedImage
       // No view model when no ImageInfo can be created for the file.
       if (imageInfo == null) return null;
 
-      // FA-383: Downsample image if needed
+      // Downsample image if needed
       if (ImageInfoUtil.GetBitmapImage(imageInfo).ConstrainPixelSizeIfNeeded(imageSizeConstraints.Width, imageSizeConstraints.Height, out var transformedBitmap))
       {
          // Re-encoded only when the constraint changed the bitmap; otherwise the first ImageInfo's

@@ -23,12 +23,12 @@ public class RotationHandle : Handle
 
 	protected override Geometry CreateDefiningGeometry()
 	{
-		// The path starts rotated to Angle minus half the sweep, so the arc of size degrees is
+		// The path starts rotated to Angle minus half the sweep, so the arc of curveAngle degrees is
 		// centred on Angle.
 		var p = default(Point);
 
 		var gap = 12.0;
-		var size = 70;
+		var curveAngle = 70;
 		var lineWidth = 6.0;
 		// Arrowhead arms are 9 units wider than the 6-unit band, so they stick out 4.5 units on
 		// each side.
@@ -37,7 +37,7 @@ public class RotationHandle : Handle
 
 		var halfLineWidth = lineWidth / 2;
 		var halfArmWidth = armWidth / 2;
-		var halfSize = size / 2;
+		var halfCurveAngle = curveAngle / 2;
 
 		// Radii of the 6-unit band centred 12 units out: inner radius 9, outer radius 15. The arms
 		// span radii 4.5 to 19.5.
@@ -49,16 +49,16 @@ public class RotationHandle : Handle
 		var diffToInnerArm = rInnerArm - rOuter;
 
 		return new GeometryBuilder(p)
-		 .TurnTo(this.Angle - halfSize)
+		 .TurnTo(this.Angle - halfCurveAngle)
 		 .MoveForward(rInner, 0)
-		 .ArcAroundOrigin(size)
+		 .ArcAroundOrigin(curveAngle)
 		 .LineTowardsOrigin(diffToInnerArm)
 		 .TurnLeft()
 		 .LineForward(armLength, -halfArmWidth)
 		 .TurnAround()
 		 .LineForward(armLength, halfArmWidth)
 		 .LineTowardsOrigin(diffToInnerArm)
-		 .ArcAroundOrigin(-size)
+		 .ArcAroundOrigin(-curveAngle)
 		 .LineTowardsOrigin(-diffToInnerArm)
 		 .TurnLeft()
 		 .LineForward(armLength, -halfArmWidth)

@@ -51,10 +51,10 @@ namespace BriroZo.Wpf.Controls.Annotations
                 {
                     // Dragging up grows the arrow, at half the mouse movement. A drag 20 up adds
                     // 10 to the height at drag start.
-                    var da = -(e.LocalMouseDelta.Y/2);
+                    var heightDelta = -(e.LocalMouseDelta.Y/2);
                     // Height throws on negative values, hence the clamp at 0. MinHeight 20 still
                     // limits the laid-out size.
-                    AdornedElement.Height = Math.Max(dragInfo.ArrowHeight + da, 0);
+                    AdornedElement.Height = Math.Max(dragInfo.ArrowHeight + heightDelta, 0);
                 }
             }
         }
@@ -86,11 +86,11 @@ namespace BriroZo.Wpf.Controls.Annotations
         /// </summary>
         protected override Geometry CreateDefiningGeometry()
         {
-            var length = ActualHeight;
-            var barHeight = length*0.35;
-            var arrowLength = length*0.6;
+            var actualHeight = ActualHeight;
+            var barHeight = actualHeight*0.35;
+            var arrowLength = actualHeight*0.6;
             var arrowWidth = ActualWidth;
-            var middleHeight = length/2;
+            var middleHeight = actualHeight/2;
 
             var barHalfHeight = barHeight/2;
             var y1 = middleHeight - barHalfHeight;
@@ -101,7 +101,7 @@ namespace BriroZo.Wpf.Controls.Annotations
                 .LineTo(arrowWidth, y1)
                 .LineTo(arrowWidth, y1 + barHeight)
                 .LineTo(arrowLength, y1 + barHeight)
-                .LineTo(arrowLength, length);
+                .LineTo(arrowLength, actualHeight);
 
             return geometryBuilder;
         }

@@ -323,31 +323,29 @@ public sealed partial class TextAnnotation : ContentPresenter, IAdornerProvider
         {
             int x1 = 0;
             // The edges come from the adorned element's actual size, not from finalSize.
-            double w_c = AdornedElement.ActualWidth;
-            double x2 = x1 + w_c;
+            double x2 = x1 + AdornedElement.ActualWidth;
             int y1 = 0;
-            double h_c = AdornedElement.ActualHeight;
-            double y2 = y1 + h_c;
+            double y2 = y1 + AdornedElement.ActualHeight;
 
             Alignment alignment;
-            double andder_x;
+            double toolbarX;
             switch (AdornedElement.TextAlignment)
             {
                 case TextAlignment.Left:
                     // The toolbar image is chosen during arrange, so it follows the alignment only
                     // after a layout pass.
                     AlignmentToolbar.Source = Themes.Images.MiniAlignmentToolbar_Left;
-                    andder_x = 0;
+                    toolbarX = 0;
                     alignment = Alignment.BottomRight;
                     break;
                 case TextAlignment.Right:
                     AlignmentToolbar.Source = Themes.Images.MiniAlignmentToolbar_Right;
-                    andder_x = AdornedElement.ActualWidth;
+                    toolbarX = AdornedElement.ActualWidth;
                     alignment = Alignment.BottomLeft;
                     break;
                 default:
                     AlignmentToolbar.Source = Themes.Images.MiniAlignmentToolbar_Center;
-                    andder_x = AdornedElement.ActualWidth / 2;
+                    toolbarX = AdornedElement.ActualWidth / 2;
                     alignment = Alignment.Bottom;
                     break;
             }
@@ -356,7 +354,7 @@ public sealed partial class TextAnnotation : ContentPresenter, IAdornerProvider
             Editor.Arrange(new(finalSize));
             // The toolbar hangs from the bottom edge (y2), at the x of the edge or centre the text
             // is aligned to.
-            AlignmentToolbar.Arrange(andder_x, y2, alignment, false);
+            AlignmentToolbar.Arrange(toolbarX, y2, alignment, false);
             SizingHandle_Left.Arrange(x1, y1, false);
             SizingHandle_Right.Arrange(x2, y1, false);
             return finalSize;
