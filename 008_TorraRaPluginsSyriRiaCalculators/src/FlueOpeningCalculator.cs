@@ -54,9 +54,9 @@ public partial class FlueOpeningCalculator : TextGenerator
                 ovalOpening.Width = settings.GetValueOrDefault("Width", string.Empty);
                 break;
 
-            case UnlinedFlueOpening ovalOpening:
-                ovalOpening.Length = settings.GetValueOrDefault("Length", string.Empty);
-                ovalOpening.Width = settings.GetValueOrDefault("Width", string.Empty);
+            case UnlinedFlueOpening unlinedOpening:
+                unlinedOpening.Length = settings.GetValueOrDefault("Length", string.Empty);
+                unlinedOpening.Width = settings.GetValueOrDefault("Width", string.Empty);
                 break;
         }
     }
@@ -73,12 +73,12 @@ public partial class FlueOpeningCalculator : TextGenerator
     {
         // A new model is created on every selection, so switching shapes discards the values
         // already entered. Activator needs ModelType to have a public parameterless constructor.
-        FlueOpening? wall = (FlueOpeningProfileSelector.SelectedItem as FlueOpeningProfile)?.ModelType is not null
+        FlueOpening? flueOpening = (FlueOpeningProfileSelector.SelectedItem as FlueOpeningProfile)?.ModelType is not null
             ? (FlueOpening)Activator.CreateInstance((FlueOpeningProfileSelector.SelectedItem as FlueOpeningProfile)!.ModelType)!
             : null;
         // The ContentPresenter binds to DataContext and picks the input template by the model's
         // type.
-        DataContext = wall;
+        DataContext = flueOpening;
     }
 
     //==============================================================================================

@@ -31,7 +31,7 @@ public sealed partial class RectangleThroatOpening : ThroatOpening, IDataErrorIn
     public override TextGenerator.Result GetResult()
     {
         // The parsing below relies on this check having passed.
-        string? errorText = ((IDataErrorInfo)this).GetErrorText();
+        string? errorText = this.GetErrorText();
         if( errorText != null )
         {
             return new TextGenerator.Result.Failure(errorText);

@@ -231,7 +231,7 @@ public partial class SystemHeightCalculator : TextGenerator
     /// </summary>
     private void UpdateUI()
     {
-        var greenHighlightBrush = Brushes.LightGray;
+        var grayedOutBrush = Brushes.LightGray;
         
         switch( this._settings.MeasurementMode )
         {
@@ -250,15 +250,15 @@ public partial class SystemHeightCalculator : TextGenerator
                 this.OverallMeasuredHeightArea.Visibility = Visibility.Collapsed;
                 this.FireboxOpeningHeightArea.Visibility = Visibility.Collapsed;
                 GraphicBorder.Resources.Remove("SystemHeightBrush");
-                GraphicBorder.Resources["FireboxOpeningHeightBrush"] = greenHighlightBrush;
-                GraphicBorder.Resources["OverallMeasuredHeightBrush"] = greenHighlightBrush;
+                GraphicBorder.Resources["FireboxOpeningHeightBrush"] = grayedOutBrush;
+                GraphicBorder.Resources["OverallMeasuredHeightBrush"] = grayedOutBrush;
                 break;
 
             case MeasurementMode.OverallMeasuredHeightMinusFireboxOpeningHeight:
                 this.SystemHeightArea.Visibility = Visibility.Collapsed;
                 this.OverallMeasuredHeightArea.Visibility = Visibility.Visible;
                 this.FireboxOpeningHeightArea.Visibility = Visibility.Visible;
-                GraphicBorder.Resources["SystemHeightBrush"] = greenHighlightBrush;
+                GraphicBorder.Resources["SystemHeightBrush"] = grayedOutBrush;
                 GraphicBorder.Resources.Remove("FireboxOpeningHeightBrush");
                 GraphicBorder.Resources.Remove("OverallMeasuredHeightBrush");
                 break;
@@ -275,13 +275,13 @@ public partial class SystemHeightCalculator : TextGenerator
         }
 
         // Any message from the active mode's fields stops generation here.
-        var settingsErrorText = ((IDataErrorInfo)_settings).GetErrorText();
+        var settingsErrorText = _settings.GetErrorText();
         if( settingsErrorText != null )
         {
             return new Result.Failure(settingsErrorText);
         }
 
-        string? sectorText = null;
+        string? generatedText = null;
         
         switch( this._settings.MeasurementMode )
         {
@@ -292,7 +292,7 @@ public partial class SystemHeightCalculator : TextGenerator
                 double systemHeightInches = double.Parse(this._settings.SystemHeightInches.TrimToNull() ?? "0");
                 // For example, 5 feet 3.5 inches gives 63.5 inches.
                 double systemHeightValue = (systemHeightFeet * 12) + systemHeightInches;
-                sectorText = $"The system height is {InchesToFeetInches(systemHeightValue)}.";
+                generatedText = $"The system height is {InchesToFeetInches(systemHeightValue)}.";
                 break;
 
             case MeasurementMode.OverallMeasuredHeightMinusFireboxOpeningHeight:
@@ -315,7 +315,7 @@ public partial class SystemHeightCalculator : TextGenerator
                 // heights use the feet-and-inches text below.
                 string fireboxOpeningHeightText = Globals.CurrentDimensionFormatter.Dimension(fireboxOpeningHeightInches);
                 string systemHeightText = InchesToFeetInches(systemHeightInchesCalculated);
-                sectorText = $"The system height is {systemHeightText}. The overall measured height is {overallMeasuredHeightText} and the firebox opening height is {fireboxOpeningHeightText}.";
+                generatedText = $"The system height is {systemHeightText}. The overall measured height is {overallMeasuredHeightText} and the firebox opening height is {fireboxOpeningHeightText}.";
                 break;
             
             default:
@@ -328,7 +328,7 @@ public partial class SystemHeightCalculator : TextGenerator
         var json = this.GetSettingsJSON(this._settings);
 
         return new Result.Success(
-            GeneratedText:      sectorText,
+            GeneratedText:      generatedText,
             TextGenerationMode: TextGenerationMode.ReplaceAll,
             WarningText:        null,
             SettingsJSON: json

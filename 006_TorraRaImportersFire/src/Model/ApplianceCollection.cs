@@ -17,13 +17,13 @@ internal sealed class ApplianceCollection : ReadOnlyCollection<Appliance>
         if (!appliancesParentFolder.Exists)
             return;
         
-        var readmeFile = appliancesParentFolder.GetFile("appliance.lst");
-        if (!readmeFile.Exists)
+        var applianceListFile = appliancesParentFolder.GetFile("appliance.lst");
+        if (!applianceListFile.Exists)
             return;
         
         // Repeats are matched exactly, so names differing only in case count as different.
         var processedNames = new HashSet<string>();
-        var applianceFolders = readmeFile.ReadContentsAsLinesOfText(true, true)
+        var applianceFolders = applianceListFile.ReadContentsAsLinesOfText(true, true)
             .Where(name =>
             {
                 if (processedNames.Contains(name))

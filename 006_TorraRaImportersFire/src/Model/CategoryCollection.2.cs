@@ -14,12 +14,12 @@ sealed class CategoryCollection : ReadOnlyCollection<Category> {
         }
         HashSet<string> processedNames = new();
         // Duplicate names keep only their first occurrence; list order is kept.
-        var subFolders = from name in file.ReadContentsAsLinesOfText(true) where processedNames.Add(name) select name;
-        var categorieFolders = from categoryName in subFolders select appliance.Folder.GetSubdirectory(categoryName);
+        var categoryNames = from name in file.ReadContentsAsLinesOfText(true) where processedNames.Add(name) select name;
+        var categoryFolders = from categoryName in categoryNames select appliance.Folder.GetSubdirectory(categoryName);
         // Names whose subfolder does not exist are skipped without error.
-        var existentFolders = from dir in categorieFolders where dir.Exists select dir;
-        foreach (var categorieFolder in existentFolders) {
-            Category category = new Category(appliance, categorieFolder);
+        var existentFolders = from dir in categoryFolders where dir.Exists select dir;
+        foreach (var categoryFolder in existentFolders) {
+            Category category = new Category(appliance, categoryFolder);
             Items.Add(category);
         }
     }
