@@ -12,9 +12,7 @@ public static class GlobalEvents
     /// </summary>
     public static void ItemSaved(FrameworkElement source, ContextItem contextItem)
     {
-        ItemSavedEventArgs args = new ItemSavedEventArgs(contextItem);
-
-        source.RaiseEvent(args);
+        source.RaiseEvent(new ItemSavedEventArgs(contextItem));
     }
 
     public delegate void ItemSavedEventHandler(object sender, ItemSavedEventArgs e);

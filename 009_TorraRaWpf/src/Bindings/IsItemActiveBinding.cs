@@ -59,7 +59,7 @@ internal class IsItemActiveBinding : MultiBinding
       if (values[0] is not ContextItem treeItem)
          return false;
 
-      var activeField =
+      var activeItem =
          values[1] as ContextItem;
 
       var activeItems =
@@ -70,7 +70,7 @@ internal class IsItemActiveBinding : MultiBinding
       return
          MatchType == MatchTypeEnum.WithinActiveItems
             ? activeItems?.Contains(treeItem) ?? false
-            : ReferenceEquals(treeItem, activeField);
+            : ReferenceEquals(treeItem, activeItem);
    }
 
    #endregion Methods

@@ -183,7 +183,7 @@ public partial class ImageStrip : Border
     {
         // This runs in preview so the toggle gesture is checked before the list box's own key
         // handling; the key is marked handled only when the call returns true.
-        e.Handled = ((RoutedCommand)CommonCommands.ToggleItem).TryRespondToKeyEvent(e, this);
+        e.Handled = CommonCommands.ToggleItem.TryRespondToKeyEvent(e, this);
     }
 
     private void ImportImages(IEnumerable<FileInfo> imageFiles) => ImageImporter.Import(AnnotatedImages!, imageFiles);

@@ -66,8 +66,8 @@ public partial class NarrativeTypePicker {
         var text = ComboBox.Text.TrimToNull();
         var narrative = DataContext as Narrative;
         var context = (DataContext as ContextItem)?.Context;
-        var nt = context?.NarrativeTypes;
-        if (nt is not null && text is not null && nt.TryGet(text) is not null)
+        var narrativeTypes = context?.NarrativeTypes;
+        if (narrativeTypes is not null && text is not null && narrativeTypes.TryGet(text) is not null)
             return true;
         // An unchanged name stays valid even when it no longer resolves to a known type.
         if (narrative is not null && narrative.NarrativeTypeName == text)
@@ -86,11 +86,11 @@ public partial class NarrativeTypePicker {
 
         // Without a context there is nothing to add a type to, so unknown text falls through to
         // false.
-        if (nt is not null && text is not null) {
+        if (narrativeTypes is not null && text is not null) {
             if (narrative is not null) {
                 switch (Prompts.YesNoCancel("Unrecognized Narrative Type", $"The narrative type '{text}' is not a known type.\r\n\t\r\nWould you like to create a new one? (Press 'no' to revert)")) {
                     case YesNoCancelResult.Yes:
-                        nt.Add(new NarrativeType(text));
+                        narrativeTypes.Add(new NarrativeType(text));
                         ComboBox.Text = text;
                         return true;
                     case YesNoCancelResult.No:
@@ -101,7 +101,7 @@ public partial class NarrativeTypePicker {
                 }
             }
             else if (Prompts.YesNo("Unrecognized Narrative Type", $"The narrative type '{text}' is not a known type.\r\n\t\r\nWould you like to create a new one?")) {
-                nt.Add(new NarrativeType(text));
+                narrativeTypes.Add(new NarrativeType(text));
                 ComboBox.Text = text;
                 return true;
             }

@@ -132,11 +132,11 @@ public class NarrativeTypesListBox : ListBox, ISupportsFocusFirst
     private void Delete_Executed(object sender, ExecutedRoutedEventArgs e)
     {
         e.Handled = true;
-        if (SelectedItem is NarrativeType tctv)
+        if (SelectedItem is NarrativeType narrativeType)
         {
-            if (!Prompts.Delete(tctv, tctv.Name) || NarrativeTypes is not { } narrativeTypes) return;
+            if (!Prompts.Delete(narrativeType, narrativeType.Name) || NarrativeTypes is not { } narrativeTypes) return;
             var index = SelectedIndex;
-            narrativeTypes.Remove(tctv);
+            narrativeTypes.Remove(narrativeType);
             // When the list becomes empty this gives -1, which clears the selection before
             // EnsureSelection runs.
             if (!(index < narrativeTypes.Count)) index = narrativeTypes.Count - 1;

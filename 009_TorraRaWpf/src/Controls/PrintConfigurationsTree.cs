@@ -39,19 +39,19 @@ namespace TorraRa.Wpf.Controls
         {
             e.Handled=true;
 
-            var pc = this.GetPageContext()?.PrintConfigurations;
-            if (pc is null) return;
+            var printConfigurations = this.GetPageContext()?.PrintConfigurations;
+            if (printConfigurations is null) return;
 
             // Names already used in the collection go to the prompt so it can check the new name
             // against them.
-            var usedNames = pc.GetUsedNames();
+            var usedNames = printConfigurations.GetUsedNames();
 
             if (!Prompts.GetName("New Print Configuration", "Enter name for the new print configuration:", 
                                  out var newName, "New Configuration", usedNames, null, null))
                 return;
 
             var printConfiguration = new PrintConfiguration {Name = newName};
-            pc.Add(printConfiguration);
+            printConfigurations.Add(printConfiguration);
 
             // Selecting the new item right away puts it in view, ready to rename or move.
             this.DeepSelectItem(printConfiguration);

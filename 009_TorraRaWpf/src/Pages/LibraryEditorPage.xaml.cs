@@ -98,13 +98,13 @@ namespace TorraRa.Wpf.Pages {
 					.Add(moveToCommand, MoveTo_Executed));
 		}
 		private void InitializeEvents() {
-			this.AddHandler(GlobalEvents.ItemSavedEvent, new RoutedEventHandler((RoutedEventHandler) ((s, e) => {
+			this.AddHandler(GlobalEvents.ItemSavedEvent, new RoutedEventHandler((s, e) => {
 				// Handled stops the event at the page. The search results are cleared because a
 				// saved item may no longer match them.
 				e.Handled = true;
 				var savedItem = ((GlobalEvents.ItemSavedEventArgs) e).ContextItem;
 				SearchBar.ResetSearchResults();
-			})));
+			}));
 		}
 		protected override void OnLoaded() {
 			RootCategoriesList.EnsureSelection(true);
@@ -141,7 +141,7 @@ namespace TorraRa.Wpf.Pages {
 			e.Handled = true;
 		}
 		private void MoveToPreviousList_Executed(object sender, ExecutedRoutedEventArgs e) {
-			var listBoxes = ((ItemsControl) MainSizableColumns).Items.OfType<HierarchyListBox>().ToList();
+			var listBoxes = MainSizableColumns.Items.OfType<HierarchyListBox>().ToList();
 			// The root list is not in the columns and gets -1, so it has no previous list. Index 0
 			// is the first cascaded list, whose previous list is the root.
 			var index = MainSizableColumns.Items.IndexOf(sender);
@@ -154,7 +154,7 @@ namespace TorraRa.Wpf.Pages {
 			e.Handled = true;
 		}
 		private void MoveToNextList_Executed(object sender, ExecutedRoutedEventArgs e) {
-			var listBoxes = ((ItemsControl) MainSizableColumns).Items.OfType<HierarchyListBox>().ToList();
+			var listBoxes = MainSizableColumns.Items.OfType<HierarchyListBox>().ToList();
 			if(sender == RootCategoriesList) {
 				if(listBoxes.Count == 0)
 					return;
@@ -178,7 +178,7 @@ namespace TorraRa.Wpf.Pages {
 				return;
 			}
 
-			var hierarchyListBoxes = ((ItemsControl) MainSizableColumns).Items.OfType<HierarchyListBox>().ToList();
+			var hierarchyListBoxes = MainSizableColumns.Items.OfType<HierarchyListBox>().ToList();
 			// MoveToEditor and MoveToList1 are handled above, so the third entry of MoveToCommands
 			// maps to the first cascaded list. For example, the entry at position 4 gives
 			// listIndex 2, the third column. A command not in the array gives -3, which the range

@@ -135,8 +135,7 @@ namespace TorraRa.Wpf.Pages
         [AttachedPropertyBrowsableForType(typeof(FrameworkElement))]
         public static Context? GetPageContext(FrameworkElement frameworkElement)
         {
-            var context = frameworkElement.GetValue(PageContextProperty) as Context;
-            return context;
+            return frameworkElement.GetValue(PageContextProperty) as Context;
         }
 
         private static void SetPageContext(FrameworkElement frameworkElement, Context context) => frameworkElement.SetValue(PageContextPropertyKey, context);
@@ -161,8 +160,7 @@ namespace TorraRa.Wpf.Pages
             // SaveChanges keeps the page open.
             if (!IsDirty) return true;
 
-            var saved = SaveChanges();
-            return saved;
+            return SaveChanges();
         }
         protected virtual void PreClose() { }
 

@@ -15,20 +15,20 @@ namespace TorraRa.Wpf.StartPages
             InitializeComponent();
 
             Assembly thisExecutingAssembly = Assembly.GetExecutingAssembly();
-            string wobblerResource = "TorraRa.Wpf.Resources.FauxNews.rtf";
+            string resourceName = "TorraRa.Wpf.Resources.FauxNews.rtf";
 
-            //  Select all and replace the text with the contents of wobblerResource
+            //  Select all and replace the text with the contents of resourceName
             MainRichTextBox.SelectAll();
 
             // GetManifestResourceStream returns null when no resource has this name. The name must
             // match the embedded file's manifest name exactly.
-            using (Stream wobblerResourceStream = thisExecutingAssembly.GetManifestResourceStream(wobblerResource))
+            using (Stream resourceStream = thisExecutingAssembly.GetManifestResourceStream(resourceName))
             {
                 var range = MainRichTextBox.Selection;
                 Debug.Assert(range != null);
                 // Loading into the selection replaces the whole document only because SelectAll
                 // ran first.
-                range.Load(wobblerResourceStream, DataFormats.Rtf);
+                range.Load(resourceStream, DataFormats.Rtf);
             }
 
 

@@ -36,7 +36,7 @@ public partial class NarrativeTab : CustomTabItemBase, ISupportsIsDirtyCheck, IS
 
 		// track whether the user changed the Summary or the NarrativeType outside the tab (including NarrativeTypeDialog's Rename/Remove/Merge)
 		// we use a weak reference to ensure this does not prevent garbage collection of a tab that has removed its reference to a NarrativeType
-		((ObservableObject)narrative).PropertyChanged += Narrative_PropertyChanged;
+		narrative.PropertyChanged += Narrative_PropertyChanged;
 		TrackNarrativeType(narrative.NarrativeType);
 
 		InitializeComponent();
@@ -51,7 +51,7 @@ public partial class NarrativeTab : CustomTabItemBase, ISupportsIsDirtyCheck, IS
 		NarrativeTypePicker.ComboBox.AddHandler(TextBox.TextChangedEvent, new TextChangedEventHandler(this.TextBox_TextChanged));
 
 		// set baseline info for Reset/Save to Library operations
-		narrativeBaseline = ((ContextItem)narrative).IsReportItem && narrative.SourceLibrary != null ? ComputeBaseline() : null;
+		narrativeBaseline = narrative.IsReportItem && narrative.SourceLibrary != null ? ComputeBaseline() : null;
 
 		UpdateUIFromModel();
 	}
@@ -630,13 +630,13 @@ public partial class NarrativeTab : CustomTabItemBase, ISupportsIsDirtyCheck, IS
 		if (Prompts.YesNo("Reset Narrative", $"Would you like to reset your narrative to match the library version?"))
 		{
 			// look for the library version matching the baseline summary
-			if (Narrative.FindSourceItem(createIfMissing: false, leafMatchKey: new Narrative() { Summary = baseline.Summary }) is Narrative sourceNarrative_)
+			if (Narrative.FindSourceItem(createIfMissing: false, leafMatchKey: new Narrative() { Summary = baseline.Summary }) is Narrative sourceNarrative)
 			{
-				var baseline_ = new NarrativeBaseline(sourceNarrative_, isFromLibrary: true);
+				var libraryBaseline = new NarrativeBaseline(sourceNarrative, isFromLibrary: true);
 
-				baseline_.ApplyTo(Narrative);
+				libraryBaseline.ApplyTo(Narrative);
 
-				narrativeBaseline = baseline_;
+				narrativeBaseline = libraryBaseline;
 			}
 			else
 			{

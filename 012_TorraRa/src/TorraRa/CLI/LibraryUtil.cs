@@ -29,15 +29,12 @@ internal class LibraryUtil
     {
         var fileNameWithoutExtension = libraryJsonFile.GetNameWithoutExtension();
 
-        var libraryFile = LibrariesFolder.GetFile(fileNameWithoutExtension);
-
-        return libraryFile;
+        return LibrariesFolder.GetFile(fileNameWithoutExtension);
     }
 
     internal static Library LoadLibraryFromJson(string libraryJson)
     {
-        var library = JsonConvert.DeserializeObject<Library>(libraryJson) ?? throw new Exception("Couldn't load library from JSON");
-        return library;
+        return JsonConvert.DeserializeObject<Library>(libraryJson) ?? throw new Exception("Couldn't load library from JSON");
     }
 
     internal static void UpgradeLibrary()

@@ -28,7 +28,7 @@ public static class Utils
     public static Library? SelectLibrary() => ConsoleUtils.TryChooseItem(
         description: "Choose Library:",
         Library.Proxies,
-        rp => rp.Name,
+        proxy => proxy.Name,
         out var result
     ) ? result.Context : null;
 
