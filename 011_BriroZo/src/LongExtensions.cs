@@ -94,20 +94,20 @@ public static class LongExtensions {
                 result += " and ";
             }
 
-            string[] oneOrZero = ["zero", "one", "two", "three", "four", "five", "six", "seven", "eight", "nine", "ten",
+            string[] zeroToNineteen = ["zero", "one", "two", "three", "four", "five", "six", "seven", "eight", "nine", "ten",
                 "eleven", "twelve", "thirteen", "fourteen", "fifteen", "sixteen", "seventeen", "eighteen", "nineteen"];
             string[] tens = ["twenty", "thirty", "forty", "fifty", "sixty",
                 "seventy", "eighty", "ninety"];
 
             if (number < 20) {
-                result += oneOrZero[number];
+                result += zeroToNineteen[number];
             } else {
                 // The tens list starts at twenty, hence the offset of 2. 45 maps to index 2, which
                 // is "forty".
                 result += tens[number / 10 - 2];
 
                 if ((number % 10) > 0) {
-                    result += "-" + oneOrZero[number % 10];
+                    result += "-" + zeroToNineteen[number % 10];
                 }
             }
         }

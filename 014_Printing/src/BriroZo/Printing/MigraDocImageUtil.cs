@@ -78,9 +78,7 @@ public class MigraDocImageUtil
         // from growing.
         var scaleFactor = 1 / Math.Max(widthScale, heightScale);
 
-        var imageData =  ResampleImage(imageInfo, scaleFactor, rotation, dpi, imageFormat);
-
-        return imageData;
+        return ResampleImage(imageInfo, scaleFactor, rotation, dpi, imageFormat);
     }
 
     public static ImageInfo ResampleImage(

@@ -174,14 +174,12 @@ public record ParagraphBuilder(Paragraph Paragraph)
         // A null argument keeps the current spacing, while Unit.Zero sets it to nothing.
         if (before != null)
         {
-            Unit atBefore = before.Value;
-            Paragraph.Format.SpaceBefore = atBefore;
+            Paragraph.Format.SpaceBefore = before.Value;
         }
 
         if (after != null)
         {
-            Unit atAfter = after.Value;
-            Paragraph.Format.SpaceAfter = atAfter;
+            Paragraph.Format.SpaceAfter = after.Value;
         }
 
         return this;

@@ -27,10 +27,8 @@ namespace BriroZo.Core.Media
 		/// <param name="scale"></param>
 		public Scale2D( double scale )
 		{
-			double x = scale;
-			double y = scale;
-			this.XScale = x;
-			this.YScale = y;
+			this.XScale = scale;
+			this.YScale = scale;
 		}
 
 		/// <summary>
@@ -45,10 +43,8 @@ namespace BriroZo.Core.Media
 		/// </param>
 		public Scale2D( double scaleX, double scaleY )
 		{
-			double x = scaleX;
-			double y = scaleY;
-			this.XScale = x;
-			this.YScale = y;
+			this.XScale = scaleX;
+			this.YScale = scaleY;
 		}
 
 		/// <summary>
