@@ -84,10 +84,10 @@ public static class PointExtensions
         var angle = isLargeArc == (direction == SweepDirection.Counterclockwise)
                 ? directionAngle + 90
                 : directionAngle - 90;
-        var radians1 = Math.Asin(radialDistance/radius);
+        var halfArcRadians = Math.Asin(radialDistance/radius);
         // Distance from the chord midpoint to the centre, by Pythagoras: chord 6 and radius 5 give
         // 4.
-        var distance = Math.Cos(radians1) * radius;
+        var distance = Math.Cos(halfArcRadians) * radius;
 
         return centerPoint.GetPointFromAngleAndDistance(angle, distance);
     }

@@ -82,11 +82,11 @@ public partial class ItemEditorPresenter : ContentPresenter
         OnGetEditor(getEditorEventArgs);
 
         var editorFromHandler = getEditorEventArgs.Editor;
-        var editorType2 = getEditorEventArgs.EditorType;
+        var chosenEditorType = getEditorEventArgs.EditorType;
         
         // Activator needs a public parameterless constructor. A type that isn't a FrameworkElement
         // yields null here.
-        var editor = editorFromHandler ?? (editorType2 is not null ? Activator.CreateInstance(getEditorEventArgs.EditorType!) : null) as FrameworkElement;
+        var editor = editorFromHandler ?? (chosenEditorType is not null ? Activator.CreateInstance(getEditorEventArgs.EditorType!) : null) as FrameworkElement;
 
         if (editor is not null)
         {
