@@ -19,7 +19,7 @@ public class DocumentSectionBuilder(ReportBuilder ReportBuilder, DocumentSection
         AddSectionHeader(doc.Name!, hiddenOnPage: false);
 
         var paragraph = Section.AddParagraph(string.Empty, this.ReportBuilder.Styles.Normal);
-        // Only rich-text documents get body text. Other kinds get just the header and an empty
+        // Only plain-text documents get body text. Other kinds get just the header and an empty
         // paragraph.
         if (doc is TextDocument { TextFormat: TextDocument.TextFormatEnum.PlainText } textDocument)
         {

@@ -132,7 +132,7 @@ public static class Globals
 			// unique.
 			proposedLibraryName = (proposedLibraryName.TrimToNull() ?? "New Library").MakeUnique(usedNames);
 
-			LibraryInfoEditor.Create(System.Windows.Application.Current.MainWindow, proposedLibraryName, notes);
+			LibraryInfoEditor.Create(System.Windows.Application.Current.MainWindow, proposedLibraryName, notes, getSourceContext);
 		}
 	}
 

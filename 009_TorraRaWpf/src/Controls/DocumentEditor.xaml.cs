@@ -98,8 +98,10 @@ public partial class DocumentEditor : LayerPanel, ISupportsIsDirtyCheck
         set
         {
             // Pending edits are written to the outgoing selection before the list is replaced,
-            // because UpdateUIFromModel below would otherwise overwrite them.
-            UpdateModelFromUI();
+            // because UpdateUIFromModel below would otherwise overwrite them. A rejected save
+            // keeps the outgoing document, and its edits, in the editor.
+            if (!UpdateModelFromUI() && IsDirty)
+                return;
             _documents = value;
             UpdateUIFromModel();
             NameTextBox.Focus();

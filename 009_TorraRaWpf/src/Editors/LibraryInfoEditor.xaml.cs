@@ -132,7 +132,7 @@ namespace TorraRa.Wpf.Editors
 			}
 		}
 
-		public static bool? Create(Window? owner, string? proposedName = null, string? proposedNotes = null)
+		public static bool? Create(Window? owner, string? proposedName = null, string? proposedNotes = null, Func<Context>? getSourceContext = null)
 		{
 			var libraryInfoEditor = new LibraryInfoEditor(proposedName, proposedNotes);
 			var d = new DialogWindow(libraryInfoEditor)
@@ -142,7 +142,7 @@ namespace TorraRa.Wpf.Editors
 				IsOkAllowed = () => libraryInfoEditor.IsValid,
 				OkAction = (dialogWindow) =>
 				{
-					var library = libraryInfoEditor.CreateLibrary();
+					var library = libraryInfoEditor.CreateLibrary(getSourceContext?.Invoke());
 					if (library == null)
 					{
 						return;
@@ -158,7 +158,7 @@ namespace TorraRa.Wpf.Editors
 			}
 		}
 
-		public Library? CreateLibrary()
+		public Library? CreateLibrary(Context? sourceContext = null)
 		{
 			// This throws instead of prompting because the OK button is gated on IsValid, which
 			// makes this state a caller error.
@@ -182,7 +182,7 @@ namespace TorraRa.Wpf.Editors
 
 			return ContextManager<Library, LibraryManager>.Shared.CreateLibrary(
 					ProposedName!,
-					null,
+					sourceContext,
 					ProposedLibraryTemplateType,
 					ProposedReportItemType,
 					ProposedNotes);

@@ -176,6 +176,12 @@ public static class WindowExtensions
 		{
 			window.SizeChanged += LockWidth_Window_SizeChanged;
 		}
+		else
+		{
+			// Unlocking releases the pinned limits, so the window can be resized again.
+			window.ClearValue(FrameworkElement.MinWidthProperty);
+			window.ClearValue(FrameworkElement.MaxWidthProperty);
+		}
 	}
 
 	static void LockWidth_Window_SizeChanged(object sender, SizeChangedEventArgs e)
@@ -184,7 +190,7 @@ public static class WindowExtensions
 		if (e.WidthChanged)
 		{
 			// After any width change, MinWidth and MaxWidth are both pinned to the actual width.
-			// Passing locked = false only detaches the handler, so the pinned limits stay.
+			// Passing locked = false detaches the handler and clears the pinned limits.
 			window.MinWidth = window.MaxWidth = window.ActualWidth;
 		}
 	}
@@ -195,6 +201,11 @@ public static class WindowExtensions
 		if (locked)
 		{
 			window.SizeChanged += LockHeight_Window_SizeChanged;
+		}
+		else
+		{
+			window.ClearValue(FrameworkElement.MinHeightProperty);
+			window.ClearValue(FrameworkElement.MaxHeightProperty);
 		}
 	}
 

@@ -366,11 +366,11 @@ public sealed partial class TextAnnotation : ContentPresenter, IAdornerProvider
             // 0.33 and 0.66.
             double position = e.GetPosition(AlignmentToolbar).X / AlignmentToolbar.ActualWidth;
             if (position <= 0.33)
-                AdornedElement.TextAlignment = TextAlignment.Right;
+                AdornedElement.TextAlignment = TextAlignment.Left;
             else if (position <= 0.66)
                 AdornedElement.TextAlignment = TextAlignment.Center;
             else
-                AdornedElement.TextAlignment = TextAlignment.Left;
+                AdornedElement.TextAlignment = TextAlignment.Right;
         }
 
         protected virtual void SizingHandle_Drag(object sender, Handle.DragEventArgs e)
@@ -397,7 +397,9 @@ public sealed partial class TextAnnotation : ContentPresenter, IAdornerProvider
             if (AdornedElement.IsEditing)
             {
                 Editor.SelectAll();
-                Editor.FocusFirst();
+                // Posted, because the editor is still hidden here and a hidden element cannot take
+                // focus; the post runs after the editor is shown below.
+                Editor.FocusFirst(post: true);
             }
 
             Editor.Visibility = ModeManager.CurrentMode == Mode.IsEditing ? Visibility.Visible : Visibility.Hidden;
