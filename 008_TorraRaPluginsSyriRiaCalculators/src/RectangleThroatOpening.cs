@@ -58,7 +58,7 @@ public sealed partial class RectangleThroatOpening : ThroatOpening, IDataErrorIn
 
         return new TextGenerator.Result.Success(
             GeneratedText:      resultText,
-            TextGenerationMode: TextGenerationMode.ReplaceAll,
+            TextGenerationMode: TextGenerationMode.AppendToText,
             WarningText:        null,
             SettingsJSON: settingsJSON);
     }

@@ -1,8 +1,10 @@
 using System;
 using System.Windows;
+using System.Windows.Controls.Primitives;
 using System.Windows.Data;
 using System.Windows.Markup;
 
+using BriroZo.Wpf.Converters;
 using BriroZo.Wpf.Placeholders;
 
 using TorraRa.Model;
@@ -37,6 +39,8 @@ public partial class InspectorCombo : IComponentConnector
 		composite.Add(inspectors);
 
 		PART_ComboBox.ItemsSource = composite;
+		// The choice is carried to Inspector through ConvertSelection and ConvertSelectionBack.
+		PART_ComboBox.SetBinding(Selector.SelectedItemProperty, new Binding(nameof(Inspector)) { Source = this, Mode = BindingMode.TwoWay, Converter = new InlineConverter { Convert = ConvertSelection, ConvertBack = ConvertSelectionBack } });
 
 		base.OnInitialized(e);
 	}
